@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Const = Utils.Constants;
+using Utils;
+
+/// <summary>
+/// Calendar menu screen. It only defers to the base class behaviour.
+/// </summary>
+public class CalendarMenu : MenuScreenBase {
+
+	public override void WillEnterMenu()
+	{
+	}
+
+	public override void Show()
+	{
+		base.Show();
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Declares nothing beyond AbstractNativeAd.
+/// </summary>
+public class FacebookNativeAd : AbstractNativeAd
+{
+
+}

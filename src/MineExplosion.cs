@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Removes an explosion once its animation ends, keeping child effects alive.
+/// </summary>
+public class MineExplosion : MonoBehaviour
+{
+    /// <summary>
+    /// Expected to be called from an animation event at the end of the explosion clip.
+    /// </summary>
+    public void OnExplosionAnimationFinished()
+    {
+        // Unparent any child (Particles etc.)
+        foreach (Transform child in this.transform)
+        {
+            // Children are detached first so particles can finish playing instead of being
+            // destroyed with the parent.
+            child.parent = null;
+        }
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// Empty Unity component; Start and Update hold no behaviour.
+/// </summary>
+public class NewBehaviourScript : MonoBehaviour
+{
+
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+
+
+
+
+
+
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ReplayReward : MonoBehaviour
+{
+
+	public RectTransform coinRewardPanel;
+
+	void Start ()
+	{
+	}
+
+}

@@ -1,0 +1,30 @@
+using System;
+
+namespace Serializer{
+	/// <summary>
+	/// Counters and averages kept for the player; nothing in this class updates them.
+	/// </summary>
+	[Serializable]
+	public class PlayerProfile
+	{
+		public int sessionCount;
+		public int missionWaitTimeSkipCount;
+		public int missionSkipCount;
+		public int iapPurchaseCount;
+		public int saleIapPurchaseCount;
+		public int everyplayWatchCount;
+		public int adsWatched;
+		public int classicGamesPlayed;
+		public int missionGamesPlayed;
+		public int kothGamesPlayed;
+		public int twoPlayerGamesPlayed;
+		public int gamesPlayedInRandomMode;
+		public int gamesPlayedInSelectMode;
+		public int casinoPlayed;
+		public int moneySpentInCasino;
+
+		public float iapMoneySpent;
+		public float averageSessionLength;
+		public float averagePlayingTimeLength;
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Serializer{
+    /// <summary>
+    /// Player toggles, all on by default. everyplayOn is optional because older saves don't contain
+    /// it.
+    /// </summary>
+    [Serializable]
+    public class Settings
+    {
+        //Sound
+        public bool soundEffectsOn = true;
+        public bool musicOn = true;
+
+        //Randomization
+        public bool randomObjectsOn = true;
+    
+        [OptionalField]
+        public bool everyplayOn = true;
+    }
+}

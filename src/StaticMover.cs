@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public partial class StaticMover : MonoBehaviour {
+
+	Transform _transform;
+	
+	// Use this for initialization
+	void Start () {
+		_transform = transform;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Translate defaults to local space, so velocity follows the object's rotation, in units
+		// per second.
+		_transform.Translate (velocity * Time.deltaTime);
+	}
+}
