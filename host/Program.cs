@@ -1,0 +1,22 @@
+// The start: does the engine's part. Registers the scenes, loads build index 0 and runs frames
+// until Application.Quit or for the seconds given with --seconds.
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		float seconds = float.PositiveInfinity;
+		int i = Array.IndexOf(args, "--seconds");
+		if (i >= 0 && i + 1 < args.Length) seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
+		Scenes.Register();
+		SceneManager.LoadScene(0);
+		Engine.Run(seconds);
+		if (!Engine.QuitRequested) Application.Quit();
+		Console.WriteLine("Ran " + Time.frameCount + " frames, " + Time.unscaledTime.ToString("0.0", CultureInfo.InvariantCulture) + " s; scene: " + SceneManager.GetActiveScene().name);
+		return 0;
+	}
+}
