@@ -17,6 +17,9 @@ public static class Scenes
 	/// <summary>The managers placed in the scenes that use them straight away; each keeps its first instance across loads.</summary>
 	static void Managers()
 	{
+		new GameObject("LocalizationManager", typeof(LocalizationManager));
+		new GameObject("AssetManager", typeof(AssetManager));
+		new GameObject("InputManager", typeof(InputManager));
 		new GameObject("UnityAdNetwork", typeof(UnityAdNetwork));
 	}
 

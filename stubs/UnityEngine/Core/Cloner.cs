@@ -82,6 +82,36 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>What loading a scene gives the serialized fields the inspector left unassigned: empty strings, arrays
+		/// and lists, and a new instance of a serializable class; object references stay null.</summary>
+		internal static void FillSerializedDefaults(object target, int depth = 0)
+		{
+			for (Type t = target.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+			{
+				if (t.Assembly == s_Engine) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!IsSerialized(f) || f.GetValue(target) != null) continue;
+					object value = SerializedDefault(f.FieldType, depth);
+					if (value != null) f.SetValue(target, value);
+				}
+			}
+		}
+
+		static object SerializedDefault(Type type, int depth)
+		{
+			if (type == typeof(string)) return "";
+			if (type.IsArray) return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+			if (depth > 6 || !type.IsClass || type.IsAbstract || typeof(Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type)
+				|| !type.IsDefined(typeof(SerializableAttribute), false) || type.Assembly == typeof(object).Assembly
+				|| type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+				return null;
+			object value = Activator.CreateInstance(type, true);
+			FillSerializedDefaults(value, depth + 1);
+			return value;
+		}
+
 		static bool IsSerialized(FieldInfo f)
 		{
 			if (f.IsNotSerialized || f.IsLiteral) return false;

@@ -16,6 +16,7 @@ namespace UnityEngine
 		internal object m_Waiting;
 		internal float m_WaitUntil;
 		internal bool m_Done;
+		int m_YieldFrame;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -34,6 +35,7 @@ namespace UnityEngine
 		internal bool Ready(Engine.Phase phase)
 		{
 			object w = m_Waiting;
+			if (phase != Engine.Phase.EndOfFrame && Time.frameCount <= m_YieldFrame) return false;
 			if (w == null) return phase == Engine.Phase.Update;
 			if (w is WaitForEndOfFrame) return phase == Engine.Phase.EndOfFrame;
 			if (w is WaitForFixedUpdate) return phase == Engine.Phase.FixedUpdate;
@@ -71,6 +73,7 @@ namespace UnityEngine
 					continue;
 				}
 				m_Waiting = y;
+				m_YieldFrame = Time.frameCount;
 				if (y is WaitForSeconds ws) m_WaitUntil = Time.time + ws.m_Seconds;
 				return;
 			}

@@ -23,7 +23,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		static readonly List<Object> s_Loose = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 		static float s_FixedAccumulator;
 
 		internal static readonly SceneData DontDestroyScene = new SceneData("DontDestroyOnLoad", -1, null) { loaded = true };
@@ -87,6 +87,9 @@ namespace UnityEngine
 			s_FixedAccumulator = 0f;
 			Time.Reset();
 			PlayerPrefs.Reload();
+			PhysicsAndPlatformState.Reset();
+			Networking.NetworkStatics.Reset();
+			Input.ResetInputAxes();
 		}
 
 		internal static void Register(GameObject go) { s_GameObjects.Add(go); }
@@ -97,7 +100,7 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
-			string key = type.FullName + "::" + name;
+			var key = (type, name);
 			if (s_Methods.TryGetValue(key, out MethodInfo found)) return found;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
 			{

@@ -57,11 +57,17 @@ namespace UnityEngine
 		{
 			if (type == typeof(RectTransform) || type == typeof(Transform))
 				return type == typeof(RectTransform) ? ReplaceTransformWithRect() : m_Transform;
+			if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null)
+			{
+				Debug.LogWarning("Can't add component '" + type.Name + "' to " + name + " because such a component is already added to the game object!");
+				return null;
+			}
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
+			if (Engine.BuildingScene != null) Cloner.FillSerializedDefaults(c);
 			m_Components.Add(c);
 			if (type.IsSubclassOf(typeof(MonoBehaviour))) Engine.Register((MonoBehaviour)c);
 			if (!m_Dormant) Engine.RefreshActivation(this);
@@ -173,7 +179,7 @@ namespace UnityEngine
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return Engine.AllGameObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllGameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
+		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString(), typeof(MeshRenderer)); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

@@ -49,7 +49,7 @@ namespace UnityEngine
 			var found = new List<Object>();
 			foreach (GameObject go in Engine.AllGameObjects())
 			{
-				if (!go.activeInHierarchy) continue;
+				if (!go.activeInHierarchy || (go.hideFlags & HideFlags.DontSave) == HideFlags.DontSave) continue;
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.m_Components)
 					if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) found.Add(c);
