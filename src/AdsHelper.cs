@@ -1,9 +1,7 @@
 using UnityEngine;
 using Mc.Ads;
 using System;
-using Utilities;
 using System.Collections.Generic;
-using Utils = Utilities.Utils;
 
 #pragma warning disable CS0618 // Type or member is obsolete
 
@@ -135,7 +133,7 @@ public class AdsHelper : SingletonBase<AdsHelper>
         ActiveNetwork.Show("raidbossTickets", GiveTicketAdReward, TicketAdFailure, AdClosed);
     }
 
-    public void ShowRewardedAd(Utils.AdRewardType adRewardType, string from, int coinAmount, int showedCoins = 0, string placementId = null)
+    public void ShowRewardedAd(Utils.AdRewardType adRewardType, string from, int coinAmount = 0, int showedCoins = 0, string placementId = null)
     {
         if (!IsAdReady())
         {

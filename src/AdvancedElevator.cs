@@ -21,6 +21,7 @@ public partial class AdvancedElevator : MonoBehaviour {
 	Transform _transform;
 	public ElevatorMovementType movement;
 	public Limits limits;
+	public Vector2 speed;
 	public float failSafeTime = 5f;
 	float _lastFlip;
 

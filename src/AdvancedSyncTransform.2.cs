@@ -1,10 +1,13 @@
 using UnityEngine.Networking;
 
-[NetworkSettings(channel = 2)]
 public partial class AdvancedSyncTransform : SyncTransform
 {
 	public partial struct Snapshot
 	{
+		public TransformInfo[] transforms;
+
+		public float time;
+
 		/// <summary>
 		/// Stores the caller's array itself, not a copy, so later writes to it show here.
 		/// </summary>

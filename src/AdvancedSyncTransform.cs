@@ -13,6 +13,14 @@ public partial class AdvancedSyncTransform : SyncTransform
 	
 	private bool extrapolate;
 	
+	private Queue<AdvancedSyncTransform.Snapshot> snapshots;
+	
+	private AdvancedSyncTransform.Snapshot previousSnapshot;
+	
+	private AdvancedSyncTransform.Snapshot currentSnapshot;
+	
+	private AdvancedSyncTransform.Snapshot nextSnapshot;
+	
 	public AdvancedSyncTransform()
 	{
 		this.snapshots = new Queue<AdvancedSyncTransform.Snapshot>();

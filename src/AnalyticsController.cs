@@ -96,7 +96,7 @@ public class AnalyticsController : SingletonBase<AnalyticsController>
 	/// Sends nothing unless the player allowed data collection and the build is not a debug build;
 	/// without useFirebase nothing is sent either way.
 	/// </summary>
-	public static void GenericAnalyticsEvent(string id, List<KeyValuePair<string, object>> data, float eventValue, bool useFirebase = false)
+	public static void GenericAnalyticsEvent(string id, List<KeyValuePair<string, object>> data = null, float eventValue = 0f, bool useFirebase = false)
 	{
 		if (!DataCollectionSettings.IsAllowedToCollectData)
 		{

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Utils;
 
 /// <summary>
 /// Animation event helpers for pausing the animator and hiding the object.

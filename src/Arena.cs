@@ -261,7 +261,7 @@ public class Arena : MonoBehaviour {
         }
     }
 
-    public void RetractSuddenDeath(bool fastRetract) {
+    public void RetractSuddenDeath(bool fastRetract = false) {
         foreach (var suddenDeath in _suddenDeaths) {
             suddenDeath.Retract(fastRetract);
         }

@@ -137,8 +137,8 @@ public class AudioManager : SingletonBase<AudioManager>
     /// <param name="pitch">Pitch - bigger range, play with number to see how it goes</param>
     /// <param name="pan">Pan - -1 is left, 1 is right</param>
     /// <param name="playInMenu">If set to <c>true</c> plays in Menu (what otherwise would be called demo mode). Default = false.</param>
-    public void FXPlayOneShot(string audioID, float volume, float pitch,
-        float pan, bool playInMenu = false)
+    public void FXPlayOneShot(string audioID, float volume, float pitch = 1f,
+        float pan = 0f, bool playInMenu = false)
     {
         if (!playInMenu && SingletonBase<MatchSettings>.Instance.demoMode)
         {
@@ -169,7 +169,7 @@ public class AudioManager : SingletonBase<AudioManager>
         }
     }
 
-    public void PlayRandomFXOneShot(string[] fxSoundFileNames)
+    public void PlayRandomFXOneShot(params string[] fxSoundFileNames)
     {
         // Rounding a float range puts half as much weight on the first and last names; for 3
         // names, index 1 gets 50% and 0 and 2 get 25% each. An empty array throws.
@@ -178,7 +178,7 @@ public class AudioManager : SingletonBase<AudioManager>
     }
 
     public void PlayRandomFXOneShot(string[] fxSoundFileNames, float volume,
-        float pitch, float pan)
+        float pitch = 1f, float pan = 0f)
     {
         int randIndex = Mathf.RoundToInt(UnityEngine.Random.Range(0f, fxSoundFileNames.Length - 1f));
         FXPlayOneShot(fxSoundFileNames[randIndex], volume, pitch, pan);

@@ -884,7 +884,7 @@ public class BaseScene : MonoBehaviour
 	protected CarContentInfoScriptable GetRandomCarFromPool(CarContentInfoScriptable[] pool, int player = 1)
 	{
 		int num = Random.Range(0, pool.Length);
-		for (CarContentInfoScriptable result = pool[num]; result.GameAvailibility == GameAvailibility.EventOnly; result = pool[num])
+		for (CarContentInfoScriptable result = pool[num]; result.GameAvailibility == UnlockedBy.EventOnly; result = pool[num])
 		{
 			num = Random.Range(0, pool.Length);
 		}
@@ -1228,7 +1228,7 @@ public class BaseScene : MonoBehaviour
 			return Vector3.zero;
 		}
 		int layerMask = (1 << LayerMask.NameToLayer("Cars")) | (1 << LayerMask.NameToLayer("Helmets")) | (1 << LayerMask.NameToLayer("FloatingVehicle"));
-		Vector3[] freeSpawnPositions = Level.GetFreeSpawnPositions();
+		Vector3[] freeSpawnPositions = Level.GetFreeSpawnPositions().ToArray();
 		foreach (Vector3 vector in freeSpawnPositions)
 		{
 			if (Physics2D.OverlapCircleAll((Vector2)vector, 50f, layerMask).Length == 0)

@@ -32,6 +32,8 @@ public partial class BgScreen : MonoBehaviour {
     private bool _previousFrameSkipped = false;
 
     private GameObject _recordQuad;
+    private Vector3 _recordQuadPos;
+    private Vector3 _recordQuadLowerRight;
     public Material recordScreenMaterial;
     private Material _recordQuadMaterial;
     private Texture2D _recordQuadTexture2D;

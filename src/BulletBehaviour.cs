@@ -14,7 +14,14 @@ public partial class BulletBehaviour : NetworkBehaviour
     
     [SerializeField] private bool _canBreakTyres;
 
+    [SyncVar] public Vector3 originalPosition;
     [SyncVar] public float originalRotation;
+    [SyncVar] public Vector3 originalVelocity;
+
+    /// <summary>
+    /// The launch direction, kept for the impact push.
+    /// </summary>
+    private Vector2 _dir;
 
     private ParticleSystem _particleSystem;
 
@@ -56,6 +63,11 @@ public partial class BulletBehaviour : NetworkBehaviour
         rb2D.velocity = velocity;
         
         _dir = rb2D.velocity.normalized;
+    }
+
+    public Vector3 GetBulletVelocity()
+    {
+        return GetComponent<Rigidbody2D>().velocity;
     }
 
     public void AssignImpactSmokeReference(ImpactSmokeBehaviour smoke)
@@ -246,5 +258,95 @@ public partial class BulletBehaviour : NetworkBehaviour
         _alive = 0f;
 
         gameObject.SetActive(false);
+    }
+
+    public Vector3 NetworkoriginalPosition
+    {
+        get { return originalPosition; }
+        set { SetSyncVar(value, ref originalPosition, 1u); }
+    }
+
+    public float NetworkoriginalRotation
+    {
+        get { return originalRotation; }
+        set { SetSyncVar(value, ref originalRotation, 2u); }
+    }
+
+    public Vector3 NetworkoriginalVelocity
+    {
+        get { return originalVelocity; }
+        set { SetSyncVar(value, ref originalVelocity, 4u); }
+    }
+
+    /// <summary>
+    /// An initial sync writes all three fields; a delta writes the dirty mask, then each field whose
+    /// bit is set, in bit order. OnDeserialize must read in the same order.
+    /// </summary>
+    public override bool OnSerialize(NetworkWriter writer, bool forceAll)
+    {
+        if (forceAll)
+        {
+            writer.Write(originalPosition);
+            writer.Write(originalRotation);
+            writer.Write(originalVelocity);
+            return true;
+        }
+        bool result = false;
+        if ((base.syncVarDirtyBits & 1u) != 0u)
+        {
+            if (!result)
+            {
+                writer.WritePackedUInt32(base.syncVarDirtyBits);
+                result = true;
+            }
+            writer.Write(originalPosition);
+        }
+        if ((base.syncVarDirtyBits & 2u) != 0u)
+        {
+            if (!result)
+            {
+                writer.WritePackedUInt32(base.syncVarDirtyBits);
+                result = true;
+            }
+            writer.Write(originalRotation);
+        }
+        if ((base.syncVarDirtyBits & 4u) != 0u)
+        {
+            if (!result)
+            {
+                writer.WritePackedUInt32(base.syncVarDirtyBits);
+                result = true;
+            }
+            writer.Write(originalVelocity);
+        }
+        if (!result)
+        {
+            writer.WritePackedUInt32(base.syncVarDirtyBits);
+        }
+        return result;
+    }
+
+    public override void OnDeserialize(NetworkReader reader, bool initialState)
+    {
+        if (initialState)
+        {
+            originalPosition = reader.ReadVector3();
+            originalRotation = reader.ReadSingle();
+            originalVelocity = reader.ReadVector3();
+            return;
+        }
+        int num = (int)reader.ReadPackedUInt32();
+        if ((num & 1) != 0)
+        {
+            originalPosition = reader.ReadVector3();
+        }
+        if ((num & 2) != 0)
+        {
+            originalRotation = reader.ReadSingle();
+        }
+        if ((num & 4) != 0)
+        {
+            originalVelocity = reader.ReadVector3();
+        }
     }
 }

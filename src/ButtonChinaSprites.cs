@@ -10,10 +10,12 @@ public partial class ButtonChinaSprites : MonoBehaviour
     public bool visibleChinaOnly;
     public Sprite img;
     public SpriteState state;
+    public Vector2 offset;
     RectTransform _rt;
 
     Sprite _origSprite;
     SpriteState _origSpriteState;
+    Vector2 _origPos;
 
     void Start()
     {

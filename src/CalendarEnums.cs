@@ -57,7 +57,12 @@ public enum CalendarUIElementID
 		EventCalendarDefaultSlotIcon  	= 36,
 		EventCalendarDefaultGoldenIcon  = 37,
 		EventCalendarMissionCard		= 38,
-		EventCalendarGoldenMissionCard	= 39
+		EventCalendarGoldenMissionCard	= 39,
+
+		OverlayNormalDaily				= 40,
+		OverlayNormalWeekly				= 41,
+		OverlayUrgentDaily				= 42,
+		OverlayUrgentWeekly				= 43
 }
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Const = Utils.Constants;
 using Utils;
 
 /// <summary>

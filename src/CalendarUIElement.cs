@@ -1,13 +1,5 @@
 using UnityEngine;
 
-public enum CalendarUIElementID
-{
-    CalendarButtonSelected,
-    CalendarButtonEmpty,
-    CloseButtonUp,
-    CloseButtonDown,
-}
-
 /// <summary>
 /// Base for calendar UI pieces that re-skin themselves on enable. The default does nothing.
 /// </summary>

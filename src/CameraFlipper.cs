@@ -3,6 +3,7 @@ using UnityEngine;
 public partial class CameraFlipper : MonoBehaviour
 {
     private Camera camera;
+    private Vector3 flipVector;
     void Awake()
     {
         // Negating the x scale mirrors the rendered image horizontally.

@@ -9,6 +9,7 @@ public partial class CameraPerlinShake : MonoBehaviour
     private float _position = 0f;
     private float _time = 0f;
     private Transform _transform;
+    private Vector3 _originalPos;
 	public bool screenShakeEnabled = true;
 	
     public float defaultStrength = 20;

@@ -8,6 +8,8 @@ public partial class CancelableTrigger : MonoBehaviour, IBeginDragHandler, IEndD
     
     float _cancelDistance = 10;
     
+    Vector2 _dragStartPosition;
+    
     void Start()
     {
         _eventTrigger = GetComponent<EventTrigger>();

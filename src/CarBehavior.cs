@@ -537,7 +537,7 @@ public class CarBehavior : MonoBehaviour
         }
         
     }
-    public void InitCar(int player, int helmetID, bool ai, Multiplayer multiplayer)
+    public void InitCar(int player, int helmetID, bool ai, Multiplayer multiplayer = null)
     {
         Multiplayer = multiplayer;
         // The player number also picks the helmet sprite; player 2 gets the red prefab.

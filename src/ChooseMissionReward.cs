@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Utils;
 
 public partial class ChooseMissionReward : MonoBehaviour {
 
@@ -27,6 +28,9 @@ public partial class ChooseMissionReward : MonoBehaviour {
 	private int _doubleReward;
 
 	private bool _rewardCollected;
+
+	private Vector2 _normalCoffinAnchorMin;
+	private Vector2 _normalCoffinAnchorMax;
 
 	// Particle system... just fake it with images I think
 	public GameObject sparklePrefab;

@@ -23,6 +23,8 @@ public partial class ClassicModeUI : MonoBehaviour {
 	private LocalizationManager _lman;
 	private BaseScene _sceneScript;
 	private GameManager _gman;
+	private Vector2 blueStarOrigAnchors;
+	private Vector2 redStarOrigAnchors;
 
 	private string blueWinsText = "blue_wins";
 	private string blueScoresText = "blue_scores";

@@ -5,6 +5,9 @@ public partial class CoinAnimation : MonoBehaviour {
 	
     private RectTransform _transform;
     private Image _image;
+    private Vector3 _defaultPosition;
+    private Vector3 _animationPosition;
+    private Vector2 _origSize;
 	
 	public float shakeSpeed = 10f;
 	public float jumpSize = 50f;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Store;
 
 public class CoinCounter : MonoBehaviour {
 	

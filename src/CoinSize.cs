@@ -3,6 +3,7 @@ using UnityEngine;
 public partial class CoinSize : MonoBehaviour {
 	
 	private RectTransform _transform;
+	private Vector2 _origSize;
 	
 	public float minSize = 1f;
 	public float maxSize = 2f;

@@ -20,6 +20,7 @@ public partial class CoinUpdater : MonoBehaviour
     private float _getRunTime = 0.5f;
     private float _getTimer;
     private int _getState;
+    private Vector2 _getItemStartPosition;
     private bool _overrideAmount;
 
     private float _itemPopAnimationTime = 0.3f;

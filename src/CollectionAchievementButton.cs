@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Tapjoy;
 
 public class CollectionAchievementButton : CollectionButton
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Sorted as strings, not numbers. The ids run up to 213 with gaps at 114, 122, 123, 200 and 202,
+/// Sorted as strings, not numbers. The ids run up to 223 with gaps at 114, 122, 123, 200 and 202,
 /// and None is -1. Check a new id is unused before adding it.
 /// </summary>
 public enum CarID
@@ -218,7 +218,20 @@ public enum CarID
     raidboss_monstercar_3 = 210,
     raidboss_monstercar_4 = 211,
 	soccermonster = 212,
-    dualsoccercannon = 213
+    dualsoccercannon = 213,
+    /// <summary>
+    /// Names ContentManager lists among the cars it swaps out; no content uses these ids yet.
+    /// </summary>
+    nitropower = 214,
+    fire = 215,
+    cherry = 216,
+    skandiacar = 217,
+    turnip = 218,
+    truck2 = 219,
+    army3 = 220,
+    godfather = 221,
+    regan_car = 222,
+    Santa = 223
 
 }
 

@@ -9,6 +9,7 @@ public partial class ConstantWiggleMovement : MonoBehaviour
     public AnimationCurve curve;
 
     private float _startRotation;
+    private Vector3 _startPosition;
 
     private float _timer1;
     private float _timer2;

@@ -14,6 +14,7 @@ public partial class CurveMovement : MonoBehaviour
     private float timePassed;
 
     private Transform _transform;
+    private Vector3 origPos;
 
     private void Awake()
     {

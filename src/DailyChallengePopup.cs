@@ -65,12 +65,12 @@ public class DailyChallengePopup : MonoBehaviour {
             SingletonBase<MatchSettings>.Instance.p1AIOn = false; // Force Human vs AI
             SingletonBase<MatchSettings>.Instance.p2AIOn = true;
             SingletonBase<GameManager>.Instance.selectedGameMode = Utils.GameMode.Classic;
-            GetComponentInParent<MenuHandler>().TransitionToNextScreen(Utils.Menus.CarSelection, false);
+            GetComponentInParent<MenuHandler>().TransitionToNextScreen(Utils.Menus.CarSelection);
             TutorialSteps.CurrentStep.Complete();
         }
         else
         {
-            GetComponentInParent<MenuHandler>().TransitionToNextScreen(Utils.Menus.ModeSelection, false);
+            GetComponentInParent<MenuHandler>().TransitionToNextScreen(Utils.Menus.ModeSelection);
         }
         GetComponent<Popup>().Hide();
     }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
+using Utils;
 
 /// <summary>
 /// Popup showing the current daily challenge, its coin prize and progress, or once the challenge is

@@ -88,7 +88,7 @@ public class DebugToolsScrollView : MonoBehaviour
         for (int i = 0; i < contentItems.Length; ++i)
         {
             // Items available on no platform are left out.
-            if(contentItems[i].GameAvailibility != Serializer.GameAvailabilityPlatform.None)
+            if(contentItems[i].GameAvailibility != Utils.UnlockedBy.None)
             {
                 GameObject entry = Instantiate(scrollItemPrefab, Vector3.zero, Quaternion.identity, transform) as GameObject;
                 entry.GetComponentInChildren<DebugToolsContentButton>().InitContentButton(contentItems[i], creationType);

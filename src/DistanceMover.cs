@@ -3,11 +3,16 @@ using UnityEngine;
 public partial class DistanceMover : MonoBehaviour
 {
     public GameObject target;
+    public Vector2 anchor;
+    public Vector2 targetAnchor;
 
     private float _direction;
     private float _defaultDistance;
                  
     private float _targetDefaultDistance;
+    private Vector2 _anchorLocalPosition;
+    private Vector2 _targetAnchorLocalPosition;
+    private Vector2 _unit;
 
 
     void Start()

@@ -1,6 +1,4 @@
 using System;
-using Soomla;
-using Soomla.Store;
 using UnityEngine;
 using Utils;
 

@@ -4,6 +4,8 @@ public partial class Elevator : MonoBehaviour {
 
 	public float ascensionForce = 10000;
 	public float speed = 10;
+	public Vector2 limits;
+	public Vector2 forceDirection;
 
 	private Rigidbody2D _rigidbody;
 	private Transform _transform;

@@ -518,7 +518,7 @@ public class EveryplayManager
         }
 	}
 	
-    public void PauseRecording(bool pause)
+    public void PauseRecording(bool pause = true)
     {
         if (IsEnabled)
         {

@@ -8,6 +8,7 @@ public partial class FlameTrailTyre : MonoBehaviour
 
     public bool backward = false;
     public bool forward = true;
+    private Vector3 _offset;
     private void Start()
     {
         // For player 2 the two flags are swapped, so the flame shows on the opposite input sign.

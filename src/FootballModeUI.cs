@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
-using UMP;
-using MCAds;
 
 public partial class FootballModeUI : MonoBehaviour
 {
@@ -30,6 +28,8 @@ public partial class FootballModeUI : MonoBehaviour
 	private LocalizationManager _lman;
 	private BaseScene _sceneScript;
 	private GameManager _gman;
+	private Vector2 blueStarOrigAnchors;
+	private Vector2 redStarOrigAnchors;
 
 	private GameObject _activeSpinner;
 	private bool _fadeOutSpinner;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Utils;
 
 /// <summary>
 /// Football match scene: first to MatchLength goals wins the match, and each goal explodes and

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Text.RegularExpressions;
+using Serializer;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -20,6 +20,11 @@ public class GameManager : SingletonBase<GameManager>
 	public DAThemeTemplate defaultTheme;
 	public List<Utils.Menus> initialMenuOrder = new List<Utils.Menus>() {Utils.Menus.Main};
 	public enum MultiplayerMode { Normal, Football };
+	/// <summary>
+	/// Shop sections; CurrentIapTarget holds one as lower-case text ("normal", "special"). The hot
+	/// wheels tab's text is "hotwheelsTab", which callers write out.
+	/// </summary>
+	public enum IAPTarget { Normal, Special, HotwheelsTab };
 	public MultiplayerSettings multiplayerSettings;
 	public Utils.GameMode selectedGameMode;
 	public Utils.MatchType lastGameMode;
@@ -1097,7 +1102,7 @@ public class GameManager : SingletonBase<GameManager>
             return true;
 
         Serializer.MissionPool missionPool = null;
-        foreach (var serializableMissionPool in SingletonBase<PlayerDataManager>.Instance.PlayerData.missionPools)
+        foreach (Serializer.MissionPool serializableMissionPool in SingletonBase<PlayerDataManager>.Instance.PlayerData.missionPools)
         {
             if (serializableMissionPool.id == mission.MissionPoolType)
             {
@@ -1249,7 +1254,7 @@ public class GameManager : SingletonBase<GameManager>
             {
                 // The mission mode is set first. A RaidBoss game mode then overrides it, whatever
                 // the mission type.
-                if (currentMissionType == Utils.MissionType.DailyMission)
+                if (currentMissionType == Utils.MissionType.Calendar)
                     lastGameMode = Utils.MatchType.CalendarMission;
                 else if (currentMissionType == Utils.MissionType.Campaign)
                     lastGameMode = Utils.MatchType.CampaignMission;

@@ -1,4 +1,3 @@
-using UMP;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System;
-using MCAds;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,11 +1,9 @@
 using System.Collections;
-using SmartLocalization;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using UMP;
-using MCAds;
 using Random = UnityEngine.Random;
+using Utils;
 
 public class GameOverPanel : MonoBehaviour
 {

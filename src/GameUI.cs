@@ -682,7 +682,7 @@ public class GameUI : MonoBehaviour
 	void OnKeyDown (InputManager.Keys key)
 	{
 		//Back button
-		if (key == InputManager.Keys.Back) {
+		if (key == InputManager.Keys.AndroidBackButton) {
 			OnAndroidBackButtonClick ();
 		}
 	}

@@ -6,6 +6,7 @@ public partial class HelmetBehavior : MonoBehaviour {
 	/// </summary>
 	public int helmetID = -1;
 	public bool addJointAutomatically = true;
+	public Vector2 jointPosition;
 
 	public bool _immuneHelmet;
 	private BaseScene _sceneScript;

@@ -228,4 +228,30 @@ public enum HelmetID
     krista = 982,
     markus = 983,
     tove = 984,
+    /// <summary>
+    /// Names ContentManager lists among the helmets it swaps out; no content uses these ids yet.
+    /// They start above golden's 999.
+    /// </summary>
+    hood = 1000,
+    whale = 1001,
+    wings = 1002,
+    pinkie = 1003,
+    lion = 1004,
+    fist = 1005,
+    tentacles = 1006,
+    skull = 1007,
+    clover = 1008,
+    clover2 = 1009,
+    clover_math = 1010,
+    metal = 1011,
+    answer = 1012,
+    placehood = 1013,
+    raggamuffin = 1014,
+    the_council = 1015,
+    kissaluukku = 1016,
+    patrick = 1017,
+    econhelmet = 1018,
+    spatula = 1019,
+    clownhead = 1020,
+    rsvphelmet = 1021,
 };

@@ -14,6 +14,7 @@ public partial class HudUI : MonoBehaviour
 	public GameObject pauseText;
 
 	private RectTransform suddenDeathTimerRt;
+	private Vector3 suddenDeathTimerOriginalScale;
 	private bool _timerUsedForMissions;
 	private bool _keepSuddenDeathTimerHidden;
 	private Coroutine _scaleDownCoroutine;

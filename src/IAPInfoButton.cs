@@ -4,6 +4,8 @@ public partial class IAPInfoButton : MonoBehaviour
 {
     public Sprite[] ContentSprites;
     public string[] SpriteNames;
+    [Tooltip("Scale of each image in the info dialog, one per entry of ContentSprites.")]
+    public Vector2[] ImageScales;
 
     [Tooltip("Needs to have the same amounts of fields as SpriteNames - leave empty for the names that do not need replacements.")]
     public string[] ReplacementStrings;
@@ -33,8 +35,8 @@ public partial class IAPInfoButton : MonoBehaviour
         // so whatever was in that slot in the Inspector is replaced.
         SpriteNames[3] = "{0} " + SingletonBase<LocalizationManager>.Instance.GetString("coins");
         InfoScrollDialog dialog = (InfoScrollDialog)DADialogManager.Instance.CreateDialog(DADialogManager.DADialogType.InfoScrollDialog);
-        // ImageScales is not declared in this part of the class and comes from the rest of the
-        // partial class. ReplacementStrings must have as many entries as SpriteNames.
+        // ImageScales gives one scale per sprite. ReplacementStrings must have as many entries as
+        // SpriteNames.
         dialog.SetUp(ContentSprites, SpriteNames, ImageScales, ReplacementStrings, BubbleDescription, true, true);
         DADialogManager.Instance.QueueDialogue(dialog);
     }

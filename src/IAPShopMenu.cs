@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DriveAhead.Common.Analytics;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;

@@ -20,7 +20,7 @@ public class InfoBeforeBuyingDialog : DADialog
     /// <param name="description">description text of the dialog</param>
     /// <param name="buttonText">Text of the button</param>
     /// <param name="imagePrefab">Image of the prefab</param>
-    public void SetUp(string description, string buttonText, GameObject imagePrefab, string sku)
+    public void SetUp(string description, string buttonText, GameObject imagePrefab, string item)
     {
         if (DescriptionText != null)
         {
@@ -38,7 +38,7 @@ public class InfoBeforeBuyingDialog : DADialog
             tempObject.transform.SetParent (ImagePrefab.transform);
             tempObject.transform.position = Vector3.zero;
         }
-        _sku = sku;
+        _sku = item;
     }
 
     /// <summary>

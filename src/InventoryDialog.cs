@@ -116,10 +116,10 @@ public class InventoryDialog : MonoBehaviour
 	private void Start()
 	{
 		_transform = transform;
-		closeButton.onClick.AddListener(() => (HideDialog()));
-		purchaseButton.onClick.AddListener(() => (PurchaseContentItemWithBolts()));
-		confirmButton.onClick.AddListener(() => (HideDialog()));
-		storeButton.onClick.AddListener(()=>(StoreMethod()));
+		closeButton.onClick.AddListener(() => HideDialog());
+		purchaseButton.onClick.AddListener(() => PurchaseContentItemWithBolts());
+		confirmButton.onClick.AddListener(() => HideDialog());
+		storeButton.onClick.AddListener(()=>StoreMethod());
 		confirmButton.gameObject.SetActive(false);
 		purchaseButton.gameObject.SetActive(false);
 		storeButton.gameObject.SetActive(false);

@@ -53,7 +53,7 @@ public class InventoryDialogManager : MonoBehaviour
             SubscribeToInventoryDialogEvents(false);
     }
 
-    public void ShowContentItemInfoDialog(ContentInfoScriptable info, bool useBackgroundFade)
+    public void ShowContentItemInfoDialog(ContentInfoScriptable info, bool useBackgroundFade = true)
     {
         // The content info is applied even when an animation is running and no show routine
         // starts, so a busy dialog still shows the new item's data.

@@ -43,7 +43,7 @@ public class InventoryPageSlot : MonoBehaviour
 		
 		// Adds a new listener on every call, so populating the same slot again makes one click
 		// open the dialog several times.
-		GetComponentInChildren<SoundButton>().onClick.AddListener(() => (OnSlotButtonClick()));
+		GetComponentInChildren<SoundButton>().onClick.AddListener(() => OnSlotButtonClick());
 		
 		if(info != null)
 		{

@@ -19,7 +19,7 @@ public enum LevelID
 	/// <summary>
 	/// Lines are not in numeric order, but every value is explicit, so moving a line changes
 	/// nothing. Enum.GetValues returns members sorted by unsigned value, which puts None (-1) after
-	/// 174.
+	/// 181.
 	/// </summary>
 	slope_circuit = 10,
 	mouse = 11,
@@ -225,5 +225,16 @@ public enum LevelID
 	/// make two names compare equal.
 	/// </summary>
 	raid_boss_1               =  165,
+	/// <summary>
+	/// Names ContentManager lists among the levels it swaps out; no content uses these ids yet.
+	/// They start above the highest level id, 174.
+	/// </summary>
+	dungeon = 175,
+	TrainingGroundGhostTrain = 176,
+	TrainingGroundRainbows = 177,
+	TrainingGroundNight = 178,
+	TrainingGroundMirror = 179,
+	TrainingGroundJungle = 180,
+	mysteryplace = 181,
 	
 }

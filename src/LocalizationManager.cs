@@ -194,7 +194,7 @@ public class LocalizationManager : SingletonBase<LocalizationManager>
         }
     }
 
-    public string GetFormattedString(string key, string[] replaceStrings) // Combine with variable amount of strings
+    public string GetFormattedString(string key, params string[] replaceStrings) // Combine with variable amount of strings
     {
         string tmpStr = GetString(key);
 

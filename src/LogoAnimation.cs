@@ -13,6 +13,7 @@ public partial class LogoAnimation : MonoBehaviour
     public AnimationCurve rotationEasing;
     private RectTransform _transform;
     private Image _image;
+    private Vector2 _origSize;
 
     private void Awake()
     {

@@ -30,6 +30,7 @@ public partial class LogoController : MonoBehaviour
     private IEnumerator _animation;
     private IEnumerator _wobbleAnimation;
     private bool _isActive = true;
+    private Vector3 _origScale;
     private void Awake()
     {
         _origScale = GetComponent<Transform>().localScale;

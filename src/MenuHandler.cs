@@ -735,7 +735,7 @@ public class MenuHandler : MonoBehaviour
     {
         switch (key)
         {
-            case InputManager.Keys.AndroidBack:
+            case InputManager.Keys.AndroidBackButton:
                 OnAndroidBackButtonClick();
             break;
         }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Firebase.Analytics;
 using UnityEngine.EventSystems;
 using Serializer;
-using StaticDataObjects;
+using static StaticDataObjects;
 using Utils;
 
 

@@ -463,14 +463,14 @@ public class MissionManager : SingletonBase<MissionManager>
 
     /// <summary>
     /// Raises the counters of every matching condition to at least the given amount and never
-    /// lowers them. The AllEndConditions, AllLossConditions and AllConditions values select whole
+    /// lowers them. The AllWinConditions, AllLossConditions and AllConditions values select whole
     /// groups.
     /// </summary>
     public void SetConditionTypeUpTo(Utils.EndConditionType type, int amount)
     {
         foreach (EndCondition end in _currentMission.EndConditions)
         {
-            if (end.type == type || (type == Utils.EndConditionType.AllEndConditions && end.victoryCondition) || (type == Utils.EndConditionType.AllLossConditions && !end.victoryCondition) || type == Utils.EndConditionType.AllConditions)
+            if (end.type == type || (type == Utils.EndConditionType.AllWinConditions && end.victoryCondition) || (type == Utils.EndConditionType.AllLossConditions && !end.victoryCondition) || type == Utils.EndConditionType.AllConditions)
             {
                 end.amountComplete = Math.Max(end.amountComplete, amount);
                 if (end.amountComplete >= end.amountRequired)
@@ -501,12 +501,12 @@ public class MissionManager : SingletonBase<MissionManager>
     /// Same matching and outcome rules as SetConditionTypeUpTo, but the amount is added. Negative
     /// amounts lower counters.
     /// </summary>
-    public void IncreaseConditionTypeBy(Utils.EndConditionType type, int amount)
+    public void IncreaseConditionTypeBy(Utils.EndConditionType type, int amount = 1)
     {
         Debug.Log("Increasing wind condition");
         foreach (EndCondition end in _currentMission.EndConditions)
         {
-            if (end.type == type || (type == Utils.EndConditionType.AllEndConditions && end.victoryCondition) || (type == Utils.EndConditionType.AllLossConditions && !end.victoryCondition) || type == Utils.EndConditionType.AllConditions)
+            if (end.type == type || (type == Utils.EndConditionType.AllWinConditions && end.victoryCondition) || (type == Utils.EndConditionType.AllLossConditions && !end.victoryCondition) || type == Utils.EndConditionType.AllConditions)
             {
                 end.amountComplete += amount;
                 Debug.Log("end condition");

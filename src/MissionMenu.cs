@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using StaticDataObjects;
+using static StaticDataObjects;
 using Serializer;
 using Utils;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 /* This code is placed in the Prefab "MissionPoolItem"
  * This is a standard template for one menu item with a ring menu

@@ -60,7 +60,7 @@ public class MissionPoolMenu : MenuScreenBase
 			Debug.Log("Not enough keys to unlock");
 			return;
 		}
-		PlayerDataManager.PlayerData playerData = SingletonBase<PlayerDataManager>.Instance.PlayerData;
+		Serializer.PlayerDataObject playerData = SingletonBase<PlayerDataManager>.Instance.PlayerData;
 		// AddKeys is given a negative amount, so a price of 30 takes 30 keys away.
 		int price = -ringView.CurrentPool.unlockPrice;
 		playerData.AddKeys(price, string.Empty);

@@ -7,9 +7,13 @@ public partial class MoveOnEnable : MonoBehaviour
 
 	public float moveTime;
 
+	public Vector3 moveVector;
+
 	public AnimationCurve curve;
 
 	private bool _movedAlready;
+
+	private Vector3 startPosition;
 
 	private void OnEnable()
 	{

@@ -904,4 +904,76 @@ public class Multiplayer : NetworkBehaviour
     }
     #endregion
 
+    #region Network calls
+    // The calls other scripts make to reach the RPCs and commands above. Here the host is both
+    // server and client, so an RPC runs on this same instance and a command reaches the server
+    // instance, which is this one too.
+
+    public void CallRpcPrepareClientForRound(
+        int levelID, bool mirrored, int car1, int car2, int helmet1, int helmet2, bool isRetry)
+    {
+        RpcPrepareClientForRound(levelID, mirrored, car1, car2, helmet1, helmet2, isRetry);
+    }
+
+    public void CallRpcHelmetHit(int player, Vector2 position)
+    {
+        RpcHelmetHit(player, position);
+    }
+
+    public void CallRpcTriggerMine(NetworkInstanceId netId)
+    {
+        RpcTriggerMine(netId);
+    }
+
+    public void CallRpcActivateSuddenDeah(int[] suddenDeaths)
+    {
+        RpcActivateSuddenDeah(suddenDeaths);
+    }
+
+    public void CallCmdSetReadyToPlay(bool ready)
+    {
+        CmdSetReadyToPlay(ready);
+    }
+
+    public void CallRpcSetReadyToPlay(bool ready)
+    {
+        RpcSetReadyToPlay(ready);
+    }
+
+    public void CallRpcTogglePause(bool toggle)
+    {
+        RpcTogglePause(toggle);
+    }
+
+    public void CallRpcServerCountdownTick(int timeLeft)
+    {
+        RpcServerCountdownTick(timeLeft);
+    }
+
+    public void CallRpcStartSuddenDeathCountdown(int timer)
+    {
+        RpcStartSuddenDeathCountdown(timer);
+    }
+
+    public void CallRpcOpponentLeft(bool gameWasOver)
+    {
+        RpcOpponentLeft(gameWasOver);
+    }
+
+    public void CallCmdOpponentLeft(bool gameWasOver)
+    {
+        CmdOpponentLeft(gameWasOver);
+    }
+
+    public void CallCmdOpponentToggledPause(bool paused)
+    {
+        CmdOpponentToggledPause(paused);
+    }
+
+    public void CallRpcFootballGoalScored(int player)
+    {
+        RpcFootballGoalScored(player);
+    }
+    #endregion
+
 }

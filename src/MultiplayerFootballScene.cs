@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
+using Utils;
 
 /// <summary>
 /// Two-player network football: the server spawns cars and the ball, and clients mirror colours and

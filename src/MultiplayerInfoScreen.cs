@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using System.Collections;
+using Utils;
 
 /// <summary>
 /// Screen shown while waiting for an online opponent; also reports opponent-left, disconnect and

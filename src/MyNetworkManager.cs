@@ -117,7 +117,7 @@ public class MyNetworkManager : NetworkLobbyManager
 
     private void StopSearching()
     {
-        GameManager.Instance.GetComponent<NetworkConnector>().StopMatchmaking(cancell: true);
+        GameManager.Instance.GetComponent<NetworkConnector>().StopMatchmaking(force: true);
     }
 
     public override void OnLobbyClientDisconnect(NetworkConnection conn)

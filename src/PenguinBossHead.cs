@@ -18,6 +18,7 @@ public partial class PenguinBossHead : MonoBehaviour {
 	public float horizontalSpeed;
 	public float initialDescentSpeed;
 	private Transform _transform;
+	private Vector3 origo;
 
 	private bool secondPhaseActive = false;
 

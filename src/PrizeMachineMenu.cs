@@ -147,6 +147,7 @@ public class PrizeMachineMenu : MenuScreenBase
     public GameObject prizeMachinePrefab;
     private GameObject _prizeMachine; // The PrizeMachine instance
     private Transform _dropPoint;
+    private Vector3 _origin;
 
     public GameObject prizeBox; // The loot box piece that falls onto the screen
     public GameObject animatedGift;
@@ -894,7 +895,7 @@ public class PrizeMachineMenu : MenuScreenBase
                         _audioMan.FXPlayOneShot("Rare Lootbox Blast", 2.0f, 1.0f, 0.0f, true);
                         yield return StartCoroutine(tranfromer.GetRareAnimation());
                         // Only rare prizes start the machine's counter update.
-                        StartCoroutine(_prizeMachine.GetComponent<CounterUpdater>().UpdateCounters());
+                        _prizeMachine.GetComponent<CounterUpdater>().UpdateCounters();
                         break;
                     case Rarity.Legendary:
                         _audioMan.FXPlayOneShot("Legendary loot blast v1", 2.0f, 1.0f, 0.0f, true);

@@ -16,6 +16,7 @@ public partial class PrizePanelAutoScroller : MonoBehaviour
     public float waitTime = 1.5f;
     Coroutine animation;
     Transform _transform;
+    Vector3 _originalPosition;
 
     void Awake()
     {

@@ -3,6 +3,8 @@ using UnityEngine;
 [RequireComponent(typeof(Rigidbody2D))]
 public partial class RandomTorque : MonoBehaviour {
 
+    public Vector2 forceRange;
+
     Rigidbody2D _rb;
 
     void Awake ()

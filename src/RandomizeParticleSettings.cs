@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class RandomizeParticleSettings : MonoBehaviour
 {
+	public Vector2 duration;
+	public Vector2 startSpeed;
+
 	void Awake ()
 	{
 		ParticleSystem P1 = GetComponent<ParticleSystem>();

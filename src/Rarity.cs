@@ -10,6 +10,7 @@ public enum Rarity
     Achievement  = 4,
     IAP          = 5,
     Boss         = 6,
+    Tournament   = 7,
 }
 
 /// <summary>

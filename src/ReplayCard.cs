@@ -33,6 +33,8 @@ public partial class ReplayCard : MonoBehaviour
     /// </summary>
     public AnimationCurve movementEase;
     public float easeSpeed;
+    public Vector3 startPos;
+    public Vector3 endPos;
     public AnimationCurve viralityRatio;
 
     public AnimationCurve playIconAnimation;

@@ -1592,7 +1592,7 @@ public class ResourceManagerMono : SingletonBase<ResourceManagerMono>
             return ArenaForegroundLookUpTable[id];
         }
         // NONE is an expected "no foreground" value, so it returns null without an error log.
-        if (id == ArenaForeGroundID.NONE) return null;
+        if (id == ArenaForeGroundID.None) return null;
         Debug.LogError("couldn't find arena foreground with id " + id);
         return null;
     }
@@ -1635,7 +1635,7 @@ public class ResourceManagerMono : SingletonBase<ResourceManagerMono>
             {
                 ArenaPropID restrictedID = GetReplacementArenaPropID(id);
                 // Both spellings of the empty value are treated as "no replacement".
-                if (restrictedID == ArenaPropID.None || restrictedID == ArenaPropID.NONE)
+                if (restrictedID == ArenaPropID.None)
                 {
                     Debug.LogError("replacement arena prop not set for " + id);
                     return null;

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class RestoringObject : MonoBehaviour
 {
+	private Vector3 startPos;
+
 	//Start Position
 	private void Start()
 	{

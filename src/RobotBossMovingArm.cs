@@ -5,7 +5,10 @@ public partial class RobotBossMovingArm : MonoBehaviour
     private Transform   _transform;
     private bool        _isMoving;
     private float       _startTime;
+    private Vector3     _defaultPosition;
+    private Vector3     _movementAxis;
     public  float       frequence           = 1.0f;     // speed of movement
+    public  Vector2     movementArea;
 
     /// <summary>
     /// Turning on records the start time and current position as the centre of the sway, so motion

@@ -6,6 +6,7 @@ public partial class RotateAroundMovement : MonoBehaviour
 	public float speed = 5.0f;
     public bool randomizeDirection;
     public float startingRotation;
+    public Vector3 point;
 
     private Transform _transform;
 

@@ -18,6 +18,7 @@ public partial class SlideInEffect : MonoBehaviour
 
     private RectTransform myTransform;
     private float step;
+    private Vector3 targetPos;
     private bool targetPosReached;
 
     void Awake()

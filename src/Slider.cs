@@ -13,6 +13,7 @@ public class Slider : MonoBehaviour
 	public GameObject contentTextObj;
 	public GameObject descriptionTextObj;
 	public GameObject buttonObj;
+	public GameObject badge;
 	string content;
 	string description;
 	

@@ -22,6 +22,18 @@ public partial class SliderPanel : MonoBehaviour
 	public Sprite watchAdImageEnabled;
 
 	public UnityEngine.UI.Button viewReplayButton;
+
+	/// <summary>
+	/// Bar slots, worked out from the canvas height in Start: position0 lies below the lowest slot,
+	/// position1, position3 and position5 are the bottom, middle and top, and position2 and
+	/// position4 are halfway between them.
+	/// </summary>
+	public Vector3 position0;
+	public Vector3 position1;
+	public Vector3 position2;
+	public Vector3 position3;
+	public Vector3 position4;
+	public Vector3 position5;
 	
 	/// <summary>
 	/// Pending slides kept so HideBars can cancel those whose delay is not yet over.
@@ -84,6 +96,15 @@ public partial class SliderPanel : MonoBehaviour
 		BaseScene.GameStateChanged -= GameStateChanged;
 	}
 	
+	/// <summary>
+	/// Enables or disables the watch-ad button, showing the matching sprite on its image.
+	/// </summary>
+	public void ToggleWatchAdBar(bool isEnabled)
+	{
+		watchAdButton.interactable = isEnabled;
+		watchAdImage.sprite = isEnabled ? watchAdImageEnabled : watchAdImageDisabled;
+	}
+	
 	private void HideBars()
 	{
 		foreach (var a in actions)
@@ -127,6 +148,7 @@ public partial class SliderPanel : MonoBehaviour
 		private string animation;
 		private float delay;
 		private bool canceled;
+		private Vector3 position;
 		
 		public SlideAction(Slider target, string animation, float delay, Vector3 position)
 		{

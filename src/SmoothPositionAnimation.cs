@@ -12,6 +12,7 @@ public partial class SmoothPositionAnimation : MonoBehaviour {
 
 	private float _timer;
 	private RectTransform _rt;
+	private Vector3 _startPosition;
 
 	// Use this for initialization
 	void Start () {

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections;
+using Utils;
 
 public partial class SoundButton : Button, IBeginDragHandler, IEndDragHandler, IDragHandler
 {
@@ -12,10 +13,14 @@ public partial class SoundButton : Button, IBeginDragHandler, IEndDragHandler, I
     public GameObject postionHighlightToAnotherObj;
     public bool positionHighlightToButton = true;
     public GameObject buttonContent;
+    public Vector2 contentOffset;
+    public Vector2 onBtnDownHighlightOffset;
     private SelectionState _previousState;
     private float _downPressTime;
     private RectTransform _targetTransform;
     private RectTransform _highlightTransform;
+    private Vector2 _originalContentPosition;
+    private Vector2 _currentOffset;
 
     const bool DISABLE_HIGHLIGHTS = true;
 

@@ -9,7 +9,6 @@ using System.Text;
 using System.Net;
 using System.IO;
 using SimpleJSON;
-using Stores;
 using Utils;
 
 /// <summary>
@@ -34,7 +33,7 @@ public class SplashScreen : MonoBehaviour
     [SerializeField] private float MGSplashFadeInTime;
     [SerializeField] private float MGSplashShowTime;
 
-    public Slider ProgressBar;
+    public UnityEngine.UI.Slider ProgressBar;
 
 	private bool managersInitialized = false;
 

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class StaticMover : MonoBehaviour {
 
+	public Vector3 velocity;
+
 	Transform _transform;
 	
 	// Use this for initialization

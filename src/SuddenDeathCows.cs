@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using Sfs2X.Entities.Managers;
 using System;
-using Sfs2X.Core;
-using Sfs2X.Entities;
 
 /// <summary>
 /// Cow shower hazard: drops cows in bursts from above the screen, with a random spin on each cow.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using System.Collections.Generic;
-using fabrica.events;
 
 /// <summary>
 /// Lantern hazard: launches lanterns upward from below the screen every 0.5 s.

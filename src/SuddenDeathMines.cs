@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using Sfs2X.Entities.Managers;
 using System;
-using Sfs2X.Core;
-using Sfs2X.Entities;
 
 /// <summary>
 /// Mine shower: drops spinning mines from above the screen every 0.5 s.

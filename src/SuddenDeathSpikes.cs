@@ -12,6 +12,12 @@ public partial class SuddenDeathSpikes : MonoBehaviour, ISuddenDeath
     private float _ascentSpeed = 2f;
     private float _fastRetractSpeed = 25;
 
+    private Vector3 _downStep;
+    private Vector3 _upStep;
+    private Vector3 _fastRetractStep;
+    private Vector3 _lowestPosition;
+    private Vector3 _highestPosition;
+
     // Use this for initialization
     void Awake()
     {

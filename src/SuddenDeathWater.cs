@@ -29,6 +29,12 @@ public partial class SuddenDeathWater : MonoBehaviour, ISuddenDeath
 	protected float _ascentSpeed = 7f;
 	private float _fastRetractSpeed = -25f;
 
+	protected Vector3 _downStep;
+	protected Vector3 _upStep;
+	protected Vector3 _fastRetractStep;
+	protected Vector3 _lowestPosition;
+	protected Vector3 _highestPosition;
+
 	protected virtual void Awake()
 	{
 		string spritePrefix = "water";

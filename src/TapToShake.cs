@@ -6,6 +6,7 @@ public partial class TapToShake : MonoBehaviour
 {
     private Transform _transform;
     private bool _isShaking;
+    private Vector3 _originalPosition;
 
     private void Awake()
     {

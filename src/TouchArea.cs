@@ -102,5 +102,8 @@ public abstract partial class TouchArea : MonoBehaviour
 	}
 
 	public abstract void ScrollUpdate();
+	public abstract void TouchBegan(int id, Vector2 position);
+	public abstract void TouchMoved(int id, Vector2 position);
+	public abstract void TouchEnded(int id, Vector2 position);
 	public abstract void TouchCanceled(int id);
 }

@@ -19,7 +19,7 @@ public class TutorialText : MonoBehaviour
 				Utils.GameMode menuMode = MissionManager.Instance.Mission.GameMode;
 				switch (menuMode)
 				{
-				case Utils.GameMode.Battle:
+				case Utils.GameMode.Classic:
 					this.GetComponent<Text>().text = LocalizationManager.Instance.GetString("smash_opponents_head");
 					break;
 				case Utils.GameMode.Koth:
@@ -42,7 +42,7 @@ public class TutorialText : MonoBehaviour
 			Debug.Log("Game Mode: " + mode.ToString());
 			switch (mode)
 			{
-			case Utils.GameMode.Battle:
+			case Utils.GameMode.Classic:
 				this.GetComponent<Text>().text = LocalizationManager.Instance.GetString("smash_opponents_head");
 				break;
 			case Utils.GameMode.Koth:

@@ -5,6 +5,7 @@ public partial class UIAutoroller : MonoBehaviour {
 	public AnimationCurve move;
 	Coroutine animation;
 	RectTransform _transform;
+	Vector3 _originalPosition;
 	public bool moveVertically = true;
 	public float movementAmount = 64.0f;
 	public int elementAmount = 5;

@@ -23,6 +23,7 @@ public partial class UfoShip : NetworkBehaviour
     public PolygonCollider2D polyCollider;
 
     private bool _destroy;
+    [SyncVar] private Vector3 origo;
     [SyncVar] private bool _startLeft;
 
     private Transform _transform;

@@ -25,6 +25,8 @@ public partial class UfoShipHC : NetworkBehaviour
 	public PolygonCollider2D polyCollider;
 
     [SyncVar]
+    private Vector3 origo;
+    [SyncVar]
     private bool _startLeft;
     private Transform _transform;
     private bool _moveInSequenceFinished;

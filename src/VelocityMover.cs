@@ -12,6 +12,7 @@ public partial class VelocityMover : MonoBehaviour {
 
 	private Rigidbody2D rigidBody;
 	private float direction = 1;
+	private Vector3 startPosition;
 	
 	// Use this for initialization
 	void Start () {

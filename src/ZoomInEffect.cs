@@ -9,6 +9,7 @@ public partial class ZoomInEffect : MonoBehaviour {
     public float startScale;
     public float zoomSpeed;
 
+    private Vector3 step;
     private bool targetScaleReached;
     private Transform myTransform;
 

@@ -10,6 +10,7 @@ public partial class ZoomInText : MonoBehaviour
     public float maxOffset;
     private float timePassed;
     private Transform _transform;
+    private Vector3 origPos;
     private bool easingCompleted;
     private AnimationCurve _selectedScaleEasing;
 

@@ -3,6 +3,7 @@ using UnityEngine;
 
 public partial class iPhoneXMover : MonoBehaviour
 {
+    public Vector2 positionToMove;
  
     void Start()
 	{

@@ -30,6 +30,7 @@ namespace IapControllers
         [SerializeField] private string _IAPSKUString; //SKU identifier used for IAP purchasing
         [SerializeField] private GameObject _buttonPrefab; //Button prefab for the IAP
         [SerializeField, Header("Leave picture empty to use picture in prefab")] private Sprite _iapPicture; //Picture that IAP contains
+        [SerializeField] private Vector2 _iapPictureScale;
         [Header("Alternative coin picture for IAP bundles"), SerializeField] private Sprite _coinPicture;
         [SerializeField] private string _IAPDescription; //Description of the IAP
         [SerializeField] private string[] _IAPDescReplacementStrings;

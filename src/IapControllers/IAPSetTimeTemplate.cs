@@ -10,6 +10,8 @@ namespace IapControllers
         [SerializeField] private int _SetPriority;
         [SerializeField] private IAPContentInfo[] _iapContent;
         [SerializeField] private IAPContentInfo[] _FillContent;
+        [SerializeField] private Vector3[] _StartDates;
+        [SerializeField] private Vector3[] _EndDates;
 
         public string SetName
         {

@@ -12,6 +12,11 @@ namespace RaidBoss
 		
 		protected Coroutine ComponentCoroutine;
 		protected float duration = 1f;
+		/// <summary>
+		/// Positions a spawning component places its objects at, filled in the inspector.
+		/// </summary>
+		[SerializeField]
+		protected List<Vector2> SpawnLocations;
 
 		/// <summary>
 		/// Any value of zero or less means the component uses its own duration.

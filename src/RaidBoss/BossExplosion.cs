@@ -14,6 +14,8 @@ namespace RaidBoss
         [SerializeField]
         private float explosionSpawnRate = 0.25f;
         [SerializeField]
+        private Vector2 explosionSpawnArea;
+        [SerializeField]
         private GameObject smallExplosion;
         [HeaderAttribute("time from starting giant explosion to actually blowing up car")]
         [SerializeField]

@@ -12,6 +12,7 @@ namespace Serializer
         ChristmasStadium,
         DinosaursStadium,
         RobotsStadium,
-        SummerStadium
+        SummerStadium,
+        HardcoreStadium
     }
 }

@@ -250,7 +250,7 @@ namespace Serializer
         {
             coins += amount;
             PlayerDataManager.Instance.SaveGame();
-            if (reason != CoinSinkOrSource.initial)
+            if (reason != CoinSinkOrSource.InitialCoins)
             {
                 if (amount < 0)
                 {
@@ -297,7 +297,7 @@ namespace Serializer
             {
                 PlayerDataManager.TicketsChanged(amount);
             }
-            if (reason != EventCurrencySinkOrSource.initial)
+            if (reason != EventCurrencySinkOrSource.InitialEventCurrency)
             {
                 if (amount < 0)
                 {

@@ -18,5 +18,13 @@ namespace Serializer{
     
         [OptionalField]
         public bool everyplayOn = true;
+
+        /// <summary>
+        /// Address the settings menu's GDPR data request (retrieve or erase) is posted to.
+        /// </summary>
+        public static string GetRegulationsURL()
+        {
+            return "http://studio.example/regulations"; // chosen: placeholder on the studio's example domain
+        }
     }
 }

@@ -39,7 +39,8 @@ namespace Utils
     public enum CalendarType
     {
         SuperStar,
-        Event
+        Event,
+        Daily = SuperStar
     }
 
     public enum CoinRewardType
@@ -169,7 +170,8 @@ namespace Utils
         Multiplayer,
         Football,
         RaidBoss,
-        EventSoccer
+        EventSoccer,
+        LocalMultiplayer
     }
 
     public enum GameObjectProperties
@@ -208,7 +210,8 @@ namespace Utils
     public enum LevelCameraPosition
     {
         Top,
-        Motordrome
+        Motordrome,
+        Fixed
     }
 
     public enum LevelMirroringType
@@ -400,7 +403,8 @@ namespace Utils
         eventCalendarInfoPopup6,
         interstitialPopup,
         giveTicketsPopup,
-        raidBossWinPopup
+        raidBossWinPopup,
+        IxroMexCrossPromo
     }
 
     public enum RewardType
@@ -447,6 +451,7 @@ namespace Utils
         None,
         Achievement,
         SlotMachine,
-        IAP
+        IAP,
+        EventOnly
     }
 }

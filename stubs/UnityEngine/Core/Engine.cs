@@ -39,6 +39,9 @@ namespace UnityEngine
 		/// <summary>Registers an object that Resources.Load returns for the given path.</summary>
 		public static void RegisterResource(string path, Object obj) { Resources.s_Registered[path] = obj; }
 
+		/// <summary>Runs the action on the main thread at a later frame: how the outside SDKs' stand-ins answer their callers.</summary>
+		public static void NextFrame(Action action) { StandInPump.NextFrame(action); }
+
 		/// <summary>Runs frames of the given length until the given seconds of game time (unscaled) have passed or Application.Quit was called.</summary>
 		public static void Run(float seconds, float deltaTime = 1f / 60f)
 		{

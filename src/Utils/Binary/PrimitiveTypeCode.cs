@@ -1,0 +1,26 @@
+namespace Utils.Binary
+{
+    /// <summary>
+    /// Stored as one byte before or for a primitive value. 4 is unused. The numbers are fixed by the format.
+    /// </summary>
+    internal enum PrimitiveTypeCode : byte
+    {
+        Boolean = 1,
+        Byte = 2,
+        Char = 3,
+        Decimal = 5,
+        Double = 6,
+        Int16 = 7,
+        Int32 = 8,
+        Int64 = 9,
+        SByte = 10,
+        Single = 11,
+        TimeSpan = 12,
+        DateTime = 13,
+        UInt16 = 14,
+        UInt32 = 15,
+        UInt64 = 16,
+        Null = 17,
+        String = 18
+    }
+}
