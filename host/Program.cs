@@ -17,6 +17,8 @@ public static class Program
 		Engine.Run(seconds);
 		if (!Engine.QuitRequested) Application.Quit();
 		Console.WriteLine("Ran " + Time.frameCount + " frames, " + Time.unscaledTime.ToString("0.0", CultureInfo.InvariantCulture) + " s; scene: " + SceneManager.GetActiveScene().name);
+		// The player's process ends here, whatever worker threads the game left running.
+		Environment.Exit(0);
 		return 0;
 	}
 }

@@ -1,6 +1,7 @@
 // The scene table: for each scene of the build, the root objects and the game's own scripts it holds.
-// Only scripts that are in the build yet are placed; nothing is assigned that the inspector would assign.
+// Nothing is assigned that the inspector would assign: what the game doesn't find itself stays unassigned.
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public static class Scenes
 {
@@ -17,33 +18,60 @@ public static class Scenes
 	/// <summary>The managers placed in the scenes that use them straight away; each keeps its first instance across loads.</summary>
 	static void Managers()
 	{
-		new GameObject("LocalizationManager", typeof(LocalizationManager));
+		new GameObject("PlayerDataManager", typeof(PlayerDataManager));
+		new GameObject("GameManager", typeof(GameManager), typeof(NetworkConnector));
+		new GameObject("MatchSettings", typeof(MatchSettings));
+		new GameObject("MissionManager", typeof(MissionManager));
+		new GameObject("ResourceManagerMono", typeof(ResourceManagerMono));
 		new GameObject("AssetManager", typeof(AssetManager));
+		new GameObject("AudioManager", typeof(AudioSource), typeof(AudioSource), typeof(AudioManager));
+		new GameObject("LocalizationManager", typeof(LocalizationManager));
+		new GameObject("ContentManager", typeof(ContentManager));
+		new GameObject("AdsHelper", typeof(AdsHelper));
+		new GameObject("AnalyticsController", typeof(AnalyticsController));
+		new GameObject("RemoteSettingsManager", typeof(RemoteSettingsManager));
 		new GameObject("InputManager", typeof(InputManager));
 		new GameObject("UnityAdNetwork", typeof(UnityAdNetwork));
+		new GameObject("DebugTools", typeof(DebugToolsBehaviour));
+		new GameObject("EventSystem", typeof(EventSystem));
+	}
+
+	static GameObject Camera()
+	{
+		return new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
 	}
 
 	static void BuildSplash()
 	{
-		new GameObject("Main Camera") { tag = "MainCamera" };
+		Camera();
+		new GameObject("SplashScreen", typeof(SplashScreen));
 	}
 
 	static void BuildTutorial()
 	{
 		Managers();
-		new GameObject("Main Camera") { tag = "MainCamera" };
+		Camera();
+		new GameObject("TutorialScene", typeof(AudioSource), typeof(TutorialScene));
 	}
 
 	static void BuildMenu()
 	{
 		Managers();
-		new GameObject("Main Camera") { tag = "MainCamera" };
-		new GameObject("Canvas", typeof(RectTransform));
+		Camera();
+		new GameObject("NetworkManager", typeof(MyNetworkManager));
+		var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(MenuHandler)).transform;
+		foreach (System.Type t in new[] { typeof(MultiplayerInfoScreen), typeof(DADialogManager), typeof(TutorialSteps), typeof(PlayerLevel), typeof(BobbleheadController) })
+			new GameObject(t.Name, typeof(RectTransform), t).transform.SetParent(canvas, false);
+		new GameObject("BackgroundScene", typeof(BackgroundScene));
 	}
 
 	static void BuildGame()
 	{
-		new GameObject("Main Camera") { tag = "MainCamera" };
-		new GameObject("Canvas", typeof(RectTransform));
+		Camera().AddComponent<CameraResizer>();
+		new GameObject("Loader", typeof(Loader));
+		var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(GameUI)).transform;
+		foreach (System.Type t in new[] { typeof(HudUI), typeof(ClassicModeUI), typeof(KothModeUI), typeof(FootballModeUI), typeof(MissionModeUI), typeof(RaidBossUI), typeof(DailyChallengeUI), typeof(SliderPanel), typeof(ChooseMissionReward), typeof(GameOverOffer), typeof(GameOverPanel), typeof(InGameDebugMenu) })
+			new GameObject(t.Name, typeof(RectTransform), t).transform.SetParent(canvas, false);
+		new GameObject("EventSystem", typeof(EventSystem));
 	}
 }
