@@ -45,15 +45,20 @@ namespace Serializer
             var mission = new DailyChallenge();
 
             var formatter = new BinaryFormatter();
+            // Delegates can't be serialized on this runtime, so the copy is made without the
+            // template's instantiationAction, which is then run on the copy.
+            var action = instantiationAction;
+            instantiationAction = null;
             using (var stream = new MemoryStream())
             {
                 formatter.Serialize(stream, this);
                 stream.Position = 0;
                 mission = (DailyChallenge)formatter.Deserialize(stream);
             }
+            instantiationAction = action;
 
             if (mission == null) return null;
-            if (mission.instantiationAction != null) mission.instantiationAction(mission);
+            if (action != null) action(mission);
             mission.instantiationAction = null;
             return mission;
         }

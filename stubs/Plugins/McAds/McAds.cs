@@ -42,12 +42,11 @@ namespace Mc.Ads
 		public static void SetLoggingEnabled(bool enabled) { s_LoggingEnabled = enabled; }
 		public static void SetUserId(string userId) { Log("user id " + userId); }
 
-		/// <summary>Initialises MoPub; OnMoPubInitialized follows at a later frame (once).</summary>
+		/// <summary>Initialises MoPub; OnMoPubInitialized follows at a later frame, again on a repeated setup (a new app session in the same process).</summary>
 		public static void SetupMoPub(string adUnitId)
 		{
-			if (s_MoPubSetUp) { Log("MoPub already set up"); return; }
+			Log(s_MoPubSetUp ? "MoPub already set up" : "setting up MoPub");
 			s_MoPubSetUp = true;
-			Log("setting up MoPub");
 			Engine.NextFrame(() =>
 			{
 				MoPubInitialized = !string.IsNullOrEmpty(adUnitId);
@@ -56,12 +55,11 @@ namespace Mc.Ads
 			});
 		}
 
-		/// <summary>Initialises Tapjoy; OnTapJoyInitialized(success) follows at a later frame (once).</summary>
+		/// <summary>Initialises Tapjoy; OnTapJoyInitialized(success) follows at a later frame, again on a repeated setup.</summary>
 		public static void SetupTapjoy(string sdkKey)
 		{
-			if (s_TapjoySetUp) { Log("Tapjoy already set up"); return; }
+			Log(s_TapjoySetUp ? "Tapjoy already set up" : "setting up Tapjoy");
 			s_TapjoySetUp = true;
-			Log("setting up Tapjoy");
 			Engine.NextFrame(() =>
 			{
 				bool success = !string.IsNullOrEmpty(sdkKey);

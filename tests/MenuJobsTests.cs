@@ -1,0 +1,247 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Serializer;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuJobsTests : GameTest
+{
+	[Fact]
+	public void SettingsButtonsToggleThePrefsAndMuteTheMixer()
+	{
+		var mixer = new AudioMixer("Ambient", "FX");
+		Engine.RegisterResource("AudioMixer1", mixer);
+		Load(Scenes.Menu);
+		Engine.Run(1f);
+		Assert.Equal(1, PlayerPrefs.GetInt("MusicEnabled"));
+
+		Transform content = Ui<RectTransform>(null, "Content").transform;
+		Screen<SettingsMenu>(s =>
+		{
+			var prefab = Ui<RectTransform>(null, "SettingItem").gameObject;
+			Ui<Image>(Ui<Button>(prefab.transform, "Button").transform, "Image");
+			Ui<Text>(prefab.transform, "Text");
+			s.settingItemPrefab = prefab;
+			s.scrollViewContent = (RectTransform)content;
+			Set(s, "everyplayButton", new GameObject("Everyplay"));
+		});
+		Assert.Equal(3, content.childCount);
+
+		Click(content, 0);
+		Assert.Equal(0, PlayerPrefs.GetInt("MusicEnabled"));
+		Assert.Equal(-80f, Mixer(mixer, "ambientVol"));
+		Click(content, 0);
+		Assert.Equal(1, PlayerPrefs.GetInt("MusicEnabled"));
+		Assert.Equal(0f, Mixer(mixer, "ambientVol"));
+
+		Click(content, 1);
+		Assert.Equal(0, PlayerPrefs.GetInt("SoundFXEnabled"));
+		Assert.Equal(-80f, Mixer(mixer, "fxVol"));
+		Assert.Equal(-80f, Mixer(mixer, "carEngineVol"));
+
+		Click(content, 2);
+		Assert.Equal(0, PlayerPrefs.GetInt("RandomObjectsEnabled"));
+	}
+
+	[Fact]
+	public void KeysUnlockTheSelectedStadiumOnlyWhenThereAreEnough()
+	{
+		Content();
+		Load(Scenes.Menu);
+		PlayerDataObject data = PlayerDataManager.Instance.PlayerData;
+		GameObject card = PoolCard();
+		foreach (MissionPool pool in data.missionPools) Engine.RegisterResource(pool.scrollViewItemPrefabName, card);
+		MissionPoolRingView ring = null;
+		MissionPoolMenu menu = Screen<MissionPoolMenu>(m =>
+		{
+			m.titleText = Ui<Text>(m.transform, "Title");
+			m.playButton = Ui<Button>(m.transform, "Play");
+			m.playButtonMiddle = Ui<RectTransform>(m.transform, "PlayMiddle").gameObject;
+			m.unlockButton = Ui<Button>(m.transform, "Unlock");
+			m.unlockButtonMiddle = Ui<RectTransform>(m.transform, "UnlockMiddle").gameObject;
+			m.lockedInfo = Ui<RectTransform>(m.transform, "LockedInfo").gameObject;
+			m.unlockPriceLabel = Ui<Text>(m.transform, "Price");
+			m.unlockButtonPriceLabel = Ui<Text>(m.transform, "UnlockPrice");
+			m.ringView = ring = Ui<MissionPoolRingView>(m.transform, "Ring");
+		});
+		Engine.Frames(2);
+		data.keys = 4;
+		ring.CurrentItem = 3;
+		MissionPool aliens = ring.CurrentPool;
+		Assert.Equal(MissionPoolType.AliensStadium, aliens.id);
+		Assert.True(menu.lockedInfo.activeSelf);
+
+		menu.UnlockSelectedMissionPool();
+		Assert.Equal(4, data.keys);
+		Assert.False(aliens.lockOpened);
+
+		data.keys = 7;
+		ring.RefreshButtons(aliens);
+		Assert.True(menu.unlockButton.gameObject.activeSelf);
+		menu.UnlockSelectedMissionPool();
+
+		Assert.Equal(2, data.keys);
+		Assert.True(aliens.lockOpened);
+		Assert.True(menu.playButton.gameObject.activeSelf);
+		Assert.False(menu.unlockButton.gameObject.activeSelf);
+		Assert.False(ring.ObjectAtIndex(3, false).GetComponent<MissionPoolItem>().lockImage.gameObject.activeSelf);
+		PlayerDataManager.Instance.LoadGame();
+		Assert.Equal(2, PlayerDataManager.Instance.PlayerData.keys);
+		Assert.True(PlayerDataManager.Instance.PlayerData.missionPools.Cast<MissionPool>().Single(p => p.id == MissionPoolType.AliensStadium).lockOpened);
+	}
+
+	[Fact]
+	public void MissionIsCompletedOnClaimOnceItsConditionIsMet()
+	{
+		var template = Asset<MissionTemplate>();
+		Set(template, "_missionID", 101);
+		Set(template, "missionPoolType", MissionPoolType.ClassicStadium);
+		Set(template, "endConditions", new[] { new EndCondition(true, Utils.EndConditionType.CollectItems, 2) });
+		Content(template);
+		Load(Scenes.Menu);
+		MissionManager missions = MissionManager.Instance;
+		PlayerDataObject data = PlayerDataManager.Instance.PlayerData;
+		MissionPool classic = data.missionPools.Cast<MissionPool>().Single(p => p.id == MissionPoolType.ClassicStadium);
+		RuntimeMission mission = Assert.Single(classic.missions);
+		Assert.Equal(1, classic.missionsUnlocked);
+
+		missions.SetUp(mission);
+		missions.IncreaseConditionTypeBy(Utils.EndConditionType.CollectItems);
+		Assert.False(missions.IsCurrentlyComplete());
+		missions.IncreaseConditionTypeBy(Utils.EndConditionType.CollectItems);
+		Assert.True(missions.IsCurrentlyComplete());
+		Assert.Same(mission, missions.Mission);
+
+		missions.CompleteMission(true);
+		Assert.Null(missions.Mission);
+		Assert.Equal(Utils.MissionCompletionType.Completed, data.MissionSaves[101].MissionCompletionState);
+		Assert.Equal(1, data.statistics.MissionCompleted);
+		Assert.Equal(2, classic.missionsUnlocked);
+	}
+
+	[Fact]
+	public void WifiStartsBroadcastDiscoveryAndBackStopsIt()
+	{
+		Load(Scenes.Menu);
+		GameObject.Find("Canvas").GetComponent<MenuHandler>().coinCounterPrefab = new GameObject("CoinCounter");
+		var info = GameObject.Find("MultiplayerInfoScreen").GetComponent<MultiplayerInfoScreen>();
+		info.gameObject.SetActive(false);
+		info.mainText = Ui<Text>(info.transform, "Main");
+		info.subText = Ui<Text>(info.transform, "Sub");
+		var menu = Screen<ModeSelectionMenu2P>(m => { });
+
+		menu.OnClickWifi();
+		Engine.Run(2.5f);
+
+		Assert.True(info.gameObject.activeSelf);
+		Assert.Equal(Utils.GameMode.Multiplayer, GameManager.Instance.selectedGameMode);
+		Assert.True(NetworkTransport.IsBroadcastDiscoveryRunning());
+		Assert.False(NetworkConnector.gameFound);
+
+		info.OnBackClicked();
+		Engine.Frames(2);
+
+		Assert.False(NetworkTransport.IsBroadcastDiscoveryRunning());
+		Assert.False(NetworkTransport.IsStarted);
+		Assert.False(info.gameObject.activeSelf);
+		Assert.True(GameObject.Find("Canvas").GetComponent<MenuHandler>().coinCounterPrefab.activeSelf);
+	}
+
+	[Fact]
+	public void GameSceneGetsTheControllerOfTheModeAndBackReturnsToTheMenu()
+	{
+		Load(Scenes.Menu);
+		MatchSettings.Instance.gameMode = Utils.GameMode.Koth;
+		Load(Scenes.Game);
+
+		Assert.NotNull(GameObject.Find("SceneManager").GetComponent<KothScene>());
+
+		GameObject.Find("Canvas").GetComponent<GameUI>().OnClickBack();
+		Engine.Frames(2);
+		Assert.Equal(Scenes.Menu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+	}
+
+	/// <summary>The content asset the inspector gives ResourceManagerMono: a stadium layout per pool, holding the given missions.</summary>
+	static void Content(params MissionTemplate[] missions)
+	{
+		var content = Asset<ContentInfoReferences>();
+		Set(content, "_stadiumLayouts", Enum.GetValues(typeof(MissionPoolType)).Cast<MissionPoolType>().Select(type =>
+		{
+			var layout = Asset<MissionLayout>();
+			Set(layout, "_stadiumType", type);
+			Set(layout, "_missions", missions.Where(m => m.MissionPoolType == type).ToArray());
+			return layout;
+		}).ToArray());
+		var go = new GameObject("ResourceManagerMono");
+		go.SetActive(false);
+		Set(go.AddComponent<ResourceManagerMono>(), "_contentInfoReferencesAsset", content);
+		go.SetActive(true);
+	}
+
+	/// <summary>An asset as the editor saves it: arrays empty, not null.</summary>
+	static T Asset<T>() where T : ScriptableObject
+	{
+		T asset = ScriptableObject.CreateInstance<T>();
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			if (f.FieldType.IsArray && f.GetValue(asset) == null) f.SetValue(asset, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+		return asset;
+	}
+
+	static GameObject PoolCard()
+	{
+		var card = new GameObject("PoolCard", typeof(RectTransform));
+		card.SetActive(false);
+		var item = card.AddComponent<MissionPoolItem>();
+		Transform content = Ui<RectTransform>(card.transform, "Content");
+		Ui<Image>(content, "Image");
+		Ui<Image>(content, "ScreenBG");
+		item.lockImage = Ui<Image>(content, "Lock");
+		item.completedMissionsText = Ui<Text>(content, "Completed");
+		item.bgSprites = new Sprite[1];
+		return card;
+	}
+
+	static float Mixer(AudioMixer mixer, string name)
+	{
+		Assert.True(mixer.GetFloat(name, out float value));
+		return value;
+	}
+
+	static void Click(Transform content, int index)
+	{
+		content.GetChild(index).Find("Button").GetComponent<Button>().onClick.Invoke();
+	}
+
+	/// <summary>A menu screen under the scene's Canvas, with its inspector fields set before it wakes.</summary>
+	static T Screen<T>(Action<T> inspector) where T : MenuScreenBase
+	{
+		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+		go.SetActive(false);
+		go.transform.SetParent(GameObject.Find("Canvas").transform, false);
+		T screen = go.AddComponent<T>();
+		inspector(screen);
+		go.SetActive(true);
+		return screen;
+	}
+
+	static T Ui<T>(Transform parent, string name) where T : Component
+	{
+		var go = new GameObject(name, typeof(RectTransform));
+		if (parent != null) go.transform.SetParent(parent, false);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+}

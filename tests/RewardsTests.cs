@@ -1,0 +1,277 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Serializer;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.UI;
+using Utils;
+using Xunit;
+
+public class RewardsTests : GameTest
+{
+	static PlayerDataObject Data { get { return PlayerDataManager.Instance.PlayerData; } }
+
+	[Fact]
+	public void PrizeMachineRollChargesCoinsAndGivesTheForcedPrizeThenTheWeightedDuplicateAsBolts()
+	{
+		StartMenu(Car(19, Rarity.Rare, UnlockedBy.SlotMachine));
+		Data.coins = 1000;
+		PrizeMachineMenu menu = PrizeMachine(1, 19);
+		Button roll = GameObject.Find("RollButton").GetComponent<Button>();
+
+		roll.onClick.Invoke();
+		Assert.Equal(500, Data.coins);
+		Assert.Equal(1, Data.prizeMachineRolls);
+		Assert.Contains(19, Data.openCarIds);
+
+		menu.gameObject.SetActive(false);
+		menu.gameObject.SetActive(true);
+		int bolts = Data.bolts;
+		roll.onClick.Invoke();
+		Assert.Equal(0, Data.coins);
+		Assert.Equal(2, Data.prizeMachineRolls);
+		Assert.Equal(bolts + RewardValues.GetDuplicateBoltReward(Rarity.Rare), Data.bolts);
+
+		menu.gameObject.SetActive(false);
+		menu.gameObject.SetActive(true);
+		roll.onClick.Invoke();
+		Assert.Equal(0, Data.coins);
+		Assert.Equal(2, Data.prizeMachineRolls);
+	}
+
+	[Fact]
+	public void DailyRewardCountsConsecutiveDaysPaysCoinsAndAnItemOnTheFifthDay()
+	{
+		StartMenu();
+		Restart();
+		StartMenu(Helmet(60, Rarity.Legendary, UnlockedBy.SlotMachine));
+		Assert.False(PlayerDataManager.Instance.FirstRun);
+		MenuHandler handler = UnityEngine.Object.FindObjectOfType<MenuHandler>();
+		handler.dailyRewardPopUpPrefab = DailyRewardPopupPrefab();
+		DailyReward reward = PlayerDataManager.Instance.GetDailyRewardObject();
+		DateTime day1 = new DateTime(2024, 3, 4, 10, 0, 0);
+
+		SetNow(day1);
+		DailyRewardPopup popup = reward.TryGetDailyRewardPopup(handler.GetDailyRewardPopup());
+		Assert.NotNull(popup);
+		Assert.Equal(1, reward.consecutiveDays);
+		Assert.Equal(day1.Date.AddDays(1), reward.nextRewardTime);
+		int coins = Data.coins;
+		handler.ShowPopup(popup);
+		Engine.Run(1f);
+		Assert.Equal(coins + 100, Data.coins);
+		popup.Hide();
+
+		SetNow(day1.AddHours(12));
+		Assert.Null(reward.TryGetDailyRewardPopup(handler.GetDailyRewardPopup()));
+		for (int day = 2; day <= 5; day++)
+		{
+			SetNow(day1.AddDays(day - 1));
+			popup = reward.TryGetDailyRewardPopup(handler.GetDailyRewardPopup());
+			Assert.NotNull(popup);
+			Assert.Equal(day, reward.consecutiveDays);
+		}
+		handler.ShowPopup(popup);
+		Engine.Run(1f);
+		Assert.Contains(60, Data.openHelmetIds);
+
+		SetNow(day1.AddDays(6));
+		Assert.NotNull(reward.TryGetDailyRewardPopup(handler.GetDailyRewardPopup()));
+		Assert.Equal(1, reward.consecutiveDays);
+	}
+
+	[Fact]
+	public void DailyChallengeIsGeneratedForTheDayAndCompletedByTheStatistics()
+	{
+		StartMenu(Helmet(60, Rarity.Legendary, UnlockedBy.SlotMachine), Helmet(61, Rarity.Legendary, UnlockedBy.SlotMachine));
+		DateTime today = new DateTime(2024, 3, 4, 10, 0, 0);
+		SetNow(today);
+		GameManager.Instance.AddItemToPlayersCollection(ItemType.Helmet, 60);
+		GameManager.Instance.AddItemToPlayersCollection(ItemType.Helmet, 61);
+		Assert.Equal(1, GameManager.Instance.PlayerLevel);
+
+		GameManager.Instance.UpdateDailyChallenge();
+		DailyChallenge challenge = Data.dailyChallenge;
+		Assert.Equal("crash_x_helmets", challenge.descriptionKey);
+		Assert.Equal(10, challenge.requirement);
+		Assert.Equal(today.Date.AddDays(1), challenge.deadline);
+
+		MatchSettings.Instance.p2AIOn = true;
+		Data.statistics.HelmetSmashed += 4;
+		Assert.Equal(4, challenge.status);
+		Assert.Empty(Data.pendingAchievementPopups);
+		Data.statistics.HelmetSmashed += 7;
+		Assert.Equal(new object[] { challenge }, Data.pendingAchievementPopups.ToArray());
+		Assert.Equal(1, Data.statistics.DailyChallengesCompleted);
+		Assert.Equal(new[] { challenge.IdKey() }, Data.completedDailyChallenges);
+
+		GameManager.Instance.UpdateDailyChallenge();
+		Assert.Same(challenge, Data.dailyChallenge);
+		SetNow(today.AddDays(1));
+		GameManager.Instance.UpdateDailyChallenge();
+		Assert.Equal("win_x_matches_in_classic", Data.dailyChallenge.descriptionKey);
+		Assert.Equal(2, Data.dailyChallenge.requirement);
+	}
+
+	[Fact]
+	public void AchievementsReportProgressAndUnlockItemsWhoseConditionIsMet()
+	{
+		StartMenu(Helmet(153, Rarity.Achievement, UnlockedBy.Achievement), Helmet(52, Rarity.Achievement, UnlockedBy.Achievement));
+		GameManager.Instance.AchievementManager.Initialize();
+		Engine.Frames(1);
+
+		Data.statistics.MissionCompleted = 20;
+		GameManager.Instance.GiveRewards(new[] { new Reward(RewardType.BossAchievement, 3) }, true);
+		Data.statistics.SuperStarMissionCompleted = 25;
+		List<StaticDataObjects.AchievementCondition> unlocked = GameManager.Instance.UnlockItems(ItemType.Helmet);
+
+		IAchievement[] reported = null;
+		Social.LoadAchievements(a => reported = a);
+		Engine.Frames(1);
+		Assert.Equal(100.0, Progress(reported, "YOUR_ACHIEVEMENT_ID_08"));
+		Assert.Equal(40.0, Progress(reported, "YOUR_ACHIEVEMENT_ID_09"));
+		Assert.Equal(20.0, Progress(reported, "YOUR_ACHIEVEMENT_ID_10"));
+		Assert.Equal(100.0, Progress(reported, "YOUR_ACHIEVEMENT_ID_35"));
+		Assert.Null(Progress(reported, "YOUR_ACHIEVEMENT_ID_34"));
+		Assert.Equal(153, Assert.Single(unlocked).itemToBeUnlockedID);
+		Assert.Contains(153, Data.openHelmetIds);
+		Assert.DoesNotContain(52, Data.openHelmetIds);
+	}
+
+	static double? Progress(IAchievement[] reported, string id)
+	{
+		IAchievement a = reported.FirstOrDefault(r => r.id == id);
+		return a == null ? (double?)null : a.percentCompleted;
+	}
+
+	/// <summary>Starts the app on the menu with the given content as the inspector's ContentInfoReferences asset, past GameManager.Start.</summary>
+	static void StartMenu(params ContentInfoScriptable[] items)
+	{
+		DAThemeTemplate theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
+		theme.name = theme.themeName = "default_theme";
+		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
+		Load(Scenes.Menu, 1);
+		ContentInfoReferences refs = ScriptableObject.CreateInstance<ContentInfoReferences>();
+		Set(refs, "_carContentInfoEntries", items.Where(i => i.ItemType == ItemType.Car).ToArray());
+		Set(refs, "_helmetContentInfoEntries", items.Where(i => i.ItemType == ItemType.Helmet).ToArray());
+		Set(refs, "_arenaContentInfoEntries", items.Where(i => i.ItemType == ItemType.Level).ToArray());
+		Set(ResourceManagerMono.Instance, "_contentInfoReferencesAsset", refs);
+		Engine.Run(1f);
+	}
+
+	/// <summary>Quits the app: the next StartMenu is a later launch on the same saved profile.</summary>
+	static void Restart()
+	{
+		Engine.Reset();
+		Scenes.Register();
+	}
+
+	/// <summary>"Now" as the game's TimeManager derives it without a fresh NTP answer: the saved network time reference plus the uptime since.</summary>
+	static void SetNow(DateTime now)
+	{
+		Data.networkDateTimeReference = now;
+		Data.processorTimeReference = Environment.TickCount & int.MaxValue;
+	}
+
+	static ContentInfoScriptable Helmet(int id, Rarity rarity, UnlockedBy by) { return Item<HelmetContentInfoScriptable>(ItemType.Helmet, id, rarity, by); }
+
+	static ContentInfoScriptable Car(int id, Rarity rarity, UnlockedBy by)
+	{
+		GameObject prefab = new GameObject("Car" + id);
+		prefab.SetActive(false);
+		prefab.AddComponent<CarBehavior>().rarity = rarity;
+		ContentInfoScriptable car = Item<CarContentInfoScriptable>(ItemType.Car, id, rarity, by);
+		Set(car, "_prefab", prefab);
+		return car;
+	}
+
+	static T Item<T>(ItemType type, int id, Rarity rarity, UnlockedBy by) where T : ContentInfoScriptable
+	{
+		T item = ScriptableObject.CreateInstance<T>();
+		Set(item, "_itemType", type);
+		Set(item, "_id", id);
+		Set(item, "_rarity", rarity);
+		Set(item, "_gameAvailibility", by);
+		Set(item, "_nameKey", "item_" + id);
+		return item;
+	}
+
+	/// <summary>The prize machine screen under the menu canvas, with what its inspector holds: the machine prefab, the camera, the buttons and a forced reward.</summary>
+	static PrizeMachineMenu PrizeMachine(int forcedRoll, int forcedCarId)
+	{
+		GameObject go = new GameObject("PrizeMachineMenu", typeof(RectTransform));
+		go.SetActive(false);
+		go.transform.SetParent(UnityEngine.Object.FindObjectOfType<MenuHandler>().transform, false);
+		PrizeMachineMenu menu = go.AddComponent<PrizeMachineMenu>();
+		new GameObject("PrizeMachineCamera", typeof(Camera), typeof(CameraResizer), typeof(CameraMover));
+		GameObject assets = new GameObject("Assets");
+		assets.SetActive(false);
+		GameObject machine = Child(assets, "PrizeMachine");
+		Child(machine, "SpawnPoint");
+		Child(Child(machine, "RollButton", typeof(Button)), "hilight");
+		Child(machine, "3XChangeBubble");
+		Child(machine, "Canvas", typeof(Canvas));
+		menu.prizeMachinePrefab = machine;
+		menu.DebugMenu = Child(go, "DebugMenu");
+		menu.backButtonUI = Child(go, "Back", typeof(Button)).GetComponent<Button>();
+		menu.IAPButtonUI = Child(go, "Iap", typeof(Button)).GetComponent<Button>();
+		Set(menu, "_adButton", Child(go, "Ad", typeof(Button)).GetComponent<Button>());
+		Type forcedType = typeof(PrizeMachineMenu).GetNestedType("ForcedReward", BindingFlags.NonPublic);
+		object forced = Activator.CreateInstance(forcedType);
+		Set(forced, "roll", forcedRoll);
+		Set(forced, "itemType", ItemType.Car);
+		Set(forced, "id", forcedCarId);
+		Array forcedRewards = Array.CreateInstance(forcedType, 1);
+		forcedRewards.SetValue(forced, 0);
+		Set(menu, "forcedRewards", forcedRewards);
+		go.SetActive(true);
+		return menu;
+	}
+
+	/// <summary>The daily reward popup prefab: the day strips (Day1-Day5 with their images and labels), lights, sparkles and buttons its code looks up.</summary>
+	static GameObject DailyRewardPopupPrefab()
+	{
+		GameObject assets = new GameObject("Assets");
+		assets.SetActive(false);
+		GameObject root = Child(assets, "DailyRewardPopup");
+		DailyRewardPopup popup = root.AddComponent<DailyRewardPopup>();
+		popup.closeButton = Child(root, "Close");
+		popup.spinButton = Child(root, "Spin");
+		popup.exclamationBubble = Child(root, "Bubble");
+		popup.timeUntilRewardObj = Child(root, "Timer");
+		Child(popup.timeUntilRewardObj, "Label", typeof(Text));
+		popup.spinLights = Enumerable.Range(0, 5).Select(i => Child(root, "Light" + i)).ToArray();
+		popup.sparkles = Enumerable.Range(0, 5).Select(i => Child(root, "Sparkle" + i, typeof(ParticleSystem)).GetComponent<ParticleSystem>()).ToArray();
+		GameObject[] panels = { Child(root, "First", typeof(RectTransform), typeof(Animator)), Child(root, "Next", typeof(RectTransform), typeof(Animator)), Child(root, "NextAnimated", typeof(RectTransform), typeof(Animator)) };
+		foreach (GameObject panel in panels)
+			for (int i = 1; i <= 5; i++)
+			{
+				GameObject day = Child(panel, "Day" + i);
+				foreach (string image in new[] { "BaseImage", "Glow", "CheckMark" }) Child(day, image, typeof(Image));
+				foreach (string label in new[] { "DayLabel", "RewardLabel" }) Child(day, label, typeof(Text));
+			}
+		popup.firstSetOfDaysPanel = panels[0];
+		popup.nextSetOfDaysPanel = panels[1];
+		popup.nextSetOfDaysAnimatedPanel = panels[2];
+		return root;
+	}
+
+	static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject go = new GameObject(name, components);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+}

@@ -1,0 +1,72 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class StartupTests : GameTest
+{
+	[Fact]
+	public void NewPlayerGoesFromSplashToTutorial()
+	{
+		SceneManager.sceneLoaded += FillSplash;
+		Load(Scenes.Splash, 1);
+		Engine.Run(15f);
+
+		Assert.Equal(Scenes.Tutorial, SceneManager.GetActiveScene().name);
+		Assert.NotNull(SingletonBase<GameManager>.Instance);
+		Assert.NotNull(SingletonBase<PlayerDataManager>.Instance.PlayerData);
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "gamedatau")));
+		Assert.False(PlayerPrefs.HasKey("countryCode"));
+	}
+
+	[Fact]
+	public void SaveFileWithoutTutorialKeysGoesToMenu()
+	{
+		using (var file = File.Create(Path.Combine(Application.persistentDataPath, "gamedatau")))
+			new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, new Serializer.PlayerDataObject());
+		SceneManager.sceneLoaded += FillSplash;
+		Load(Scenes.Splash, 1);
+		Engine.Run(15f);
+
+		Assert.Equal(Scenes.Menu, SceneManager.GetActiveScene().name);
+		Assert.Equal(1, PlayerPrefs.GetInt("tutorialCompleted"));
+		Assert.False(SingletonBase<PlayerDataManager>.Instance.FirstRun);
+	}
+
+	[Fact]
+	public void LastTutorialStepEndsTutorialAndSchedulesReminders()
+	{
+		PlayerPrefs.SetInt("tutorialStep", (int)TutorialSteps.Steps.DailyChallenge);
+		SceneManager.sceneLoaded += (scene, mode) => new GameObject("Dimmer", typeof(RectTransform), typeof(Image), typeof(HighlightDimmer));
+		Load(Scenes.Menu, 5);
+
+		Assert.Equal(1, PlayerPrefs.GetInt("tutorialCompleted"));
+		Assert.Null(TutorialSteps.CurrentStep);
+		int last = PlayerPrefs.GetInt("notificationcount");
+		Assert.Equal(4, last);
+		var days = new System.Collections.Generic.List<double>();
+		for (int id = last - 3; id <= last; id++)
+			days.Add(System.Math.Round((LocalNotificationAndroid.scheduled[id].fireTime - System.DateTime.Now).TotalDays));
+		Assert.Equal(new double[] { 1, 3, 7, 14 }, days);
+	}
+
+	static void FillSplash(Scene scene, LoadSceneMode mode)
+	{
+		var splash = Object.FindObjectOfType<SplashScreen>();
+		if (splash == null) return;
+		foreach (string f in new[] { "_DASplashimage", "_DASplashimageIPad", "_MGSplashimage" })
+			Set(splash, f, new GameObject(f, typeof(RectTransform), typeof(Image)).GetComponent<Image>());
+		foreach (string f in new[] { "_DASplashFadeOutEasing", "_MGFadeInEasing", "_MGSplashFadeOutEasing" })
+			Set(splash, f, AnimationCurve.Linear(0f, 0f, 1f, 1f));
+		foreach (string f in new[] { "_DASplashFadeOutDuration", "_MGSplashFadeInDuration", "_MGSplashFadeOutDuration", "MGSplashFadeInTime", "MGSplashShowTime" })
+			Set(splash, f, 0.5f);
+		splash.ProgressBar = new GameObject("ProgressBar", typeof(RectTransform), typeof(UnityEngine.UI.Slider)).GetComponent<UnityEngine.UI.Slider>();
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+	}
+}
