@@ -51,7 +51,7 @@ public static class Scenes
 	{
 		Managers();
 		Camera();
-		new GameObject("TutorialScene", typeof(AudioSource), typeof(TutorialScene));
+		new GameObject(Loader.SCENE_MANAGER_NAME, typeof(AudioSource), typeof(TutorialScene));
 	}
 
 	static void BuildMenu()
@@ -62,7 +62,7 @@ public static class Scenes
 		var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(MenuHandler)).transform;
 		foreach (System.Type t in new[] { typeof(MultiplayerInfoScreen), typeof(DADialogManager), typeof(TutorialSteps), typeof(PlayerLevel), typeof(BobbleheadController) })
 			new GameObject(t.Name, typeof(RectTransform), t).transform.SetParent(canvas, false);
-		new GameObject("BackgroundScene", typeof(BackgroundScene));
+		new GameObject(Loader.SCENE_MANAGER_NAME, typeof(BackgroundScene));
 	}
 
 	static void BuildGame()

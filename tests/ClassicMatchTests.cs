@@ -1,0 +1,309 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Serializer;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Utils;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class ClassicMatchTests : GameTest
+{
+	static PlayerDataObject Data { get { return PlayerDataManager.Instance.PlayerData; } }
+	static GameObject _assets;
+	ModeSelectionMenu _modes;
+	ModeSelectionMenu2P _modes2P;
+	CarSelectionMenu _cars;
+
+	[Fact]
+	public void ClassicMatchAgainstTheAiPaysTheWinTwiceWithTheGoldenHelmetAndCountsTheStatistics()
+	{
+		StartMenu(6, 999);
+		Assert.Equal("crash_x_helmets", Data.dailyChallenge.descriptionKey);
+		Data.statistics.GamesPlayed1PScore = 5;
+		int coins = Data.coins;
+		_modes.OnClickClassic1P();
+		Transitioned(_modes, _cars);
+		_cars.OnClickPlay();
+		ClassicScene scene = StartGame();
+		int nemesis = scene.cars.Single(c => c.GetPlayer() == 2).id;
+		foreach (int loser in new[] { 1, 2, 2, 2, 2, 2 }) Smash(scene, loser);
+
+		Assert.Equal(coins + 50, Data.coins);
+		Statistics stats = Data.statistics;
+		Assert.Equal(new[] { 6, 1, 0, 6 }, new[] { stats.GamesPlayed1PScore, stats.GamesWon1PScore, stats.FlawlessVictories, stats.HelmetSmashed });
+		Assert.Equal(1, stats.deadliestNemesisDict[nemesis]);
+		Assert.Equal(5, Data.gameDifficulty);
+		Assert.Equal(6, Data.dailyChallenge.status);
+		PlayerDataManager.Instance.LoadGame();
+		Assert.Equal(coins + 50, Data.coins);
+		Assert.Equal(6, Data.statistics.GamesPlayed1PScore);
+	}
+
+	[Fact]
+	public void LocalTwoPlayerMatchPaysFiveCoinsAndCountsTheTwoPlayerGame()
+	{
+		StartMenu();
+		int coins = Data.coins;
+		_modes.OnClickClassic2P();
+		Transitioned(_modes, _modes2P);
+		_modes2P.OnClickLocal();
+		Transitioned(_modes2P, _cars);
+		_cars.OnClickPlay();
+		ClassicScene scene = StartGame();
+		Assert.All(scene.cars, c => Assert.False(c.AIControlled));
+		foreach (int loser in new[] { 2, 1, 1, 1, 1, 1 }) Smash(scene, loser);
+
+		Assert.Equal(coins + 5, Data.coins);
+		Assert.Equal(1, Data.statistics.GamesPlayed2PScore);
+		Assert.Equal(0, Data.statistics.GamesPlayed1PScore);
+		Assert.Equal(0, Data.gameDifficulty);
+	}
+
+	/// <summary>The game scene that the menu loaded, its match started from the tutorial view's button.</summary>
+	static ClassicScene StartGame()
+	{
+		Engine.Frames(3);
+		Assert.Equal(Scenes.Game, SceneManager.GetActiveScene().name);
+		GameObject.Find("Canvas").GetComponent<GameUI>().OnTutorialButtonClick();
+		Engine.Frames(2);
+		return GameObject.Find("SceneManager").GetComponent<ClassicScene>();
+	}
+
+	/// <summary>What the physics reports when the other car's body hits the given player's helmet; then the round's end and the next round.</summary>
+	static void Smash(ClassicScene scene, int player)
+	{
+		CarBehavior victim = scene.cars.Single(c => c.GetPlayer() == player), other = scene.cars.Single(c => c.GetPlayer() != player);
+		var collision = new Collision2D(other.Body.GetComponent<Collider2D>(), victim.Helmet.GetComponent<Collider2D>());
+		typeof(HelmetBehavior).GetMethod("OnCollisionEnter2D", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(victim.Helmet.GetComponent<HelmetBehavior>(), new object[] { collision });
+		Engine.Run(scene.newRoundDelay + 0.5f);
+	}
+
+	/// <summary>The animation events at the end of a screen change.</summary>
+	static void Transitioned(MenuScreenBase from, MenuScreenBase to)
+	{
+		typeof(MenuScreenBase).GetMethod("InTransitionFinished", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(to, null);
+		from.OutTransitionFinished();
+	}
+
+	/// <summary>Starts the menu on the mode selection screen, with the other screens and the content the inspector holds (cars 2-7, 15, 19; helmets 1-6, 999; arenas 1-5), the player owning the given helmets too.</summary>
+	void StartMenu(params int[] ownedHelmets)
+	{
+		PlayerPrefs.SetInt("tutorialCompleted", 1);
+		DAThemeTemplate theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
+		theme.themeName = "default_theme";
+		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
+		Engine.RegisterResource("AudioMixer1", new AudioMixer("Ambient", "FX", "CarEngine"));
+		_assets = new GameObject("Assets");
+		_assets.SetActive(false);
+		Object.DontDestroyOnLoad(_assets);
+		Engine.RegisterResource("Scene/BgScreen", BgScreen());
+		Engine.RegisterResource("Effects/TyreDust", Child(_assets, "TyreDust", typeof(ParticleSystem)));
+		ContentInfoReferences refs = ScriptableObject.CreateInstance<ContentInfoReferences>();
+		Set(refs, "_carContentInfoEntries", new[] { 2, 3, 4, 5, 6, 7, 15, 19 }.Select(id => Item<CarContentInfoScriptable>(ItemType.Car, id, CarPrefab(id))).ToArray());
+		GameObject helmet = Child(_assets, "Helmet", typeof(SpriteRenderer));
+		Set(refs, "_helmetContentInfoEntries", Enumerable.Range(1, 6).Append(999).Select(id => Item<HelmetContentInfoScriptable>(ItemType.Helmet, id, helmet)).ToArray());
+		Set(refs, "_arenaContentInfoEntries", Enumerable.Range(1, 5).Select(id => Item<ArenaContentInfoScriptable>(ItemType.Level, id, ArenaPrefab(id))).ToArray());
+		Set(refs, "_arenaBackgroundEntries", new[] { Background() });
+		Set(refs, "_arenaElementInfos", new[] { Element(ArenaElementID.LeftSpikeWall), Element(ArenaElementID.RightSpikeWall) });
+		Set(refs, "_stadiumLayouts", ((MissionPoolType[])Enum.GetValues(typeof(MissionPoolType))).Select(type =>
+		{
+			MissionLayout layout = ScriptableObject.CreateInstance<MissionLayout>();
+			Set(layout, "_stadiumType", type);
+			Set(layout, "_missions", new MissionTemplate[0]);
+			return layout;
+		}).ToArray());
+		SceneManager.sceneLoaded += (s, mode) =>
+		{
+			Set(ResourceManagerMono.Instance, "_contentInfoReferencesAsset", refs);
+			if (s.name != Scenes.Menu) return;
+			MenuHandler handler = Object.FindObjectOfType<MenuHandler>();
+			handler.modeSelectionMenuObj = (_modes = Screen<ModeSelectionMenu>(handler, m => Fill(m, typeof(SoundButton), typeof(Text)))).gameObject;
+			handler.modeSelection2PMenuObj = (_modes2P = Screen<ModeSelectionMenu2P>(handler, m => { })).gameObject;
+			handler.carSelectionMenuObj = (_cars = Screen<CarSelectionMenu>(handler, CarSelectionInspector)).gameObject;
+			GameManager.Instance.initialMenuOrder.Add(Menus.ModeSelection);
+		};
+		var build = (Action)Delegate.CreateDelegate(typeof(Action), typeof(Scenes).GetMethod("BuildGame", BindingFlags.NonPublic | BindingFlags.Static));
+		Engine.RegisterScene(3, Scenes.Game, () => { build(); GameInspector(); });
+		Load(Scenes.Menu);
+		foreach (int id in ownedHelmets) GameManager.Instance.AddItemToPlayersCollection(ItemType.Helmet, id);
+		Engine.Run(1f);
+	}
+
+	/// <summary>What the Game scene's inspector holds: the loader's effects, the UI panels and what they show.</summary>
+	static void GameInspector()
+	{
+		Loader loader = Object.FindObjectOfType<Loader>();
+		loader.helmetHitEffect = Child(_assets, "HitEffect", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		loader.victoryStarPrefab = Child(_assets, "VictoryStar");
+		GameUI ui = Object.FindObjectOfType<GameUI>();
+		ClassicModeUI classic = Object.FindObjectOfType<ClassicModeUI>();
+		classic._gameOverOffer = Object.FindObjectOfType<GameOverOffer>();
+		ui.panelClassicModeUI = classic.gameObject;
+		ui.panelKothModeUI = Object.FindObjectOfType<KothModeUI>().gameObject;
+		ui.panelMissionModeUI = Object.FindObjectOfType<MissionModeUI>().gameObject;
+		ui.panelDailyChallengeUI = Object.FindObjectOfType<DailyChallengeUI>().gameObject;
+		ui.panelRaidBossUI = Object.FindObjectOfType<RaidBossUI>().gameObject;
+		ui.panelSliders = Object.FindObjectOfType<SliderPanel>().gameObject;
+		ui.panelGameOverMenu = Object.FindObjectOfType<GameOverPanel>().gameObject;
+		Fill(ui);
+		foreach (Type t in new[] { typeof(FootballModeUI), typeof(MissionModeUI), typeof(ChooseMissionReward), typeof(GameOverOffer) })
+			((Component)Object.FindObjectOfType(t)).gameObject.SetActive(false);
+		GameOverPanel gameOver = ui.panelGameOverMenu.GetComponent<GameOverPanel>();
+		Fill(gameOver, typeof(Text));
+		Child(gameOver.buttonPanelObj, "Setup");
+		classic.gameObject.AddComponent<Animator>();
+		classic.sliderPanel = ui.panelSliders;
+		Child(classic.gameObject, "P1GrayStars", typeof(RectTransform));
+		Child(classic.gameObject, "P2GrayStars", typeof(RectTransform));
+		Fill(classic, typeof(Text), typeof(Animator));
+		Fill(ui.panelSliders.GetComponent<SliderPanel>(), typeof(CanvasGroup), typeof(Animator));
+		Fill(Object.FindObjectOfType<HudUI>(), typeof(Text));
+		DailyChallengeUI daily = Object.FindObjectOfType<DailyChallengeUI>();
+		Fill(daily, typeof(Text));
+		daily.extraPopup = null; // optional: this scene has none
+	}
+
+	/// <summary>The inspector's references of a script that nothing else sets: a child per object (with the given components), empty lists.</summary>
+	static void Fill(MonoBehaviour script, params Type[] components)
+	{
+		Type[] ui = components.Prepend(typeof(RectTransform)).ToArray();
+		for (Type t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				object value = f.GetValue(script);
+				if (value != null && !(value is Array a && a.Length == 0) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector)) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+				if (f.FieldType == typeof(GameObject)) f.SetValue(script, Child(script.gameObject, f.Name, ui));
+				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract) f.SetValue(script, Child(script.gameObject, f.Name, ui.Append(f.FieldType).ToArray()).GetComponent(f.FieldType));
+				else if (f.FieldType == typeof(GameObject[])) f.SetValue(script, Enumerable.Range(0, 5).Select(i => Child(script.gameObject, f.Name + i, ui)).ToArray());
+				else if (f.FieldType.IsArray) f.SetValue(script, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+			}
+	}
+
+	static GameObject CarPrefab(int id)
+	{
+		GameObject car = Child(_assets, "Car" + id);
+		car.AddComponent<CarBehavior>().id = id;
+		Child(car, "Body", typeof(Rigidbody2D), typeof(PolygonCollider2D)).tag = "Body";
+		Child(car, "Helmet", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(HelmetBehavior)).tag = "Helmet";
+		return car;
+	}
+
+	static GameObject ArenaPrefab(int id)
+	{
+		GameObject arena = Child(_assets, "Arena" + id);
+		Arena a = arena.AddComponent<Arena>();
+		a.id = id;
+		a.suddenDeathTypes = new SuddenDeathType[0];
+		a.suddenDeathDelays = new Arena.SuddenDeathDelay[0];
+		Child(arena, "Spawn1").transform.position = new Vector3(-100f, 0f);
+		Child(arena, "Spawn2").transform.position = new Vector3(100f, 0f);
+		return arena;
+	}
+
+	static ArenaBackground Background()
+	{
+		GameObject go = Child(_assets, "ArenaBackground");
+		ArenaBackground bg = go.AddComponent<ArenaBackground>();
+		bg.crowd = Child(go, "Crowd", typeof(SpriteRenderer), typeof(Animator));
+		bg.cameraFlash = Child(go, "Flash", typeof(Animator));
+		bg.screenPlaceHolder = Child(go, "Screen");
+		return bg;
+	}
+
+	static ArenaElementInfo Element(ArenaElementID id)
+	{
+		ArenaElementInfo info = ScriptableObject.CreateInstance<ArenaElementInfo>();
+		Set(info, "_id", id);
+		Set(info, "_prefab", Child(_assets, id.ToString()));
+		return info;
+	}
+
+	static GameObject BgScreen()
+	{
+		GameObject root = Child(_assets, "BgScreen");
+		Child(root, "Canvas", typeof(Canvas));
+		BgScreen screen = Child(root, "BgScreenCamera", typeof(Camera)).AddComponent<BgScreen>();
+		screen.screenCamera = screen.GetComponent<Camera>();
+		screen.recordCamera = Child(root, "RecordCamera", typeof(Camera)).GetComponent<Camera>();
+		screen.recordScreenMaterial = new Material((Shader)null);
+		return root;
+	}
+
+	static T Item<T>(ItemType type, int id, GameObject prefab) where T : ContentInfoScriptable
+	{
+		T item = ScriptableObject.CreateInstance<T>();
+		Set(item, "_itemType", type);
+		Set(item, "_id", id);
+		Set(item, "_gameAvailibility", UnlockedBy.IAP);
+		Set(item, "_rarity", Rarity.Legendary);
+		Set(item, "_nameKey", "item" + id);
+		Set(item, "_prefab", prefab);
+		Set(item, "_thumb", Sprite.Create(null, new Rect(0, 0, 8, 8), Vector2.zero));
+		if (type != ItemType.Level)
+		{
+			Set(item, "_redPrefab", prefab);
+			Set(item, "_redThumb", Sprite.Create(null, new Rect(0, 0, 8, 8), Vector2.zero));
+		}
+		return item;
+	}
+
+	/// <summary>The car selection screen's inspector: the five lists with their item prefab, and its buttons.</summary>
+	static void CarSelectionInspector(CarSelectionMenu menu)
+	{
+		GameObject tile = Child(_assets, "Tile", typeof(RectTransform));
+		CarSelectionScrollViewItem item = tile.AddComponent<CarSelectionScrollViewItem>();
+		item.nameObj = Child(tile, "Name", typeof(Text));
+		item.infobuttonObj = Child(tile, "Info", typeof(Button));
+		item.imageObj = Child(tile, "Image", typeof(Image));
+		item.questionMark = Child(tile, "QuestionMark");
+		menu.scrollViewCarsBlue = List<CarScrollView>(menu, "CarsBlue", tile, 1);
+		menu.scrollViewCarsRed = List<CarScrollView>(menu, "CarsRed", tile, 2);
+		menu.scrollViewHelmetsBlue = List<HelmetScrollView>(menu, "HelmetsBlue", tile, 1);
+		menu.scrollViewHelmetsRed = List<HelmetScrollView>(menu, "HelmetsRed", tile, 2);
+		menu.scrollViewArenas = List<ArenaScrollView>(menu, "Arenas", tile, 0);
+		Fill(menu, typeof(SoundButton), typeof(Image));
+	}
+
+	static GameObject List<T>(CarSelectionMenu menu, string name, GameObject tile, int player) where T : ScrollViewBehavior
+	{
+		GameObject go = Child(menu.gameObject, name, typeof(RectTransform));
+		T list = go.AddComponent<T>();
+		list.repeating = false;
+		Set(list, "scrollViewItemPrefab", tile);
+		if (player > 0) Set(list, "playerIndex", player);
+		return go;
+	}
+
+	/// <summary>A menu screen under the Canvas, with its inspector fields set before it wakes.</summary>
+	static T Screen<T>(MenuHandler handler, Action<T> inspector) where T : MenuScreenBase
+	{
+		GameObject go = new GameObject(typeof(T).Name, typeof(RectTransform));
+		go.SetActive(false);
+		go.transform.SetParent(handler.transform, false);
+		T screen = go.AddComponent<T>();
+		inspector(screen);
+		return screen;
+	}
+
+	static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		foreach (Type t in components) if (go.GetComponent(t) == null) go.AddComponent(t);
+		return go;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+}

@@ -1,0 +1,326 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Serializer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Utils;
+using Xunit;
+
+public class MenuExtrasTests : GameTest
+{
+	static PlayerDataObject Data { get { return PlayerDataManager.Instance.PlayerData; } }
+
+	[Fact]
+	public void LocalMatchPicksCarsHelmetsAndArenaIntoTheMatchSettings()
+	{
+		ModeSelectionMenu2P modes = null;
+		CarSelectionMenu menu = null;
+		StartMenu(handler =>
+		{
+			modes = Screen<ModeSelectionMenu2P>(handler.transform, s => { });
+			menu = Screen<CarSelectionMenu>(handler.transform, CarSelectionInspector);
+			handler.modeSelection2PMenuObj = modes.gameObject;
+			handler.carSelectionMenuObj = menu.gameObject;
+			GameManager.Instance.initialMenuOrder.Add(Menus.ModeSelection2P);
+		}, Items(new[] { 3, 7, 15, 19, 20 }, Enumerable.Range(1, 6), Enumerable.Range(1, 5)));
+		Data.openCarIds.Add(20);
+		MatchSettings settings = MatchSettings.Instance;
+		settings.p1AIOn = settings.p2AIOn = false;
+		settings.gameMode = GameMode.Koth;
+
+		modes.OnClickLocal();
+		Engine.Frames(2);
+		Assert.True(menu.gameObject.activeSelf);
+		Assert.Equal(GameMode.Classic, settings.gameMode);
+		Assert.Equal(new[] { 0, 0, 0 }, new[] { settings.P1Car, settings.P2Car, settings.level });
+
+		Scroll<CarScrollView>(menu.scrollViewCarsBlue, 3);
+		Assert.Equal(7, settings.P1Car);
+		Assert.False(menu.startGameButton.GetComponent<SoundButton>().interactable);
+		menu.OnClickPlay();
+		Engine.Frames(2);
+		Assert.Equal(Scenes.Menu, SceneManager.GetActiveScene().name);
+
+		Scroll<CarScrollView>(menu.scrollViewCarsBlue, -1);
+		Scroll<CarScrollView>(menu.scrollViewCarsRed, 1);
+		menu.SwapCarsToHelmets();
+		Scroll<HelmetScrollView>(menu.scrollViewHelmetsBlue, 2);
+		Scroll<HelmetScrollView>(menu.scrollViewHelmetsRed, 1);
+		Scroll<ArenaScrollView>(menu.scrollViewArenas, 3);
+		Assert.Equal(new[] { 20, 3, 2, 1, 3 }, new[] { settings.P1Car, settings.P2Car, settings.p1Helmet, settings.p2Helmet, settings.level });
+		Assert.True(menu.startGameButton.GetComponent<SoundButton>().interactable);
+
+		menu.OnClickPlay();
+		Engine.Frames(2);
+		Assert.Equal(Scenes.Game, SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void StatisticsScreenShowsTheProfileStatisticsWhenEntered()
+	{
+		MenuButton button = null;
+		StatisticsMenu stats = null;
+		StartMenu(handler =>
+		{
+			MenuScreenBase main = Screen<MenuScreenBase>(handler.transform, s => { });
+			button = Child(main.gameObject, "StatisticsButton", typeof(MenuButton)).GetComponent<MenuButton>();
+			button.targetMenu = Menus.Statistics;
+			stats = Screen<StatisticsMenu>(handler.transform, s =>
+			{
+				s.contentGameObject = Child(s.gameObject, "Content", typeof(RectTransform)).GetComponent<RectTransform>();
+				GameObject assets = new GameObject("Assets");
+				assets.SetActive(false);
+				s.scrollTilePrefab = Child(assets, "Tile", typeof(RectTransform));
+				Child(s.scrollTilePrefab, "Value", typeof(Text));
+				Child(s.scrollTilePrefab, "Title", typeof(Text));
+			});
+			handler.mainMenuObj = main.gameObject;
+			handler.statisticsMenuObj = stats.gameObject;
+		}, Items(Enumerable.Range(1, 8), Enumerable.Range(1, 10), Enumerable.Range(1, 5)));
+		Data.statistics.HelmetSmashed += 7;
+		Data.statistics.gamesPlayed1PScore = 12;
+		Data.statistics.IncreasePlayTimesToCar(3);
+		Data.statistics.AddKillToNemesis(4);
+
+		button.Transition();
+		Engine.Frames(1);
+
+		Text[] texts = stats.contentGameObject.GetComponentsInChildren<Text>();
+		string[] values = texts.Where((t, i) => i % 2 == 0).Select(t => t.text).ToArray();
+		string[] titles = texts.Where((t, i) => i % 2 == 1).Select(t => t.text).ToArray();
+		Assert.Equal(20, values.Length);
+		Assert.Equal(new[] { "5/8    62.5%", "5/10    50.0%", "5/5    100.0%", "12" }, values.Take(4));
+		Assert.Equal("singleplayer_matches_played", titles[3]);
+		Assert.Equal("7", values[Array.IndexOf(titles, "helmets_smashed")]);
+		Assert.Equal("car3", values[Array.IndexOf(titles, "favorite_car")]);
+		Assert.Equal("car4", values[Array.IndexOf(titles, "deadliest_nemesis")]);
+	}
+
+	[Fact]
+	public void BobbleheadShowsTheKothPromotionOnceAndItsButtonStartsAKothMatch()
+	{
+		StartMenu(handler => { }, Enumerable.Range(60, 4).Select(id => Item<HelmetContentInfoScriptable>(ItemType.Helmet, id, Rarity.Legendary)).ToArray());
+		foreach (int id in Enumerable.Range(60, 4)) GameManager.Instance.AddItemToPlayersCollection(ItemType.Helmet, id);
+		Assert.Equal(3, GameManager.Instance.PlayerLevel);
+		Data.seenPromotionItemsCount = 2;
+		BobbleheadController bobblehead = UnityEngine.Object.FindObjectOfType<BobbleheadController>();
+		BobbleheadBubble bubble = Bobblehead(bobblehead);
+
+		bobblehead.AppearAnimation();
+		Engine.Run(1f);
+
+		Assert.Equal(14, bubble.item.id);
+		Assert.True(bubble.button1.activeSelf);
+		Assert.Equal("x_is_waiting_for_you", bubble.textElement.text);
+		Assert.False(GameManager.Instance.PromotionManager.IsNextPromotionItemAvailable());
+		PlayerDataManager.Instance.LoadGame();
+		PromotionSeenData seen = Data.seenPromotionItems[14];
+		Assert.Equal(new[] { 1, 2, 3 }, new[] { seen.times, seen.lastIndex, Data.seenPromotionItemsCount });
+
+		bubble.Btn1Selected();
+		Engine.Frames(2);
+		Assert.Equal(Scenes.Game, SceneManager.GetActiveScene().name);
+		Assert.Equal(new[] { GameMode.Koth, GameMode.Koth }, new[] { MatchSettings.Instance.gameMode, GameManager.Instance.selectedGameMode });
+		Assert.True(MatchSettings.Instance.p2AIOn);
+
+		Load(Scenes.Menu);
+		bubble = Bobblehead(bobblehead = UnityEngine.Object.FindObjectOfType<BobbleheadController>());
+		bobblehead.AppearAnimation();
+		Engine.Run(1f);
+		Assert.Equal(7, bubble.item.id);
+		Assert.Equal(new[] { 1, 3 }, new[] { Data.seenPromotionItems[14].times, Data.seenPromotionItems[7].lastIndex });
+	}
+
+	[Fact]
+	public void DebugToolsEditCoinsAndCompleteTheMissionOnlyInADebugBuild()
+	{
+		string old = Environment.GetEnvironmentVariable("UNITY_DEBUG_BUILD");
+		try
+		{
+			Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", null);
+			StartMenu(handler => { });
+			Assert.Null(UnityEngine.Object.FindObjectOfType<DebugToolsBehaviour>());
+			Load(Scenes.Game);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<InGameDebugMenu>());
+
+			Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
+			Load(Scenes.Menu);
+			DebugToolsBehaviour tools = UnityEngine.Object.FindObjectOfType<DebugToolsBehaviour>();
+			tools.ChangeCoinBalance(500);
+			Assert.Equal(500, Data.coins);
+			tools.ChangeCoinBalance(-800);
+			Assert.Equal(0, Data.coins);
+			tools.AddPlayedKothGames();
+			PlayerDataManager.Instance.LoadGame();
+			Assert.Equal(1, Data.statistics.GamesPlayed1PKot);
+
+			MissionTemplate template = Asset<MissionTemplate>();
+			Set(template, "endConditions", new[] { new EndCondition(true, EndConditionType.CollectItems, 3) });
+			MissionManager.Instance.SetUp(new RuntimeMission(template));
+			Load(Scenes.Game);
+			InGameDebugMenu debug = UnityEngine.Object.FindObjectOfType<InGameDebugMenu>();
+			Assert.True(debug.gameObject.activeSelf);
+			GameObject.Find("Canvas").GetComponent<GameUI>().coinCounter = new GameObject("CoinCounter");
+
+			debug.OnClickGiveCoins();
+			Assert.Equal(60, Data.coins);
+			Assert.False(MissionManager.Instance.IsCurrentlyComplete());
+			debug.OnClickCompleteCurrentMission();
+			Assert.True(MissionManager.Instance.IsCurrentlyComplete());
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", old);
+		}
+	}
+
+	/// <summary>The bobblehead's inspector: its rotation points, curves and default bubble (text, button, dismiss button).</summary>
+	static BobbleheadBubble Bobblehead(BobbleheadController bobblehead)
+	{
+		bobblehead.rotationPoint = Child(bobblehead.gameObject, "Rotation");
+		bobblehead.handRotationPoint = Child(bobblehead.gameObject, "Hand");
+		bobblehead.easingCurve = new AnimationCurve();
+		bobblehead.wobbleCurve = new AnimationCurve();
+		GameObject go = Child(bobblehead.gameObject, "Bubble", typeof(RectTransform));
+		go.SetActive(false);
+		BobbleheadBubble bubble = go.AddComponent<BobbleheadBubble>();
+		bubble.textElement = Child(go, "Text", typeof(Text)).GetComponent<Text>();
+		bubble.button1 = Child(go, "Button1", typeof(Button));
+		bubble.button1Text = Child(bubble.button1, "Text", typeof(Text)).GetComponent<Text>();
+		bubble.dismissButton = Child(go, "Dismiss", typeof(SoundButton)).GetComponent<SoundButton>();
+		bobblehead.defaultBubble = bubble;
+		return bubble;
+	}
+
+	/// <summary>The car selection screen's inspector: the five lists with their item prefab, and its buttons.</summary>
+	static void CarSelectionInspector(CarSelectionMenu menu)
+	{
+		GameObject assets = new GameObject("Assets");
+		assets.SetActive(false);
+		GameObject tile = Child(assets, "Tile", typeof(RectTransform));
+		CarSelectionScrollViewItem item = tile.AddComponent<CarSelectionScrollViewItem>();
+		item.nameObj = Child(tile, "Name", typeof(Text));
+		item.infobuttonObj = Child(tile, "Info", typeof(Button));
+		item.imageObj = Child(tile, "Image", typeof(Image));
+		item.questionMark = Child(tile, "QuestionMark");
+		menu.scrollViewCarsBlue = List<CarScrollView>(menu, "CarsBlue", tile, 1);
+		menu.scrollViewCarsRed = List<CarScrollView>(menu, "CarsRed", tile, 2);
+		menu.scrollViewHelmetsBlue = List<HelmetScrollView>(menu, "HelmetsBlue", tile, 1);
+		menu.scrollViewHelmetsRed = List<HelmetScrollView>(menu, "HelmetsRed", tile, 2);
+		menu.scrollViewArenas = List<ArenaScrollView>(menu, "Arenas", tile, 0);
+		menu.chooseHelmetButton = Child(menu.gameObject, "ChooseHelmet", typeof(SoundButton), typeof(Image));
+		menu.startGameButton = Child(menu.gameObject, "Start", typeof(SoundButton));
+		foreach (string f in new[] { "enableBlueCarsScrollButton", "enableRedCarsScrollButton", "enableBlueHelmetsScrollButton", "enableRedHelmetsScrollButton", "enableArenasScrollButton", "playButton", "playButtonEvent" })
+			Set(menu, f, Child(menu.gameObject, f, typeof(RectTransform)));
+		Set(menu, "eventTemplates", new EventMissionTemplate[0]);
+	}
+
+	static GameObject List<T>(CarSelectionMenu menu, string name, GameObject tile, int player) where T : ScrollViewBehavior
+	{
+		GameObject go = Child(menu.gameObject, name, typeof(RectTransform));
+		T list = go.AddComponent<T>();
+		list.repeating = false;
+		Set(list, "scrollViewItemPrefab", tile);
+		if (player > 0) Set(list, "playerIndex", player);
+		return go;
+	}
+
+	/// <summary>Presses a list's arrow the given number of times (negative: left) and lets it settle each time.</summary>
+	static void Scroll<T>(GameObject list, int clicks) where T : ScrollViewBehavior
+	{
+		for (int i = 0; i < Math.Abs(clicks); i++)
+		{
+			if (clicks > 0) list.GetComponent<T>().OnRightClick(); else list.GetComponent<T>().OnLeftClick();
+			Engine.Run(0.5f);
+		}
+	}
+
+	/// <summary>Starts the menu after the tutorial with the given content as ResourceManagerMono's inspector asset; scene adds the screens the test needs before the menu starts.</summary>
+	static void StartMenu(Action<MenuHandler> scene, params ContentInfoScriptable[] items)
+	{
+		PlayerPrefs.SetInt("tutorialCompleted", 1);
+		DAThemeTemplate theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
+		theme.themeName = "default_theme";
+		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
+		ContentInfoReferences references = Asset<ContentInfoReferences>();
+		Set(references, "_carContentInfoEntries", items.Where(i => i.ItemType == ItemType.Car).ToArray());
+		Set(references, "_helmetContentInfoEntries", items.Where(i => i.ItemType == ItemType.Helmet).ToArray());
+		Set(references, "_arenaContentInfoEntries", items.Where(i => i.ItemType == ItemType.Level).ToArray());
+		SceneManager.sceneLoaded += (s, mode) =>
+		{
+			Set(ResourceManagerMono.Instance, "_contentInfoReferencesAsset", references);
+			if (s.name == Scenes.Menu) scene(UnityEngine.Object.FindObjectOfType<MenuHandler>());
+		};
+		Load(Scenes.Menu);
+	}
+
+	static ContentInfoScriptable[] Items(IEnumerable<int> cars, IEnumerable<int> helmets, IEnumerable<int> arenas)
+	{
+		return cars.Select(id => (ContentInfoScriptable)Item<CarContentInfoScriptable>(ItemType.Car, id))
+			.Concat(helmets.Select(id => Item<HelmetContentInfoScriptable>(ItemType.Helmet, id)))
+			.Concat(arenas.Select(id => Item<ArenaContentInfoScriptable>(ItemType.Level, id))).ToArray();
+	}
+
+	static T Item<T>(ItemType type, int id, Rarity rarity = Rarity.Common) where T : ContentInfoScriptable
+	{
+		T item = ScriptableObject.CreateInstance<T>();
+		Set(item, "_itemType", type);
+		Set(item, "_id", id);
+		Set(item, "_nameKey", "item" + id);
+		Set(item, "_rarity", rarity);
+		Set(item, "_gameAvailibility", UnlockedBy.Achievement);
+		Set(item, "_thumb", Sprite.Create(null, new Rect(0, 0, 8, 8), Vector2.zero));
+		if (type != ItemType.Level) Set(item, "_redThumb", Sprite.Create(null, new Rect(0, 0, 8, 8), Vector2.zero));
+		if (type == ItemType.Car)
+		{
+			GameObject prefab = new GameObject("car" + id);
+			prefab.SetActive(false);
+			UnityEngine.Object.DontDestroyOnLoad(prefab);
+			CarBehavior car = prefab.AddComponent<CarBehavior>();
+			car.rarity = rarity;
+			car.localizationKey = "car" + id;
+			Set(item, "_prefab", prefab);
+		}
+		return item;
+	}
+
+	/// <summary>A menu screen under the Canvas, with its inspector fields set before it wakes.</summary>
+	static T Screen<T>(Transform canvas, Action<T> inspector) where T : MenuScreenBase
+	{
+		GameObject go = new GameObject(typeof(T).Name, typeof(RectTransform));
+		go.SetActive(false);
+		go.transform.SetParent(canvas, false);
+		T screen = go.AddComponent<T>();
+		inspector(screen);
+		return screen;
+	}
+
+	/// <summary>An asset as the editor saves it: arrays empty, not null.</summary>
+	static T Asset<T>() where T : ScriptableObject
+	{
+		T asset = ScriptableObject.CreateInstance<T>();
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			if (f.FieldType.IsArray && f.GetValue(asset) == null) f.SetValue(asset, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+		return asset;
+	}
+
+	static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject go = new GameObject(name, components);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+}

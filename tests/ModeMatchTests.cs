@@ -1,0 +1,314 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Serializer;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
+using Utils;
+using Xunit;
+
+public class ModeMatchTests : GameTest
+{
+	static PlayerDataObject Data { get { return PlayerDataManager.Instance.PlayerData; } }
+	static GameObject _assets;
+
+	[Fact]
+	public void KingOfTheHillPaysACoinPerCheckpointAndKeepsTheArenaHighScore()
+	{
+		MenuHandler menu = StartMenu();
+		menu.modeSelectionMenuObj.GetComponent<ModeSelectionMenu>().OnClickKingOfTheHill();
+		Engine.Frames(2);
+		CarSelectionMenu setup = menu.carSelectionMenuObj.GetComponent<CarSelectionMenu>();
+		setup.scrollViewArenas.GetComponent<ArenaScrollView>().CurrentItem = 1;
+		setup.OnClickPlay();
+		Engine.Frames(2);
+		KothScene koth = GameObject.Find(Loader.SCENE_MANAGER_NAME).GetComponent<KothScene>();
+		Assert.Equal(1, koth.Level.id);
+		GameObject.Find("Canvas").GetComponent<GameUI>().OnTutorialButtonClick();
+		int coins = Data.coins;
+
+		for (int kill = 1; kill <= 3; kill++)
+		{
+			Engine.Run(1.2f);
+			Assert.Equal(2, koth.cars.Count);
+			Hit(koth.cars[1], koth.cars[0]);
+			Engine.Frames(1);
+			Assert.Equal(kill, Data.statistics.HelmetSmashed);
+		}
+		Transform lava = koth.Level.transform.Find("Lava(Clone)");
+		float low = lava.position.y;
+		Engine.Run(6f);
+		Assert.True(lava.position.y > low);
+		koth.cars[0].Helmet.gameObject.SendMessage("OnTriggerEnter2D", lava.GetComponent<Collider2D>());
+		Engine.Frames(1);
+
+		PlayerDataManager.Instance.LoadGame();
+		Assert.Equal(coins + 3, Data.coins);
+		Assert.Equal(3, Data.kothHighScores[1]);
+		Statistics stats = Data.statistics;
+		Assert.Equal(new[] { 1, 4, 1 }, new[] { stats.GamesPlayed1PKot, stats.HelmetSmashed, stats.KilledByWater });
+		Assert.Equal(3f, stats.KotAverageScore);
+	}
+
+	[Fact]
+	public void EventSoccerSpendsATicketOnAThreeGoalMatchWhereAGoalKillsTheConcedingDriver()
+	{
+		MenuHandler menu = StartMenu();
+		Data.eventCurrency = 0;
+		menu.GetComponentInChildren<Soccer2PButton>().OnClickButton();
+		Engine.Frames(2);
+		CarSelectionMenu setup = menu.carSelectionMenuObj.GetComponent<CarSelectionMenu>();
+		Assert.False(setup.scrollViewArenas.activeSelf);
+		setup.OnClickPlayEvent();
+		Engine.Frames(2);
+		Assert.Equal(0, Data.eventCurrency);
+		Assert.NotNull(menu.GetComponentInChildren<Popup>());
+		Assert.Equal(Scenes.Menu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+		Data.eventCurrency = 3;
+		setup.OnClickPlayEvent();
+		Engine.Frames(2);
+		Assert.Equal(2, Data.eventCurrency);
+		FootballScene soccer = GameObject.Find(Loader.SCENE_MANAGER_NAME).GetComponent<FootballScene>();
+		Assert.Equal(3, soccer.MatchLength);
+		Assert.All(soccer.cars, car => Assert.False(car.AIControlled));
+		Assert.All(soccer.cars, car => Assert.True(car.Helmet.GetComponent<HelmetBehavior>()._immuneHelmet));
+		GameObject.Find("Canvas").GetComponent<GameUI>().OnTutorialButtonClick();
+
+		FootballGoal goal = UnityEngine.Object.FindObjectsOfType<FootballGoal>().Single(g => g.scoringPlayer == 1);
+		goal.gameObject.SendMessage("OnTriggerEnter2D", goal.game.ball.GetComponent<Collider2D>());
+		Engine.Frames(2);
+		Assert.Equal(new[] { true, false }, new[] { 1, 2 }.Select(p => soccer.cars.Single(c => c.GetPlayer() == p).alive));
+	}
+
+	/// <summary>The car's helmet hits the other car's body, as the physics reports it to the helmet.</summary>
+	static void Hit(CarBehavior victim, CarBehavior other)
+	{
+		victim.Helmet.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(other.Body.GetComponent<Collider2D>(), victim.Helmet.GetComponent<Collider2D>()));
+	}
+
+	/// <summary>Starts the app on the mode selection screen, with the content, resources and screens the inspector gives the menu and the match.</summary>
+	static MenuHandler StartMenu()
+	{
+		DAThemeTemplate theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
+		theme.name = theme.themeName = "default_theme";
+		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
+		Engine.RegisterResource("AudioMixer1", new AudioMixer("Ambient", "FX", "CarEngine"));
+		_assets = new GameObject("Assets");
+		_assets.SetActive(false);
+		UnityEngine.Object.DontDestroyOnLoad(_assets);
+		Engine.RegisterResource("Scene/BgScreen", BgScreen());
+		Engine.RegisterResource("Effects/TyreDust", Child(_assets, "TyreDust", typeof(ParticleSystem)));
+		Engine.RegisterResource("Level Items/HelmetShieldEffect", Child(_assets, "Shield"));
+		GameObject lava = Child(_assets, "Lava", typeof(PolygonCollider2D));
+		lava.layer = LayerMask.NameToLayer("Water");
+		Engine.RegisterResource("Sudden Death Prefabs/Lava", lava);
+
+		ContentInfoReferences refs = Asset<ContentInfoReferences>();
+		Set(refs, "_carContentInfoEntries", new[] { 2, 3, 4, 5, 6, 7, 15, 19 }.Select(id => Item<CarContentInfoScriptable>(ItemType.Car, id, CarPrefab(id))).ToArray());
+		Set(refs, "_helmetContentInfoEntries", Enumerable.Range(1, 6).Select(id => Item<HelmetContentInfoScriptable>(ItemType.Helmet, id, Child(_assets, "Helmet" + id, typeof(SpriteRenderer)))).ToArray());
+		Set(refs, "_arenaContentInfoEntries", Enumerable.Range(1, 6).Select(id => Item<ArenaContentInfoScriptable>(ItemType.Level, id, ArenaPrefab(id))).ToArray());
+		GameObject background = Child(_assets, "ArenaBackground", typeof(ArenaBackground));
+		Fill(background.GetComponent<ArenaBackground>());
+		Set(refs, "_arenaBackgroundEntries", new[] { background.GetComponent<ArenaBackground>() });
+		Set(refs, "_arenaElementInfos", new[] { ArenaElementID.LeftSpikeWall, ArenaElementID.RightSpikeWall }.Select(id =>
+		{
+			ArenaElementInfo info = ScriptableObject.CreateInstance<ArenaElementInfo>();
+			Set(info, "_id", id);
+			Set(info, "_prefab", Child(_assets, id.ToString()));
+			return info;
+		}).ToArray());
+		Set(refs, "_stadiumLayouts", Enum.GetValues(typeof(MissionPoolType)).Cast<MissionPoolType>().Select(type =>
+		{
+			MissionLayout layout = Asset<MissionLayout>();
+			Set(layout, "_stadiumType", type);
+			return layout;
+		}).ToArray());
+		GameObject listItem = Child(_assets, "ListItem", typeof(RectTransform));
+		Fill(listItem.AddComponent<CarSelectionScrollViewItem>());
+		GameObject ticketPopup = Child(_assets, "TicketPopup", typeof(RectTransform), typeof(Canvas));
+		Fill(ticketPopup.AddComponent<Popup>());
+
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+		{
+			if (scene.name != Scenes.Menu) return;
+			Set(ResourceManagerMono.Instance, "_contentInfoReferencesAsset", refs);
+			GameManager.Instance.suddenDeathTime = 10f;
+			GameManager.Instance.initialMenuOrder.AddRange(new[] { Menus.Main, Menus.ModeSelection });
+			MenuHandler handler = UnityEngine.Object.FindObjectOfType<MenuHandler>();
+			handler.eventCurrencyIapPopupPrefab = ticketPopup;
+			handler.modeSelectionMenuObj = Screen<ModeSelectionMenu>(handler, m => Child(m.gameObject, "Soccer2P", typeof(Soccer2PButton))).gameObject;
+			handler.carSelectionMenuObj = Screen<CarSelectionMenu>(handler, m =>
+			{
+				m.scrollViewCarsBlue = List<CarScrollView>(m, listItem, 1);
+				m.scrollViewCarsRed = List<CarScrollView>(m, listItem, 2);
+				m.scrollViewHelmetsBlue = List<HelmetScrollView>(m, listItem, 1);
+				m.scrollViewHelmetsRed = List<HelmetScrollView>(m, listItem, 2);
+				m.scrollViewArenas = List<ArenaScrollView>(m, listItem, 1);
+				Set(m, "eventTemplates", new[] { new EventMissionTemplate { requiredGameMode = GameMode.EventSoccer, missionTemplate = Soccer(), elementsEnabled = new GameObject[0], elementsDisabled = new GameObject[0] } });
+			}).gameObject;
+		};
+		Load(Scenes.Menu, 1);
+		Engine.Run(1f);
+		GameScene();
+		return UnityEngine.Object.FindObjectOfType<MenuHandler>();
+	}
+
+	/// <summary>The Game scene as the host builds it, with what the inspector gives its Loader and UI: the panels GameUI switches, and an object for every other reference.</summary>
+	static void GameScene()
+	{
+		var build = (Action)Delegate.CreateDelegate(typeof(Action), typeof(Scenes).GetMethod("BuildGame", BindingFlags.NonPublic | BindingFlags.Static));
+		Engine.RegisterScene(3, Scenes.Game, () =>
+		{
+			build();
+			UnityEngine.Object.FindObjectOfType<Loader>().helmetHitEffect = Child(_assets, "HitEffect", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+			GameUI ui = UnityEngine.Object.FindObjectOfType<GameUI>();
+			Func<string, GameObject> panel = name => ui.transform.Find(name).gameObject;
+			ui.panelClassicModeUI = panel("ClassicModeUI");
+			ui.panelKothModeUI = panel("KothModeUI");
+			ui.panelMissionModeUI = panel("MissionModeUI");
+			ui.panelDailyChallengeUI = panel("DailyChallengeUI");
+			ui.panelRaidBossUI = panel("RaidBossUI");
+			ui.panelGameOverMenu = panel("GameOverPanel");
+			ui.panelSliders = panel("SliderPanel");
+			panel("KothModeUI").GetComponent<KothModeUI>().sliderPanel = ui.panelSliders;
+			GameObject buttons = Child(ui.panelGameOverMenu, "Buttons", typeof(RectTransform), typeof(Animator));
+			Child(buttons, "Setup");
+			ui.panelGameOverMenu.GetComponent<GameOverPanel>().buttonPanelObj = buttons;
+			foreach (MonoBehaviour mb in ui.GetComponentsInChildren<MonoBehaviour>(true)) Fill(mb);
+			ui.GetComponentInChildren<DailyChallengeUI>().extraPopup = null;
+			foreach (string name in new[] { "FootballModeUI", "MissionModeUI", "ChooseMissionReward", "GameOverOffer", "InGameDebugMenu" }) panel(name).SetActive(false);
+		});
+	}
+
+	/// <summary>What the inspector gives an object: each unset reference gets a UI object of its own (a child, holding the referenced component).</summary>
+	static void Fill(MonoBehaviour target, int depth = 0)
+	{
+		foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			Type type = f.FieldType;
+			bool go = type == typeof(GameObject);
+			if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsDefined(typeof(HideInInspector), true) || (!go && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract))) continue;
+			if (f.GetValue(target) as UnityEngine.Object != null) continue;
+			GameObject child = Child(target.gameObject, f.Name, typeof(RectTransform), typeof(CanvasGroup), typeof(Animator), typeof(Text), typeof(Image), typeof(SoundButton));
+			Component c = go ? null : child.GetComponent(type) ?? child.AddComponent(type);
+			f.SetValue(target, go ? (object)child : c);
+			if (c is MonoBehaviour && depth == 0) Fill((MonoBehaviour)c, 1);
+		}
+	}
+
+	/// <summary>A menu screen under the menu's canvas with what its inspector holds, inactive until the menu shows it.</summary>
+	static T Screen<T>(MenuHandler handler, Action<T> inspector) where T : MenuScreenBase
+	{
+		GameObject go = new GameObject(typeof(T).Name, typeof(RectTransform));
+		go.SetActive(false);
+		go.transform.SetParent(handler.transform, false);
+		T screen = go.AddComponent<T>();
+		inspector(screen);
+		Fill(screen);
+		return screen;
+	}
+
+	static GameObject List<T>(MonoBehaviour screen, GameObject item, int player) where T : ScrollViewBehavior
+	{
+		T list = Child(screen.gameObject, typeof(T).Name + player, typeof(RectTransform)).AddComponent<T>();
+		Set(list, "scrollViewItemPrefab", item);
+		if (player == 2) Set(list, "playerIndex", 2);
+		return list.gameObject;
+	}
+
+	/// <summary>The event's soccer match: a football mission in the football arena, 6.</summary>
+	static MissionTemplate Soccer()
+	{
+		MissionTemplate mission = Asset<MissionTemplate>();
+		Set(mission, "_missionID", 900);
+		Set(mission, "gameMode", GameMode.Football);
+		Set(mission, "levelPool", new[] { (LevelID)6 });
+		return mission;
+	}
+
+	static GameObject CarPrefab(int id)
+	{
+		GameObject car = Child(_assets, "Car" + id);
+		car.AddComponent<CarBehavior>().id = id;
+		Child(car, "Body", typeof(Rigidbody2D), typeof(PolygonCollider2D)).tag = "Body";
+		Child(car, "Helmet", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(HelmetBehavior)).tag = "Helmet";
+		return car;
+	}
+
+	/// <summary>An arena with three spawn points and lava as its sudden death; arena 6 is the football arena, with a ball and a goal for each side.</summary>
+	static GameObject ArenaPrefab(int id)
+	{
+		GameObject arena = Child(_assets, "Arena" + id);
+		Arena a = arena.AddComponent<Arena>();
+		a.id = id;
+		a.suddenDeathDelays = new Arena.SuddenDeathDelay[0];
+		a.suddenDeathWaterType = SuddenDeathWater.WaterType.Lava;
+		for (int i = 1; i <= 3; i++) Child(arena, "Spawn" + i).transform.position = new Vector3(100f * (i - 2), 0f);
+		if (id < 6) return arena;
+		a.isFootballArena = true;
+		ScoreCounter counter = Child(arena, "ScoreCounter").AddComponent<ScoreCounter>();
+		counter.ball = Child(counter.gameObject, "Ball", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(Football));
+		foreach (int player in new[] { 1, 2 })
+		{
+			FootballGoal goal = Child(arena, "Goal" + player, typeof(PolygonCollider2D)).AddComponent<FootballGoal>();
+			goal.game = counter;
+			goal.scoringPlayer = player;
+		}
+		return arena;
+	}
+
+	static GameObject BgScreen()
+	{
+		GameObject root = Child(_assets, "BgScreen");
+		Child(root, "Canvas", typeof(Canvas));
+		BgScreen screen = Child(root, "BgScreenCamera", typeof(Camera)).AddComponent<BgScreen>();
+		screen.screenCamera = screen.GetComponent<Camera>();
+		screen.recordCamera = Child(root, "RecordCamera", typeof(Camera)).GetComponent<Camera>();
+		screen.recordScreenMaterial = new Material((Shader)null);
+		return root;
+	}
+
+	static T Item<T>(ItemType type, int id, GameObject prefab) where T : ContentInfoScriptable
+	{
+		T item = ScriptableObject.CreateInstance<T>();
+		Set(item, "_itemType", type);
+		Set(item, "_id", id);
+		Set(item, "_gameAvailibility", UnlockedBy.IAP);
+		Set(item, "_nameKey", "item_" + id);
+		Set(item, "_prefab", prefab);
+		Sprite thumb = Sprite.Create(null, new Rect(0f, 0f, 64f, 64f), Vector2.zero);
+		Set(item, "_thumb", thumb);
+		if (type == ItemType.Level) Set(item, "_allowedInKoth", id < 6);
+		else { Set(item, "_redPrefab", prefab); Set(item, "_redThumb", thumb); }
+		return item;
+	}
+
+	/// <summary>An asset as the editor saves it: arrays empty, not null.</summary>
+	static T Asset<T>() where T : ScriptableObject
+	{
+		T asset = ScriptableObject.CreateInstance<T>();
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			if (f.FieldType.IsArray && f.GetValue(asset) == null) f.SetValue(asset, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+		return asset;
+	}
+
+	static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		foreach (Type t in components) go.AddComponent(t);
+		return go;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+}
