@@ -65,12 +65,53 @@ public class ScoreCounter : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Lights the goal the ball went into for ballRespawnTime. Offline or on the server it also
+    /// counts the goal and hands it to the scene; a pure client gets its count with the server's
+    /// goal call.
+    /// </summary>
     public void ScoreForPlayer(int player)
     {
+        if (player == 1)
+        {
+            redGoalLights.SetActive(true);
+            Invoke("HideRedGoalLights", ballRespawnTime);
+        }
+        else
+        {
+            blueGoalLights.SetActive(true);
+            Invoke("HideBlueGoalLights", ballRespawnTime);
+        }
+
+        if (!NetworkClient.active || NetworkServer.active)
+        {
+            if (player == 1)
+                SingletonBase<GameManager>.Instance.footballScore1++;
+            else
+                SingletonBase<GameManager>.Instance.footballScore2++;
+            sceneScript.GoalScored(player);
+        }
     }
 
+    /// <summary>
+    /// Takes the ball off the pitch and puts it back on its spawn point, at rest, after
+    /// ballRespawnTime.
+    /// </summary>
     public void RespawnBall()
     {
+        ballSpawned = false;
+        ball.SetActive(false);
+        Invoke("SpawnBall", ballRespawnTime);
+    }
+
+    private void SpawnBall()
+    {
+        ball.transform.position = ballSpawn.transform.position;
+        Rigidbody2D body = ball.GetComponent<Rigidbody2D>();
+        body.velocity = Vector2.zero;
+        body.angularVelocity = 0f;
+        ball.SetActive(true);
+        ballSpawned = true;
     }
 
     public void HideBlueGoalLights()

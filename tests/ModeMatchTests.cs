@@ -52,7 +52,7 @@ public class ModeMatchTests : GameTest
 	}
 
 	[Fact]
-	public void EventSoccerSpendsATicketOnAThreeGoalMatchWhereAGoalKillsTheConcedingDriver()
+	public void EventSoccerSpendsATicketAndThreeGoalsWinTheMatchEachKillingTheConcedingDriver()
 	{
 		MenuHandler menu = StartMenu();
 		Data.eventCurrency = 0;
@@ -80,6 +80,18 @@ public class ModeMatchTests : GameTest
 		goal.gameObject.SendMessage("OnTriggerEnter2D", goal.game.ball.GetComponent<Collider2D>());
 		Engine.Frames(2);
 		Assert.Equal(new[] { true, false }, new[] { 1, 2 }.Select(p => soccer.cars.Single(c => c.GetPlayer() == p).alive));
+		Assert.Equal(1, GameManager.Instance.footballScore1);
+		Assert.Equal(0, GameManager.Instance.footballScore2);
+		int coins = Data.coins;
+		for (int i = 0; i < 2; i++)
+		{
+			Engine.Run(6f);
+			goal = UnityEngine.Object.FindObjectsOfType<FootballGoal>().Single(g => g.scoringPlayer == 1);
+			goal.gameObject.SendMessage("OnTriggerEnter2D", goal.game.ball.GetComponent<Collider2D>());
+			Engine.Frames(2);
+		}
+		Assert.Equal(3, GameManager.Instance.footballScore1);
+		Assert.Equal(coins + 5, Data.coins);
 	}
 
 	/// <summary>The car's helmet hits the other car's body, as the physics reports it to the helmet.</summary>
@@ -250,6 +262,8 @@ public class ModeMatchTests : GameTest
 		a.isFootballArena = true;
 		ScoreCounter counter = Child(arena, "ScoreCounter").AddComponent<ScoreCounter>();
 		counter.ball = Child(counter.gameObject, "Ball", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(Football));
+		counter.blueGoalLights = Child(arena, "BlueGoalLights");
+		counter.redGoalLights = Child(arena, "RedGoalLights");
 		foreach (int player in new[] { 1, 2 })
 		{
 			FootballGoal goal = Child(arena, "Goal" + player, typeof(PolygonCollider2D)).AddComponent<FootballGoal>();
