@@ -210,9 +210,9 @@ public class DailyMissionCard : MonoBehaviour
 
         // The mission is added to the unlocked list once, and the save happens only when it is
         // newly added.
-        if (!PlayerDataManager.Instance.PlayerData.unlockedDailyMissions.Contains(_mission.Id))
+        if (!PlayerDataManager.Instance.PlayerData.unlockedDailyMissions.Contains(_mission.MissionID))
         {
-            PlayerDataManager.Instance.PlayerData.unlockedDailyMissions.Add(_mission.Id);
+            PlayerDataManager.Instance.PlayerData.unlockedDailyMissions.Add(_mission.MissionID);
             PlayerDataManager.Instance.SaveGame();
         }
 

@@ -53,6 +53,10 @@ public class CalendarTests : GameTest
 		calendar.RefreshCalendar();
 		Assert.Equal(DailyMissionStatus.Open, slots[1].DailyMissionStatus);
 		Assert.Equal(DailyMissionStatus.Locked, slots[0].DailyMissionStatus);
+
+		Click(slots[2]);
+		calendar.dailyMissionCard.PlayMission();
+		Assert.Contains(MissionManager.Instance.GetDailyMission(Today.Date).MissionID, Data.unlockedDailyMissions);
 	}
 
 	[Fact]
