@@ -475,13 +475,11 @@ public class PrizeMachineMenu : MenuScreenBase
                 switch (reward.itemType)
                 {
                     case Utils.ItemType.Car:
-                        // Every branch here looks the id up with GetCarContentInfo, whichever item
-                        // type the entry names.
                         return ResourceManagerMono.Instance.GetCarContentInfo(reward.id);
                     case Utils.ItemType.Helmet:
-                        return ResourceManagerMono.Instance.GetCarContentInfo(reward.id);
+                        return ResourceManagerMono.Instance.GetHelmetContentInfo(reward.id);
                     case Utils.ItemType.Level:
-                        return ResourceManagerMono.Instance.GetCarContentInfo(reward.id);
+                        return ResourceManagerMono.Instance.GetArenaContentInfo(reward.id);
                 }
             }
         }

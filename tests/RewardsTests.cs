@@ -14,16 +14,21 @@ public class RewardsTests : GameTest
 	static PlayerDataObject Data { get { return PlayerDataManager.Instance.PlayerData; } }
 
 	[Fact]
-	public void PrizeMachineRollChargesCoinsAndGivesTheForcedPrizeThenTheWeightedDuplicateAsBolts()
+	public void PrizeMachineRollChargesCoinsAndGivesTheForcedHelmetThenWeightedPrizesWithTheDuplicateAsBolts()
 	{
-		StartMenu(Car(19, Rarity.Rare, UnlockedBy.SlotMachine));
-		Data.coins = 1000;
-		PrizeMachineMenu menu = PrizeMachine(1, 19);
+		StartMenu(Car(19, Rarity.Rare, UnlockedBy.SlotMachine), Helmet(60, Rarity.Legendary, UnlockedBy.Achievement));
+		Data.coins = 1500;
+		PrizeMachineMenu menu = PrizeMachine(1, ItemType.Helmet, 60);
 		Button roll = GameObject.Find("RollButton").GetComponent<Button>();
 
 		roll.onClick.Invoke();
-		Assert.Equal(500, Data.coins);
+		Assert.Equal(1000, Data.coins);
 		Assert.Equal(1, Data.prizeMachineRolls);
+		Assert.Contains(60, Data.openHelmetIds);
+
+		menu.gameObject.SetActive(false);
+		menu.gameObject.SetActive(true);
+		roll.onClick.Invoke();
 		Assert.Contains(19, Data.openCarIds);
 
 		menu.gameObject.SetActive(false);
@@ -31,14 +36,14 @@ public class RewardsTests : GameTest
 		int bolts = Data.bolts;
 		roll.onClick.Invoke();
 		Assert.Equal(0, Data.coins);
-		Assert.Equal(2, Data.prizeMachineRolls);
+		Assert.Equal(3, Data.prizeMachineRolls);
 		Assert.Equal(bolts + RewardValues.GetDuplicateBoltReward(Rarity.Rare), Data.bolts);
 
 		menu.gameObject.SetActive(false);
 		menu.gameObject.SetActive(true);
 		roll.onClick.Invoke();
 		Assert.Equal(0, Data.coins);
-		Assert.Equal(2, Data.prizeMachineRolls);
+		Assert.Equal(3, Data.prizeMachineRolls);
 	}
 
 	[Fact]
@@ -199,7 +204,7 @@ public class RewardsTests : GameTest
 	}
 
 	/// <summary>The prize machine screen under the menu canvas, with what its inspector holds: the machine prefab, the camera, the buttons and a forced reward.</summary>
-	static PrizeMachineMenu PrizeMachine(int forcedRoll, int forcedCarId)
+	static PrizeMachineMenu PrizeMachine(int forcedRoll, ItemType forcedType, int forcedId)
 	{
 		GameObject go = new GameObject("PrizeMachineMenu", typeof(RectTransform));
 		go.SetActive(false);
@@ -218,12 +223,12 @@ public class RewardsTests : GameTest
 		menu.backButtonUI = Child(go, "Back", typeof(Button)).GetComponent<Button>();
 		menu.IAPButtonUI = Child(go, "Iap", typeof(Button)).GetComponent<Button>();
 		Set(menu, "_adButton", Child(go, "Ad", typeof(Button)).GetComponent<Button>());
-		Type forcedType = typeof(PrizeMachineMenu).GetNestedType("ForcedReward", BindingFlags.NonPublic);
-		object forced = Activator.CreateInstance(forcedType);
+		Type rewardType = typeof(PrizeMachineMenu).GetNestedType("ForcedReward", BindingFlags.NonPublic);
+		object forced = Activator.CreateInstance(rewardType);
 		Set(forced, "roll", forcedRoll);
-		Set(forced, "itemType", ItemType.Car);
-		Set(forced, "id", forcedCarId);
-		Array forcedRewards = Array.CreateInstance(forcedType, 1);
+		Set(forced, "itemType", forcedType);
+		Set(forced, "id", forcedId);
+		Array forcedRewards = Array.CreateInstance(rewardType, 1);
 		forcedRewards.SetValue(forced, 0);
 		Set(menu, "forcedRewards", forcedRewards);
 		go.SetActive(true);
