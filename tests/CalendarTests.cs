@@ -11,7 +11,6 @@ using Xunit;
 public class CalendarTests : GameTest
 {
 	static readonly DateTime Today = new DateTime(2024, 3, 3, 10, 0, 0);
-	static PlayerDataObject Data { get { return PlayerDataManager.Instance.PlayerData; } }
 	static MenuHandler Handler { get { return UnityEngine.Object.FindObjectOfType<MenuHandler>(); } }
 
 	[Fact]
@@ -293,8 +292,6 @@ public class CalendarTests : GameTest
 	}
 
 	static object Get(object target, string field) { return Field(target, field).GetValue(target); }
-
-	static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
 
 	static FieldInfo Field(object target, string field)
 	{

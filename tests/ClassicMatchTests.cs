@@ -12,7 +12,6 @@ using Object = UnityEngine.Object;
 
 public class ClassicMatchTests : GameTest
 {
-	static PlayerDataObject Data { get { return PlayerDataManager.Instance.PlayerData; } }
 	static GameObject _assets;
 	ModeSelectionMenu _modes;
 	ModeSelectionMenu2P _modes2P;
@@ -297,13 +296,4 @@ public class ClassicMatchTests : GameTest
 		return go;
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
-	}
 }

@@ -11,7 +11,6 @@ using Xunit;
 
 public class MenuExtrasTests : GameTest
 {
-	static PlayerDataObject Data { get { return PlayerDataManager.Instance.PlayerData; } }
 
 	[Fact]
 	public void LocalMatchPicksCarsHelmetsAndArenaIntoTheMatchSettings()
@@ -314,13 +313,4 @@ public class MenuExtrasTests : GameTest
 		return go;
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
-	}
 }

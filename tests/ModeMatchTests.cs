@@ -10,7 +10,6 @@ using Xunit;
 
 public class ModeMatchTests : GameTest
 {
-	static PlayerDataObject Data { get { return PlayerDataManager.Instance.PlayerData; } }
 	static GameObject _assets;
 
 	[Fact]
@@ -316,13 +315,4 @@ public class ModeMatchTests : GameTest
 		return go;
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
-	}
 }

@@ -11,24 +11,18 @@ using Xunit;
 
 public class RewardsTests : GameTest
 {
-	static PlayerDataObject Data { get { return PlayerDataManager.Instance.PlayerData; } }
 
 	[Fact]
-	public void PrizeMachineRollChargesCoinsAndGivesTheForcedHelmetThenWeightedPrizesWithTheDuplicateAsBolts()
+	public void PrizeMachineRollChargesCoinsAndGivesTheForcedPrizeThenTheWeightedDuplicateAsBolts()
 	{
-		StartMenu(Car(19, Rarity.Rare, UnlockedBy.SlotMachine), Helmet(60, Rarity.Legendary, UnlockedBy.Achievement));
-		Data.coins = 1500;
-		PrizeMachineMenu menu = PrizeMachine(1, ItemType.Helmet, 60);
+		StartMenu(Car(19, Rarity.Rare, UnlockedBy.SlotMachine));
+		Data.coins = 1000;
+		PrizeMachineMenu menu = PrizeMachine(1, ItemType.Car, 19);
 		Button roll = GameObject.Find("RollButton").GetComponent<Button>();
 
 		roll.onClick.Invoke();
-		Assert.Equal(1000, Data.coins);
+		Assert.Equal(500, Data.coins);
 		Assert.Equal(1, Data.prizeMachineRolls);
-		Assert.Contains(60, Data.openHelmetIds);
-
-		menu.gameObject.SetActive(false);
-		menu.gameObject.SetActive(true);
-		roll.onClick.Invoke();
 		Assert.Contains(19, Data.openCarIds);
 
 		menu.gameObject.SetActive(false);
@@ -36,14 +30,25 @@ public class RewardsTests : GameTest
 		int bolts = Data.bolts;
 		roll.onClick.Invoke();
 		Assert.Equal(0, Data.coins);
-		Assert.Equal(3, Data.prizeMachineRolls);
+		Assert.Equal(2, Data.prizeMachineRolls);
 		Assert.Equal(bolts + RewardValues.GetDuplicateBoltReward(Rarity.Rare), Data.bolts);
 
 		menu.gameObject.SetActive(false);
 		menu.gameObject.SetActive(true);
 		roll.onClick.Invoke();
 		Assert.Equal(0, Data.coins);
-		Assert.Equal(3, Data.prizeMachineRolls);
+		Assert.Equal(2, Data.prizeMachineRolls);
+	}
+
+	[Fact]
+	public void PrizeMachineForcedHelmetRewardGivesThatHelmet()
+	{
+		StartMenu(Car(60, Rarity.Rare, UnlockedBy.SlotMachine), Helmet(60, Rarity.Legendary, UnlockedBy.Achievement));
+		Data.coins = 500;
+		PrizeMachine(1, ItemType.Helmet, 60);
+		GameObject.Find("RollButton").GetComponent<Button>().onClick.Invoke();
+		Assert.Contains(60, Data.openHelmetIds);
+		Assert.DoesNotContain(60, Data.openCarIds);
 	}
 
 	[Fact]
@@ -270,13 +275,4 @@ public class RewardsTests : GameTest
 		return go;
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
-	}
 }

@@ -64,9 +64,4 @@ public class StartupTests : GameTest
 			Set(splash, f, 0.5f);
 		splash.ProgressBar = new GameObject("ProgressBar", typeof(RectTransform), typeof(UnityEngine.UI.Slider)).GetComponent<UnityEngine.UI.Slider>();
 	}
-
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-	}
 }
