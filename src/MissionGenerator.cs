@@ -906,7 +906,7 @@ public class MissionGenerator : ScriptableObject
 
         totalWeight = 0;
         // The second pass walks the running total and returns the first type whose cumulative
-        // weight reaches the roll.
+        // weight exceeds the roll (0 to total - 1), so a type weighted 0 is never picked.
         foreach (MissionType target in missionTypes)
         {
             if (m.Rarity == Rarity.Common)
@@ -922,7 +922,7 @@ public class MissionGenerator : ScriptableObject
                 totalWeight += target.weightLegendary;
             }
 
-            if (totalWeight >= randomPick)
+            if (totalWeight > randomPick)
             {
                 return target;
             }

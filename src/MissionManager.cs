@@ -876,8 +876,8 @@ public class RuntimeMission
 
         HelmetPoolP1 = template.HelmetPoolP1;
         HelmetPoolP2 = template.HelmetPoolP2;
-        UseInvisibleHelmetForP1 = template.UseInvisibleCarForP1;
-        UseInvisibleHelmetForP2 = template.UseInvisibleCarForP2;
+        UseInvisibleHelmetForP1 = template.UseInvisibleHelmetForP1;
+        UseInvisibleHelmetForP2 = template.UseInvisibleHelmetForP2;
 
         UseImmuneHelmetP1 = template.UseImmuneHelmetP1;
         UseImmuneHelmetP2 = template.UseImmuneHelmetP2;

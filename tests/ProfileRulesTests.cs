@@ -1,0 +1,180 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Serializer;
+using UnityEngine;
+using Utils;
+using Xunit;
+
+public class ProfileRulesTests : GameTest
+{
+	[Fact]
+	public void SaveBefore118IsBackedUpOnceAndRepairedOnceWithTheCoins()
+	{
+		StartMenu();
+		Assert.Null(PlayerDataManager.Instance.GetDailyRewardObject().TryGetDailyRewardPopup(null));
+		Data.saveVersion = "1.17";
+		Data.openLevelIds.Add(999);
+		Data.openCarIds.Clear();
+		Data.pendingAchievementPopups = null;
+		Aliens.finishedMissionIds.Add(7);
+		Data.nickname = new string('x', 3000);
+		PlayerDataManager.Instance.SaveGame();
+		byte[] old = File.ReadAllBytes(Path.Combine(DataPath, "gamedatau"));
+
+		Restart();
+		Assert.Equal(old, File.ReadAllBytes(Path.Combine(DataPath, "backup1")));
+		Assert.Equal("1.17", new PlayerDataDeserializer().DeserializeBytes(old).saveVersion);
+		Assert.Equal(1000, Data.coins);
+		Assert.Equal(0, Data.keys);
+		Assert.Empty(Aliens.finishedMissionIds);
+		Assert.DoesNotContain(999, Data.openLevelIds);
+		Assert.True(Data.openCarIds.SetEquals(GlobalConstants.startCars));
+		Assert.NotNull(Data.pendingAchievementPopups);
+
+		Data.nickname = "";
+		Data.AddCoins(-300, CoinSinkOrSource.PrizeMachineRoll);
+		Restart();
+		Assert.Equal(700, Data.coins);
+		Assert.Equal("", Data.nickname);
+		Assert.Equal(old, File.ReadAllBytes(Path.Combine(DataPath, "backup1")));
+	}
+
+	[Fact]
+	public void SaveBefore124GetsTheKeysAndItemsOfItsFinishedMissions()
+	{
+		StartMenu();
+		Data.saveVersion = "1.20";
+		Data.keys = 1;
+		Aliens.finishedMissionIds.Add(7);
+		Aliens.missionsUnlocked = 3;
+		PlayerDataManager.Instance.SaveGame();
+
+		Restart();
+		Assert.Equal(0, Data.coins);
+		Assert.Equal(3, Aliens.missionsUnlocked);
+		Assert.Equal(3, Data.keys);
+		Assert.Contains(60, Data.openHelmetIds);
+		Assert.Equal(MissionCompletionType.Completed, Data.MissionSaves[107].MissionCompletionState);
+	}
+
+	[Fact]
+	public void InARowChallengeIsResetByALossCountsOnlyAiGamesOutsideMissionsAndCompletesOnce()
+	{
+		StartMenu();
+		DailyChallenge c = Data.dailyChallenge = Challenge("win_x_matches_in_a_row");
+		MatchSettings.Instance.p2AIOn = true;
+		c.IncreaseConditionTypeBy(Mission.EndConditionType.WinGames, 1);
+		Assert.Equal(1, c.status);
+		c.IncreaseConditionTypeBy(Mission.EndConditionType.LoseGames, 1);
+		Assert.Equal(0, c.status);
+
+		MatchSettings.Instance.p2AIOn = false;
+		c.IncreaseConditionTypeBy(Mission.EndConditionType.WinGames, 2);
+		MatchSettings.Instance.p2AIOn = true;
+		MissionManager.Instance.SetUp(Aliens.missions[0]);
+		c.IncreaseConditionTypeBy(Mission.EndConditionType.WinGames, 2);
+		Assert.Equal(0, c.status);
+
+		MissionManager.Instance.SetNoMission();
+		c.IncreaseConditionTypeBy(Mission.EndConditionType.WinGames, 1);
+		c.IncreaseConditionTypeBy(Mission.EndConditionType.WinGames, 1);
+		c.IncreaseConditionTypeBy(Mission.EndConditionType.LoseGames, 1);
+		c.IncreaseConditionTypeBy(Mission.EndConditionType.WinGames, 1);
+		Assert.Equal(3, c.status);
+		Assert.Equal(new object[] { c }, Data.pendingAchievementPopups.ToArray());
+		Assert.Equal(1, Data.statistics.DailyChallengesCompleted);
+	}
+
+	[Fact]
+	public void ChallengeGetsOnlyTheRiseOfSmashedHelmetsAndOfTheKothScore()
+	{
+		StartMenu();
+		MatchSettings.Instance.p2AIOn = true;
+		DailyChallenge c = Data.dailyChallenge = Challenge("crash_x_helmets");
+		Data.statistics.HelmetSmashed += 4;
+		Data.statistics.HelmetSmashed += 3;
+		Data.statistics.HelmetSmashed = 2;
+		Assert.Equal(7, c.status);
+		c = Data.dailyChallenge = Challenge("get_score_x_in_koth");
+		c.SetConditionTypeUpTo(Mission.EndConditionType.KothScore, 1);
+		c.SetConditionTypeUpTo(Mission.EndConditionType.KothScore, 0);
+		Assert.Equal(1, c.status);
+	}
+
+	[Fact]
+	public void BoltPriceIsMultipliedForTheThemesWeightedThemeAndDuplicatesPayBolts()
+	{
+		StartMenu();
+		var manager = PlayerDataManager.Instance;
+		manager.AddBolts(3 * RewardValues.RARE_BOLTS_PRICE - 1 - manager.GetBoltsCount());
+		Assert.False(manager.PurchaseContentItemWithBolts(ItemType.Helmet, 60));
+		manager.AddBolts(1);
+		Assert.True(manager.PurchaseContentItemWithBolts(ItemType.Helmet, 60));
+		Assert.Equal(0, manager.GetBoltsCount());
+
+		manager.AddContentItemToPlayer(ItemType.Helmet, 61);
+		manager.AddContentItemToPlayer(ItemType.Helmet, 61);
+		Assert.Equal(RewardValues.LEGENDARY_BOLTS_REWARD, manager.GetBoltsCount());
+	}
+
+	static DailyChallenge Challenge(string key) { return StaticDataObjects.DailyChallenges.Single(c => c.descriptionKey == key).instantiatedChallenge(); }
+
+	static MissionPool Aliens { get { return Data.missionPools.Cast<MissionPool>().Single(p => p.id == MissionPoolType.AliensStadium); } }
+
+	static void Restart()
+	{
+		Engine.Reset();
+		Scenes.Register();
+		StartMenu();
+	}
+
+	/// <summary>The menu; its theme triples Halloween prices; its content: helmets 60, 61 and Aliens mission 7 (3 keys, helmet 60).</summary>
+	static void StartMenu()
+	{
+		var theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
+		theme.name = theme.themeName = "default_theme";
+		theme.useMultipliedCost = true;
+		theme.weightedTheme = LevelTheme.Halloween;
+		theme.costMultiplier = 3;
+		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
+		var mission = Asset<MissionTemplate>();
+		Set(mission, "id", 7);
+		Set(mission, "_missionID", 107);
+		Set(mission, "missionPoolType", MissionPoolType.AliensStadium);
+		Set(mission, "rewards", new[] { new Reward(RewardType.Keys, 3), new Reward(RewardType.Helmet, 60) });
+		var refs = Asset<ContentInfoReferences>();
+		Set(refs, "_helmetContentInfoEntries", new[] { Helmet(60, Rarity.Rare, LevelTheme.Halloween), Helmet(61, Rarity.Legendary, LevelTheme.Default) });
+		Set(refs, "_stadiumLayouts", Enum.GetValues(typeof(MissionPoolType)).Cast<MissionPoolType>().Select(type =>
+		{
+			var layout = Asset<MissionLayout>();
+			Set(layout, "_stadiumType", type);
+			Set(layout, "_missions", type == MissionPoolType.AliensStadium ? new[] { mission } : new MissionTemplate[0]);
+			return layout;
+		}).ToArray());
+		var go = new GameObject("ResourceManagerMono");
+		go.SetActive(false);
+		Set(go.AddComponent<ResourceManagerMono>(), "_contentInfoReferencesAsset", refs);
+		go.SetActive(true);
+		Load(Scenes.Menu);
+	}
+
+	static ContentInfoScriptable Helmet(int id, Rarity rarity, LevelTheme theme)
+	{
+		var item = Asset<HelmetContentInfoScriptable>();
+		Set(item, "_itemType", ItemType.Helmet);
+		Set(item, "_id", id);
+		Set(item, "_rarity", rarity);
+		Set(item, "_theme", theme);
+		return item;
+	}
+
+	static T Asset<T>() where T : ScriptableObject
+	{
+		T asset = ScriptableObject.CreateInstance<T>();
+		foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			if (f.FieldType.IsArray && f.GetValue(asset) == null) f.SetValue(asset, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+		return asset;
+	}
+}
