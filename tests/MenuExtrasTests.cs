@@ -297,14 +297,6 @@ public class MenuExtrasTests : GameTest
 		return screen;
 	}
 
-	/// <summary>An asset as the editor saves it: arrays empty, not null.</summary>
-	static T Asset<T>() where T : ScriptableObject
-	{
-		T asset = ScriptableObject.CreateInstance<T>();
-		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-			if (f.FieldType.IsArray && f.GetValue(asset) == null) f.SetValue(asset, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-		return asset;
-	}
 
 	static GameObject Child(GameObject parent, string name, params Type[] components)
 	{

@@ -170,11 +170,4 @@ public class ProfileRulesTests : GameTest
 		return item;
 	}
 
-	static T Asset<T>() where T : ScriptableObject
-	{
-		T asset = ScriptableObject.CreateInstance<T>();
-		foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-			if (f.FieldType.IsArray && f.GetValue(asset) == null) f.SetValue(asset, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-		return asset;
-	}
 }

@@ -83,21 +83,25 @@ namespace Mc.Ads
 		public static InterstitialsPlacement CreateMoPubPlacement(string adUnitId) { return new InterstitialsPlacement(adUnitId); }
 	}
 
-	/// <summary>A rewarded-video ad unit: Preload → Loaded; Show → Shown, Rewarded, Dismissed (each at a later frame).</summary>
-	public class RewardedVideosPlacement
+	/// <summary>An ad unit: Preload answers Loaded(success) at a later frame, success when MoPub is initialised (a load
+	/// already under way answers once); Show answers Shown, then what the kind of ad adds, then Dismissed, a frame apart.
+	/// The ad is used up either way; without a loaded ad Shown is false.</summary>
+	public abstract class AdPlacement
 	{
-		const string Provider = "MoPub";
-		readonly string m_AdUnitId;
+		protected const string Provider = "MoPub";
+		protected readonly string m_AdUnitId;
 		bool m_Loading, m_Loaded, m_Showing;
-		/// <summary>The reward the ad unit grants (configured on the network's side in the real service).</summary>
-		readonly string m_Currency = "reward";
-		readonly int m_Amount = 1;
 
-		internal RewardedVideosPlacement(string adUnitId) { m_AdUnitId = adUnitId; }
+		internal AdPlacement(string adUnitId) { m_AdUnitId = adUnitId; }
+
+		internal abstract void Loaded(bool success);
+		internal abstract void Shown(bool success);
+		/// <summary>What comes between Shown and Dismissed after a loaded ad was shown.</summary>
+		internal virtual void Watched() { }
+		internal abstract void Dismissed();
 
 		public bool IsReady() { return m_Loaded && !m_Showing; }
 
-		/// <summary>Loads an ad: Loaded(success) at a later frame, success when MoPub is initialised (a load already under way answers once).</summary>
 		public void Preload()
 		{
 			if (m_Loading) return;
@@ -107,11 +111,10 @@ namespace Mc.Ads
 			{
 				m_Loading = false;
 				m_Loaded = Configurator.MoPubInitialized;
-				RewardedVideos.s_Listener?.OnRewardedVideoLoaded(this, Provider, m_Loaded);
+				Loaded(m_Loaded);
 			});
 		}
 
-		/// <summary>Shows the loaded ad: Shown(true), Rewarded, Dismissed; without a loaded ad Shown(false), Dismissed. The ad is used up either way.</summary>
 		public void Show()
 		{
 			if (m_Showing) { Configurator.Log(this + " is already showing"); return; }
@@ -121,65 +124,45 @@ namespace Mc.Ads
 			Configurator.Log("showing " + this + (ready ? "" : " (not loaded)"));
 			Engine.NextFrame(() =>
 			{
-				RewardedVideos.s_Listener?.OnRewardedVideoShown(this, Provider, ready);
+				Shown(ready);
 				Engine.NextFrame(() =>
 				{
-					if (ready) RewardedVideos.s_Listener?.OnRewardedVideoRewarded(this, Provider, m_Currency, m_Amount);
+					if (ready) Watched();
 					Engine.NextFrame(() =>
 					{
 						m_Showing = false;
-						RewardedVideos.s_Listener?.OnRewardedVideoDismissed(this, Provider);
+						Dismissed();
 					});
 				});
 			});
 		}
+	}
+
+	/// <summary>A rewarded-video ad unit: Shown, Rewarded, Dismissed.</summary>
+	public class RewardedVideosPlacement : AdPlacement
+	{
+		/// <summary>The reward the ad unit grants (configured on the network's side in the real service).</summary>
+		const string Currency = "reward";
+		const int Amount = 1;
+
+		internal RewardedVideosPlacement(string adUnitId) : base(adUnitId) { }
+
+		internal override void Loaded(bool success) { RewardedVideos.s_Listener?.OnRewardedVideoLoaded(this, Provider, success); }
+		internal override void Shown(bool success) { RewardedVideos.s_Listener?.OnRewardedVideoShown(this, Provider, success); }
+		internal override void Watched() { RewardedVideos.s_Listener?.OnRewardedVideoRewarded(this, Provider, Currency, Amount); }
+		internal override void Dismissed() { RewardedVideos.s_Listener?.OnRewardedVideoDismissed(this, Provider); }
 
 		public override string ToString() { return "rewarded video " + m_AdUnitId; }
 	}
 
-	/// <summary>An interstitial ad unit: Preload → Loaded; Show → Shown, Dismissed (each at a later frame).</summary>
-	public class InterstitialsPlacement
+	/// <summary>An interstitial ad unit: Shown, Dismissed.</summary>
+	public class InterstitialsPlacement : AdPlacement
 	{
-		const string Provider = "MoPub";
-		readonly string m_AdUnitId;
-		bool m_Loading, m_Loaded, m_Showing;
+		internal InterstitialsPlacement(string adUnitId) : base(adUnitId) { }
 
-		internal InterstitialsPlacement(string adUnitId) { m_AdUnitId = adUnitId; }
-
-		public bool IsReady() { return m_Loaded && !m_Showing; }
-
-		/// <summary>Loads an ad: Loaded(success) at a later frame, success when MoPub is initialised (a load already under way answers once).</summary>
-		public void Preload()
-		{
-			if (m_Loading) return;
-			m_Loading = true;
-			Configurator.Log("preloading " + this);
-			Engine.NextFrame(() =>
-			{
-				m_Loading = false;
-				m_Loaded = Configurator.MoPubInitialized;
-				Interstitials.s_Listener?.OnInterstitialLoaded(this, Provider, m_Loaded);
-			});
-		}
-
-		/// <summary>Shows the loaded ad: Shown(true) then Dismissed; without a loaded ad Shown(false) then Dismissed. The ad is used up either way.</summary>
-		public void Show()
-		{
-			if (m_Showing) { Configurator.Log(this + " is already showing"); return; }
-			bool ready = m_Loaded;
-			m_Loaded = false;
-			m_Showing = true;
-			Configurator.Log("showing " + this + (ready ? "" : " (not loaded)"));
-			Engine.NextFrame(() =>
-			{
-				Interstitials.s_Listener?.OnInterstitialShown(this, Provider, ready);
-				Engine.NextFrame(() =>
-				{
-					m_Showing = false;
-					Interstitials.s_Listener?.OnInterstitialDismissed(this, Provider);
-				});
-			});
-		}
+		internal override void Loaded(bool success) { Interstitials.s_Listener?.OnInterstitialLoaded(this, Provider, success); }
+		internal override void Shown(bool success) { Interstitials.s_Listener?.OnInterstitialShown(this, Provider, success); }
+		internal override void Dismissed() { Interstitials.s_Listener?.OnInterstitialDismissed(this, Provider); }
 
 		public override string ToString() { return "interstitial " + m_AdUnitId; }
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Social and the local platform it starts with, whose user signs in on the next frame and whose achievements and scores live in memory.
+// Stand-in for the Unity engine: Social and the local platform (SocialPlatforms.Local) it starts with, whose user signs in on the next frame and whose achievements and scores live in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,7 @@ namespace UnityEngine
 		static ISocialPlatform s_Active;
 
 		/// <summary>The platform the calls below go to: the local one unless an SDK sets its own.</summary>
-		public static ISocialPlatform Active { get { return s_Active ?? (s_Active = new LocalSocialPlatform()); } set { s_Active = value; } }
+		public static ISocialPlatform Active { get { return s_Active ?? (s_Active = new SocialPlatforms.Local()); } set { s_Active = value; } }
 		public static ILocalUser localUser { get { return Active.localUser; } }
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
 		public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
@@ -21,15 +21,18 @@ namespace UnityEngine
 
 		internal static void Reset() { s_Active = null; }
 	}
+}
 
+namespace UnityEngine.SocialPlatforms
+{
 	/// <summary>The platform on a device with no social service: one local user, achievements and scores kept in memory, every report answered true at once.</summary>
-	internal sealed class LocalSocialPlatform : ISocialPlatform
+	public class Local : ISocialPlatform
 	{
 		readonly LocalUser m_User;
 		readonly Dictionary<string, LocalAchievement> m_Achievements = new Dictionary<string, LocalAchievement>();
 		readonly List<LocalScore> m_Scores = new List<LocalScore>();
 
-		public LocalSocialPlatform() { m_User = new LocalUser(this); }
+		public Local() { m_User = new LocalUser(this); }
 
 		public ILocalUser localUser { get { return m_User; } }
 
@@ -45,8 +48,14 @@ namespace UnityEngine
 			callback?.Invoke(userIDs.Where(id => id == m_User.id).Select(id => (IUserProfile)m_User).ToArray());
 		}
 
+		/// <summary>The progress kept for the achievement, 0 if none was reported.</summary>
+		protected double Progress(string achievementID)
+		{
+			return m_Achievements.TryGetValue(achievementID ?? "", out LocalAchievement a) ? a.m_Percent : 0.0;
+		}
+
 		/// <summary>Keeps the achievement's progress (percent, as reported) and answers true.</summary>
-		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		public virtual void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			if (!m_Achievements.TryGetValue(achievementID ?? "", out LocalAchievement a))
 				m_Achievements[achievementID ?? ""] = a = new LocalAchievement(this) { id = achievementID };
@@ -87,9 +96,9 @@ namespace UnityEngine
 
 		sealed class LocalUser : ILocalUser
 		{
-			readonly LocalSocialPlatform m_Platform;
+			readonly Local m_Platform;
 			internal bool m_Authenticated;
-			public LocalUser(LocalSocialPlatform platform) { m_Platform = platform; }
+			public LocalUser(Local platform) { m_Platform = platform; }
 			public string userName { get { return "Local User"; } }
 			public string id { get { return "0"; } }
 			public bool isFriend { get { return false; } }
@@ -105,10 +114,10 @@ namespace UnityEngine
 
 		sealed class LocalAchievement : IAchievement
 		{
-			readonly LocalSocialPlatform m_Platform;
+			readonly Local m_Platform;
 			internal double m_Percent;
 			internal DateTime m_Date;
-			public LocalAchievement(LocalSocialPlatform platform) { m_Platform = platform; }
+			public LocalAchievement(Local platform) { m_Platform = platform; }
 			public string id { get; set; }
 			public double percentCompleted { get { return m_Percent; } set { m_Percent = value; } }
 			public bool completed { get { return m_Percent >= 100.0; } }
@@ -120,11 +129,11 @@ namespace UnityEngine
 
 		sealed class LocalScore : IScore
 		{
-			readonly LocalSocialPlatform m_Platform;
+			readonly Local m_Platform;
 			internal DateTime m_Date;
 			internal string m_UserID;
 			internal int m_Rank;
-			public LocalScore(LocalSocialPlatform platform) { m_Platform = platform; }
+			public LocalScore(Local platform) { m_Platform = platform; }
 			public string leaderboardID { get; set; }
 			public long value { get; set; }
 			public DateTime date { get { return m_Date; } }
@@ -136,12 +145,12 @@ namespace UnityEngine
 
 		sealed class LocalLeaderboard : ILeaderboard
 		{
-			readonly LocalSocialPlatform m_Platform;
+			readonly Local m_Platform;
 			internal IScore[] m_Scores = new IScore[0];
-			public LocalLeaderboard(LocalSocialPlatform platform) { m_Platform = platform; }
+			public LocalLeaderboard(Local platform) { m_Platform = platform; }
 			public string id { get; set; }
 			public UserScope userScope { get; set; }
-			public SocialPlatforms.Range range { get; set; } = new SocialPlatforms.Range(1, 10);
+			public Range range { get; set; } = new SocialPlatforms.Range(1, 10);
 			public TimeScope timeScope { get; set; } = TimeScope.AllTime;
 			public bool loading { get { return false; } }
 			public IScore localUserScore { get { return m_Scores.FirstOrDefault(s => s.userID == m_Platform.m_User.id); } }
