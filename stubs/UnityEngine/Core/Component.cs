@@ -64,7 +64,6 @@ namespace UnityEngine
 		[NonSerialized] internal List<Coroutine> m_Coroutines = new List<Coroutine>();
 		[NonSerialized] internal List<Engine.InvokeEntry> m_Invokes = new List<Engine.InvokeEntry>();
 
-		public bool useGUILayout { get; set; }
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -90,7 +89,6 @@ namespace UnityEngine
 			if (co != null) co.m_MethodName = methodName;
 			return co;
 		}
-		[Obsolete] public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
 		public void StopCoroutine(IEnumerator routine)
 		{

@@ -49,12 +49,5 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(json)) return null;
 			return JsonSerializer.Deserialize(json, type, s_Options);
 		}
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			object read = FromJson(json, objectToOverwrite.GetType());
-			for (Type t = objectToOverwrite.GetType(); t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))) f.SetValue(objectToOverwrite, f.GetValue(read));
-		}
 	}
 }

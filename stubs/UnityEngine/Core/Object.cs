@@ -16,7 +16,6 @@ namespace UnityEngine
 		public virtual string name { get { return m_Name; } set { m_Name = value ?? ""; } }
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return m_InstanceID; }
 		public override int GetHashCode() { return m_InstanceID; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && !IsAlive(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -34,7 +33,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t = 0f) { Engine.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { Engine.DestroyNow(obj); }
-		public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;

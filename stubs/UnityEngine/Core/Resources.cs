@@ -61,8 +61,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 		public static T GetBuiltinResource<T>(string path) where T : Object { return Load<T>(path); }
-		public static void UnloadAsset(Object assetToUnload) { }
-		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
 	}
 
 	public class TextAsset : Object

@@ -28,9 +28,7 @@ namespace UnityEngine.SceneManagement
 		public string name { get { return m_Data?.name; } }
 		public int buildIndex { get { return m_Data != null ? m_Data.buildIndex : -1; } }
 		public string path { get { return m_Data == null ? "" : "Assets/Scenes/" + m_Data.name + ".unity"; } }
-		public bool isLoaded { get { return m_Data != null && m_Data.loaded; } }
 		public int handle { get { return m_Data == null ? 0 : m_Data.GetHashCode(); } }
-		public int rootCount { get { return GetRootGameObjects().Length; } }
 		public bool IsValid() { return m_Data != null; }
 		public GameObject[] GetRootGameObjects() { return m_Data == null ? new GameObject[0] : Engine.RootsOf(m_Data).ToArray(); }
 		public static bool operator ==(Scene a, Scene b) { return a.m_Data == b.m_Data; }
@@ -49,7 +47,6 @@ namespace UnityEngine.SceneManagement
 		public static event UnityAction<Scene, Scene> activeSceneChanged;
 
 		public static int sceneCount { get { return 1; } }
-		public static int sceneCountInBuildSettings { get { return s_Table.Count; } }
 
 		internal static void Register(SceneData scene)
 		{
@@ -66,8 +63,6 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() { return new Scene(Engine.ActiveSceneData); }
 		public static Scene GetSceneAt(int index) { return GetActiveScene(); }
-		public static Scene GetSceneByName(string name) { return Engine.ActiveSceneData.name.Equals(name, StringComparison.OrdinalIgnoreCase) ? GetActiveScene() : default(Scene); }
-		public static Scene GetSceneByBuildIndex(int buildIndex) { return Engine.ActiveSceneData.buildIndex == buildIndex ? GetActiveScene() : default(Scene); }
 
 		static SceneData Find(string name)
 		{

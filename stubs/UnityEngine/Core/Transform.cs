@@ -25,7 +25,6 @@ namespace UnityEngine
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
-		public bool hasChanged { get; set; }
 
 		public Vector3 lossyScale
 		{
@@ -51,7 +50,6 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -71,7 +69,6 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 w = localPosition + localRotation * Vector3.Scale(localScale, p);
@@ -86,7 +83,6 @@ namespace UnityEngine
 		}
 		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
@@ -130,11 +126,8 @@ namespace UnityEngine
 			m_Parent.m_Children.Remove(this);
 			m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null); }
-		public Transform FindChild(string n) { return Find(n); }
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -156,7 +149,6 @@ namespace UnityEngine
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 		public Vector2 offsetMin
 		{
 			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
@@ -177,14 +169,6 @@ namespace UnityEngine
 				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
 			}
 		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			float parentSize = parent is RectTransform p ? (axis == Axis.Horizontal ? p.rect.width : p.rect.height) : 0f;
-			Vector2 s = sizeDelta;
-			int i = (int)axis;
-			s[i] = size - parentSize * (anchorMax[i] - anchorMin[i]);
-			sizeDelta = s;
-		}
 		public void GetWorldCorners(Vector3[] corners)
 		{
 			Rect r = rect;
@@ -193,14 +177,6 @@ namespace UnityEngine
 			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
 			corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
 		}
-		public void GetLocalCorners(Vector3[] corners)
-		{
-			Rect r = rect;
-			corners[0] = new Vector3(r.xMin, r.yMin); corners[1] = new Vector3(r.xMin, r.yMax);
-			corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
-		}
-		public enum Axis { Horizontal, Vertical }
-		public enum Edge { Left, Right, Top, Bottom }
 	}
 
 	public enum Space { World, Self }

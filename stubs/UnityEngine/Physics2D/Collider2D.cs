@@ -25,10 +25,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>True when the world point lies inside the shape.</summary>
-		public bool OverlapPoint(Vector2 point) { return Contains(Local(point)); }
-		/// <summary>Nothing touches here: no contacts are computed.</summary>
-		public bool IsTouching(Collider2D collider) { return false; }
 		/// <summary>Nothing touches here: no contacts are computed.</summary>
 		public bool IsTouchingLayers(int layerMask = ~0) { return false; }
 
@@ -110,7 +106,5 @@ namespace UnityEngine
 	{
 		public PhysicsMaterial2D() { }
 		public PhysicsMaterial2D(string name) { this.name = name; }
-		public float friction { get; set; } = 0.4f;
-		public float bounciness { get; set; }
 	}
 }

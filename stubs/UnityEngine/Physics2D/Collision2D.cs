@@ -27,14 +27,6 @@ namespace UnityEngine
 		public Vector2 relativeVelocity { get; set; }
 		public bool enabled { get; set; } = true;
 		public ContactPoint2D[] contacts { get { return m_Contacts; } set { m_Contacts = value ?? new ContactPoint2D[0]; } }
-		public int contactCount { get { return m_Contacts.Length; } }
-		/// <summary>Copies as many contacts as fit and returns how many were copied.</summary>
-		public int GetContacts(ContactPoint2D[] contacts)
-		{
-			int n = Mathf.Min(contacts.Length, m_Contacts.Length);
-			System.Array.Copy(m_Contacts, contacts, n);
-			return n;
-		}
 	}
 
 	public struct ContactPoint2D
@@ -46,9 +38,6 @@ namespace UnityEngine
 		public Rigidbody2D rigidbody { get; set; }
 		public Rigidbody2D otherRigidbody { get; set; }
 		public Vector2 relativeVelocity { get; set; }
-		public float separation { get; set; }
-		public float normalImpulse { get; set; }
-		public float tangentImpulse { get; set; }
 		public bool enabled { get; set; }
 	}
 }

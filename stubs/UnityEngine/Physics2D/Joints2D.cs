@@ -8,11 +8,6 @@ namespace UnityEngine
 		/// <summary>The other body; null joins this body to a fixed point in the world.</summary>
 		public Rigidbody2D connectedBody { get; set; }
 		public bool enableCollision { get; set; }
-		public float breakForce { get; set; } = float.PositiveInfinity;
-		public float breakTorque { get; set; } = float.PositiveInfinity;
-		/// <summary>Zero: nothing is solved, so the joint holds no load.</summary>
-		public Vector2 reactionForce { get { return Vector2.zero; } }
-		public Vector2 GetReactionForce(float timeStep) { return Vector2.zero; }
 
 		internal float OwnRotation { get { Rigidbody2D rb = attachedRigidbody; return rb != null ? rb.rotation : transform.eulerAngles.z; } }
 		internal float ConnectedRotation { get { return connectedBody != null ? connectedBody.rotation : 0f; } }
@@ -24,7 +19,6 @@ namespace UnityEngine
 		public Vector2 anchor { get; set; }
 		/// <summary>In the connected body's local space, or world space without a connected body. Kept as set: with nothing simulated, auto-configuration does not rewrite it.</summary>
 		public Vector2 connectedAnchor { get; set; }
-		public bool autoConfigureConnectedAnchor { get; set; } = true;
 
 		internal Vector2 WorldAnchor { get { return transform.TransformPoint(anchor); } }
 		internal Vector2 WorldConnectedAnchor { get { return connectedBody != null ? (Vector2)connectedBody.transform.TransformPoint(connectedAnchor) : connectedAnchor; } }
@@ -111,7 +105,6 @@ namespace UnityEngine
 	[System.Serializable]
 	public struct JointMotor2D
 	{
-		public float motorSpeed { get; set; }
 		public float maxMotorTorque { get; set; }
 	}
 

@@ -20,7 +20,6 @@ namespace UnityEngine
 			if (ignore) { s_Ignored.Add((collider1, collider2)); s_Ignored.Add((collider2, collider1)); }
 			else { s_Ignored.Remove((collider1, collider2)); s_Ignored.Remove((collider2, collider1)); }
 		}
-		public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) { return s_Ignored.Contains((collider1, collider2)); }
 
 		/// <summary>No hit: the returned hit has no collider and converts to false.</summary>
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return default(RaycastHit2D); }
@@ -62,13 +61,5 @@ namespace UnityEngine
 
 		/// <summary>The layer index of a name, -1 for a name with no layer.</summary>
 		public static int NameToLayer(string layerName) { return layerName == null ? -1 : System.Array.IndexOf(s_Names, layerName); }
-		/// <summary>The name of a layer index, "" for an unnamed or invalid one.</summary>
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : ""; }
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 	}
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public RigidbodyConstraints2D constraints { get; set; }
 		public RigidbodyInterpolation2D interpolation { get; set; }
 		public CollisionDetectionMode2D collisionDetectionMode { get; set; }
-		public RigidbodySleepMode2D sleepMode { get { return m_SleepMode; } set { m_SleepMode = value; } }
 
 		public RigidbodyType2D bodyType
 		{
@@ -105,18 +104,8 @@ namespace UnityEngine
 			angularVelocity += dw;
 			if (dw != 0f) WakeUp();
 		}
-		public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode = ForceMode2D.Force)
-		{
-			AddForce(force, mode);
-			Vector2 r = position - worldCenterOfMass;
-			AddTorque(r.x * force.y - r.y * force.x, mode);
-		}
 
-		public void MovePosition(Vector2 position) { this.position = position; }
-		public void MoveRotation(float angle) { rotation = angle; }
 
-		public bool IsSleeping() { return m_Sleeping ?? m_SleepMode == RigidbodySleepMode2D.StartAsleep; }
-		public bool IsAwake() { return !IsSleeping(); }
 		/// <summary>Puts the body to sleep, which stops it as the engine does.</summary>
 		public void Sleep() { m_Sleeping = true; velocity = Vector2.zero; angularVelocity = 0f; }
 		public void WakeUp() { m_Sleeping = false; }

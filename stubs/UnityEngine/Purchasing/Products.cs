@@ -95,7 +95,6 @@ namespace UnityEngine.Purchasing
 		public HashSet<Product> set { get { return new HashSet<Product>(m_Products); } }
 		public Product[] all { get { return m_Products.ToArray(); } }
 		public Product WithID(string id) { return m_Products.FirstOrDefault(p => p.definition.id == id); }
-		public Product WithStoreSpecificID(string id) { return m_Products.FirstOrDefault(p => p.definition.storeSpecificId == id); }
 
 		internal void Add(Product product)
 		{

@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	/// <summary>Keeps its pixels; nothing is ever rendered, so ReadPixels reads opaque black.</summary>
@@ -23,8 +21,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { format = textureFormat; }
 		public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
-		public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
-		public static Texture2D blackTexture { get { return new Texture2D(4, 4); } }
 
 		Color32[] Pixels { get { if (m_Pixels == null || m_Pixels.Length != width * height) m_Pixels = new Color32[Math.Max(0, width * height)]; return m_Pixels; } }
 

@@ -29,8 +29,6 @@ namespace UnityEngine
 		bool Finished { get { return !m_Loop && Elapsed >= m_Duration + m_StartLifetime.constantMax; } }
 
 		public bool isPlaying { get { return m_Playing && !m_Paused && !Finished; } }
-		public bool isStopped { get { return !m_Playing || (!m_Paused && Finished); } }
-		public bool isEmitting { get { return isPlaying && m_EmissionEnabled && (m_Loop || Elapsed < m_Duration); } }
 		public int particleCount { get { return 0; } }
 		public float time
 		{

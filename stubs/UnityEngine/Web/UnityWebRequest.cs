@@ -64,8 +64,6 @@ namespace UnityEngine.Networking
 		public string error { get; private set; }
 		public long responseCode { get; private set; }
 		public ulong downloadedBytes { get; private set; }
-		public float downloadProgress { get { return !m_Sent ? -1f : isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return !m_Sent ? -1f : isDone ? 1f : 0f; } }
 
 		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null); }
 
@@ -92,18 +90,6 @@ namespace UnityEngine.Networking
 			return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(body)) { contentType = "application/x-www-form-urlencoded" });
 		}
 
-		public static string EscapeURL(string s)
-		{
-			if (s == null) throw new ArgumentNullException(nameof(s));
-			return HttpUtility.UrlEncode(s);
-		}
-
-		public static string UnEscapeURL(string s)
-		{
-			if (s == null) throw new ArgumentNullException(nameof(s));
-			return HttpUtility.UrlDecode(s);
-		}
-
 		public void SetRequestHeader(string name, string value)
 		{
 			if (string.IsNullOrEmpty(name)) throw new ArgumentException("Cannot set a Request Header with a null or empty name");
@@ -112,15 +98,6 @@ namespace UnityEngine.Networking
 			m_RequestHeaders.Add(new KeyValuePair<string, string>(name, value));
 		}
 
-		public string GetResponseHeader(string name)
-		{
-			if (m_ResponseHeaders == null) return null;
-			foreach (KeyValuePair<string, string> h in m_ResponseHeaders)
-				if (string.Equals(h.Key, name, StringComparison.OrdinalIgnoreCase)) return h.Value;
-			return null;
-		}
-
-		public Dictionary<string, string> GetResponseHeaders() { return m_ResponseHeaders == null ? null : new Dictionary<string, string>(m_ResponseHeaders); }
 
 		/// <summary>Starts the request on a worker; the returned operation completes on the main thread once the answer is in.</summary>
 		public UnityWebRequestAsyncOperation SendWebRequest()
