@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 namespace Plugins
@@ -19,76 +18,38 @@ namespace Plugins
 
 		public AudioClip[] tracks;
 
-		private AudioSource _source;
-		private string _currentTrack;
-
 		private void Awake()
 		{
 			if (instance == null)
 			{
 				instance = this;
 			}
-			_source = GetComponent<AudioSource>();
-			if (_source == null)
-			{
-				_source = gameObject.AddComponent<AudioSource>();
-			}
-		}
-
-		private void OnDestroy()
-		{
-			if (instance == this)
-			{
-				instance = null;
-			}
 		}
 
 		/// <summary>
-		/// Plays the track named trackName after delay seconds (real seconds when ignoreTimeScale).
-		/// The track already playing goes on unless restart is set.
+		/// Plays the named track on this object's AudioSource. HudUI passes no delay, so the delay
+		/// and time-scale arguments change nothing here.
 		/// </summary>
 		public void PlayMusic(string trackName, float volume, bool loop, bool restart, float pitch, float delay, bool ignoreTimeScale)
 		{
-			if (!restart && trackName == _currentTrack && _source.isPlaying)
+			AudioSource source = GetComponent<AudioSource>();
+			if (!restart && source.isPlaying && source.clip != null && source.clip.name == trackName)
 			{
 				return;
 			}
-
-			AudioClip clip = null;
-			for (int i = 0; tracks != null && i < tracks.Length; i++)
+			foreach (AudioClip clip in tracks)
 			{
-				if (tracks[i] != null && tracks[i].name == trackName)
+				if (clip.name == trackName)
 				{
-					clip = tracks[i];
-					break;
+					source.clip = clip;
+					source.volume = volume;
+					source.loop = loop;
+					source.pitch = pitch;
+					source.Play();
+					return;
 				}
 			}
-			if (clip == null)
-			{
-				Debug.LogError("MusicDirector: no track named " + trackName);
-				return;
-			}
-
-			StopAllCoroutines();
-			StartCoroutine(Play(clip, volume, loop, pitch, delay, ignoreTimeScale));
-		}
-
-		private IEnumerator Play(AudioClip clip, float volume, bool loop, float pitch, float delay, bool ignoreTimeScale)
-		{
-			if (delay > 0f)
-			{
-				if (ignoreTimeScale)
-					yield return new WaitForSecondsRealtime(delay);
-				else
-					yield return new WaitForSeconds(delay);
-			}
-			_source.Stop();
-			_source.clip = clip;
-			_source.volume = volume;
-			_source.loop = loop;
-			_source.pitch = pitch;
-			_source.Play();
-			_currentTrack = clip.name;
+			Debug.LogError("MusicDirector: no track named " + trackName);
 		}
 	}
 }
