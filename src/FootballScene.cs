@@ -183,7 +183,9 @@ public class FootballScene : ClassicScene
 
 		// Delays the next crowd singing window, see the note in Update.
 		gameTime = -10;
-		// The ball explodes and hides after the same delay; hiding also ends the goal slow motion.
+		// The ball explodes and hides after the same delay; hiding also ends the goal slow motion,
+		// puts the ball back on its spawn point after ballRespawnTime and respawns the driver the
+		// goal killed.
 		_explodeWithDelayRoutine = StartCoroutine(ExplodeBallWithDelay(0.3f));
 		_hideBallWithDelayRoutine = StartCoroutine(HideBallWithDelay(0.3f));
 
@@ -343,6 +345,8 @@ public class FootballScene : ClassicScene
 		}
 
 		StopSlowMotion();
+		_scoreCounter.RespawnBall();
+		cars.FindAll(car => !car.alive).ForEach(car => CarOutOfBounds(car.transform));
 	}
 
 	public void BallOutOfBounds()

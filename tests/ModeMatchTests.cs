@@ -51,7 +51,7 @@ public class ModeMatchTests : GameTest
 	}
 
 	[Fact]
-	public void EventSoccerSpendsATicketAndThreeGoalsWinTheMatchEachKillingTheConcedingDriver()
+	public void EventSoccerSpendsATicketAndThreeGoalsWinTheMatchEachKillingTheConcedingDriverTillTheKickOff()
 	{
 		MenuHandler menu = StartMenu();
 		Data.eventCurrency = 0;
@@ -76,18 +76,32 @@ public class ModeMatchTests : GameTest
 		GameObject.Find("Canvas").GetComponent<GameUI>().OnTutorialButtonClick();
 
 		FootballGoal goal = UnityEngine.Object.FindObjectsOfType<FootballGoal>().Single(g => g.scoringPlayer == 1);
-		goal.gameObject.SendMessage("OnTriggerEnter2D", goal.game.ball.GetComponent<Collider2D>());
+		ScoreCounter counter = goal.game;
+		goal.gameObject.SendMessage("OnTriggerEnter2D", counter.ball.GetComponent<Collider2D>());
 		Engine.Frames(2);
 		Assert.Equal(new[] { true, false }, new[] { 1, 2 }.Select(p => soccer.cars.Single(c => c.GetPlayer() == p).alive));
 		Assert.Equal(1, GameManager.Instance.footballScore1);
 		Assert.Equal(0, GameManager.Instance.footballScore2);
+		Engine.Run(1f);
+		Assert.False(counter.ball.activeSelf);
+		Engine.Run(counter.ballRespawnTime);
+		Assert.True(counter.ball.activeSelf);
+		Assert.Equal(counter.ballSpawn.transform.position, counter.ball.transform.position);
+		Assert.Equal(new[] { soccer.Level.SpawnPositionP2 }, soccer.cars.Where(c => c.GetPlayer() == 2 && c.alive).Select(c => c.transform.position));
+
+		CarBehavior car = soccer.cars.Single(c => c.GetPlayer() == 1);
+		car.transform.position = new Vector3(0f, -5000f);
+		UnityEngine.Object.FindObjectOfType<FootballOB>().gameObject.SendMessage("OnTriggerEnter2D", car.Body.GetComponent<Collider2D>());
+		Engine.Frames(1);
+		Assert.False(car);
+		Assert.Equal(soccer.Level.SpawnPositionP1, soccer.cars.Single(c => c.GetPlayer() == 1).transform.position);
+
 		int coins = Data.coins;
 		for (int i = 0; i < 2; i++)
 		{
-			Engine.Run(6f);
-			goal = UnityEngine.Object.FindObjectsOfType<FootballGoal>().Single(g => g.scoringPlayer == 1);
-			goal.gameObject.SendMessage("OnTriggerEnter2D", goal.game.ball.GetComponent<Collider2D>());
-			Engine.Frames(2);
+			Assert.True(counter.ball.activeSelf);
+			goal.gameObject.SendMessage("OnTriggerEnter2D", counter.ball.GetComponent<Collider2D>());
+			Engine.Run(1f + counter.ballRespawnTime);
 		}
 		Assert.Equal(3, GameManager.Instance.footballScore1);
 		Assert.Equal(coins + 5, Data.coins);
@@ -248,7 +262,7 @@ public class ModeMatchTests : GameTest
 		return car;
 	}
 
-	/// <summary>An arena with three spawn points and lava as its sudden death; arena 6 is the football arena, with a ball and a goal for each side.</summary>
+	/// <summary>An arena with three spawn points and lava as its sudden death; arena 6 is the football arena, with a ball, its spawn point, a goal for each side and an out-of-bounds trigger.</summary>
 	static GameObject ArenaPrefab(int id)
 	{
 		GameObject arena = Child(_assets, "Arena" + id);
@@ -263,6 +277,11 @@ public class ModeMatchTests : GameTest
 		counter.ball = Child(counter.gameObject, "Ball", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(Football));
 		counter.blueGoalLights = Child(arena, "BlueGoalLights");
 		counter.redGoalLights = Child(arena, "RedGoalLights");
+		counter.ballSpawn = Child(arena, "BallSpawn");
+		counter.ballSpawn.transform.position = new Vector3(0f, 200f);
+		counter.ballHiddenPosition = Child(arena, "BallHidden");
+		counter.ballRespawnTime = 2f;
+		Child(arena, "OutOfBounds", typeof(PolygonCollider2D)).AddComponent<FootballOB>().game = counter;
 		foreach (int player in new[] { 1, 2 })
 		{
 			FootballGoal goal = Child(arena, "Goal" + player, typeof(PolygonCollider2D)).AddComponent<FootballGoal>();
