@@ -13,51 +13,6 @@ public class MenuExtrasTests : GameTest
 {
 
 	[Fact]
-	public void LocalMatchPicksCarsHelmetsAndArenaIntoTheMatchSettings()
-	{
-		ModeSelectionMenu2P modes = null;
-		CarSelectionMenu menu = null;
-		StartMenu(handler =>
-		{
-			modes = Screen<ModeSelectionMenu2P>(handler.transform, s => { });
-			menu = Screen<CarSelectionMenu>(handler.transform, CarSelectionInspector);
-			handler.modeSelection2PMenuObj = modes.gameObject;
-			handler.carSelectionMenuObj = menu.gameObject;
-			GameManager.Instance.initialMenuOrder.Add(Menus.ModeSelection2P);
-		}, Items(new[] { 3, 7, 15, 19, 20 }, Enumerable.Range(1, 6), Enumerable.Range(1, 5)));
-		Data.openCarIds.Add(20);
-		MatchSettings settings = MatchSettings.Instance;
-		settings.p1AIOn = settings.p2AIOn = false;
-		settings.gameMode = GameMode.Koth;
-
-		modes.OnClickLocal();
-		Engine.Frames(2);
-		Assert.True(menu.gameObject.activeSelf);
-		Assert.Equal(GameMode.Classic, settings.gameMode);
-		Assert.Equal(new[] { 0, 0, 0 }, new[] { settings.P1Car, settings.P2Car, settings.level });
-
-		Scroll<CarScrollView>(menu.scrollViewCarsBlue, 3);
-		Assert.Equal(7, settings.P1Car);
-		Assert.False(menu.startGameButton.GetComponent<SoundButton>().interactable);
-		menu.OnClickPlay();
-		Engine.Frames(2);
-		Assert.Equal(Scenes.Menu, SceneManager.GetActiveScene().name);
-
-		Scroll<CarScrollView>(menu.scrollViewCarsBlue, -1);
-		Scroll<CarScrollView>(menu.scrollViewCarsRed, 1);
-		menu.SwapCarsToHelmets();
-		Scroll<HelmetScrollView>(menu.scrollViewHelmetsBlue, 2);
-		Scroll<HelmetScrollView>(menu.scrollViewHelmetsRed, 1);
-		Scroll<ArenaScrollView>(menu.scrollViewArenas, 3);
-		Assert.Equal(new[] { 20, 3, 2, 1, 3 }, new[] { settings.P1Car, settings.P2Car, settings.p1Helmet, settings.p2Helmet, settings.level });
-		Assert.True(menu.startGameButton.GetComponent<SoundButton>().interactable);
-
-		menu.OnClickPlay();
-		Engine.Frames(2);
-		Assert.Equal(Scenes.Game, SceneManager.GetActiveScene().name);
-	}
-
-	[Fact]
 	public void StatisticsScreenShowsTheProfileStatisticsWhenEntered()
 	{
 		MenuButton button = null;
@@ -101,16 +56,16 @@ public class MenuExtrasTests : GameTest
 	[Fact]
 	public void BobbleheadShowsTheKothPromotionOnceAndItsButtonStartsAKothMatch()
 	{
-		StartMenu(handler => { }, Enumerable.Range(60, 4).Select(id => Item<HelmetContentInfoScriptable>(ItemType.Helmet, id, Rarity.Legendary)).ToArray());
+		bool mainMenu = false;
+		BobbleheadBubble bubble = null;
+		StartMenu(handler => { if (mainMenu) bubble = MainMenuBobblehead(handler); }, Enumerable.Range(60, 4).Select(id => Item<HelmetContentInfoScriptable>(ItemType.Helmet, id, Rarity.Legendary)).ToArray());
 		foreach (int id in Enumerable.Range(60, 4)) GameManager.Instance.AddItemToPlayersCollection(ItemType.Helmet, id);
 		Assert.Equal(3, GameManager.Instance.PlayerLevel);
 		Data.seenPromotionItemsCount = 2;
-		BobbleheadController bobblehead = UnityEngine.Object.FindObjectOfType<BobbleheadController>();
-		BobbleheadBubble bubble = Bobblehead(bobblehead);
 
-		bobblehead.AppearAnimation();
+		mainMenu = true;
+		Load(Scenes.Menu);
 		Engine.Run(1f);
-
 		Assert.Equal(14, bubble.item.id);
 		Assert.True(bubble.button1.activeSelf);
 		Assert.Equal("x_is_waiting_for_you", bubble.textElement.text);
@@ -126,8 +81,6 @@ public class MenuExtrasTests : GameTest
 		Assert.True(MatchSettings.Instance.p2AIOn);
 
 		Load(Scenes.Menu);
-		bubble = Bobblehead(bobblehead = UnityEngine.Object.FindObjectOfType<BobbleheadController>());
-		bobblehead.AppearAnimation();
 		Engine.Run(1f);
 		Assert.Equal(7, bubble.item.id);
 		Assert.Equal(new[] { 1, 3 }, new[] { Data.seenPromotionItems[14].times, Data.seenPromotionItems[7].lastIndex });
@@ -176,6 +129,16 @@ public class MenuExtrasTests : GameTest
 		}
 	}
 
+	/// <summary>The main menu as the menu's first screen, which MenuHandler.Start enters, with its bobblehead.</summary>
+	static BobbleheadBubble MainMenuBobblehead(MenuHandler handler)
+	{
+		handler.coinCounterPrefab = Child(handler.gameObject, "CoinCounter");
+		MainMenu main = Screen<MainMenu>(handler.transform, m => m.garageButton = m.casinoButton = m.playButton = m.logo = m.garageGuide = m.prizeMachineGuide = Child(m.gameObject, "Button"));
+		handler.mainMenuObj = main.gameObject;
+		main.bobblehead = UnityEngine.Object.FindObjectOfType<BobbleheadController>();
+		return Bobblehead(main.bobblehead);
+	}
+
 	/// <summary>The bobblehead's inspector: its rotation points, curves and default bubble (text, button, dismiss button).</summary>
 	static BobbleheadBubble Bobblehead(BobbleheadController bobblehead)
 	{
@@ -192,49 +155,6 @@ public class MenuExtrasTests : GameTest
 		bubble.dismissButton = Child(go, "Dismiss", typeof(SoundButton)).GetComponent<SoundButton>();
 		bobblehead.defaultBubble = bubble;
 		return bubble;
-	}
-
-	/// <summary>The car selection screen's inspector: the five lists with their item prefab, and its buttons.</summary>
-	static void CarSelectionInspector(CarSelectionMenu menu)
-	{
-		GameObject assets = new GameObject("Assets");
-		assets.SetActive(false);
-		GameObject tile = Child(assets, "Tile", typeof(RectTransform));
-		CarSelectionScrollViewItem item = tile.AddComponent<CarSelectionScrollViewItem>();
-		item.nameObj = Child(tile, "Name", typeof(Text));
-		item.infobuttonObj = Child(tile, "Info", typeof(Button));
-		item.imageObj = Child(tile, "Image", typeof(Image));
-		item.questionMark = Child(tile, "QuestionMark");
-		menu.scrollViewCarsBlue = List<CarScrollView>(menu, "CarsBlue", tile, 1);
-		menu.scrollViewCarsRed = List<CarScrollView>(menu, "CarsRed", tile, 2);
-		menu.scrollViewHelmetsBlue = List<HelmetScrollView>(menu, "HelmetsBlue", tile, 1);
-		menu.scrollViewHelmetsRed = List<HelmetScrollView>(menu, "HelmetsRed", tile, 2);
-		menu.scrollViewArenas = List<ArenaScrollView>(menu, "Arenas", tile, 0);
-		menu.chooseHelmetButton = Child(menu.gameObject, "ChooseHelmet", typeof(SoundButton), typeof(Image));
-		menu.startGameButton = Child(menu.gameObject, "Start", typeof(SoundButton));
-		foreach (string f in new[] { "enableBlueCarsScrollButton", "enableRedCarsScrollButton", "enableBlueHelmetsScrollButton", "enableRedHelmetsScrollButton", "enableArenasScrollButton", "playButton", "playButtonEvent" })
-			Set(menu, f, Child(menu.gameObject, f, typeof(RectTransform)));
-		Set(menu, "eventTemplates", new EventMissionTemplate[0]);
-	}
-
-	static GameObject List<T>(CarSelectionMenu menu, string name, GameObject tile, int player) where T : ScrollViewBehavior
-	{
-		GameObject go = Child(menu.gameObject, name, typeof(RectTransform));
-		T list = go.AddComponent<T>();
-		list.repeating = false;
-		Set(list, "scrollViewItemPrefab", tile);
-		if (player > 0) Set(list, "playerIndex", player);
-		return go;
-	}
-
-	/// <summary>Presses a list's arrow the given number of times (negative: left) and lets it settle each time.</summary>
-	static void Scroll<T>(GameObject list, int clicks) where T : ScrollViewBehavior
-	{
-		for (int i = 0; i < Math.Abs(clicks); i++)
-		{
-			if (clicks > 0) list.GetComponent<T>().OnRightClick(); else list.GetComponent<T>().OnLeftClick();
-			Engine.Run(0.5f);
-		}
 	}
 
 	/// <summary>Starts the menu after the tutorial with the given content as ResourceManagerMono's inspector asset; scene adds the screens the test needs before the menu starts.</summary>

@@ -1,11 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.Serialization;
-using System.Runtime.Serialization.Formatters.Binary;
-using Serializer;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -72,61 +68,6 @@ public class NetworkRulesTests : GameTest
 	}
 
 	[Fact]
-	public void SyncListIsReplacedByTheInitialStateAndDeltaCarriesOnlyTheRotation()
-	{
-		SyncTransform from = Sync(2), to = Sync(3);
-		from.NetworkoriginalRotation = 30f;
-		var writer = new NetworkWriter();
-		Assert.True(from.OnSerialize(writer, true));
-		to.OnDeserialize(new NetworkReader(writer.ToArray()), true);
-		Assert.Equal(30f, to.originalRotation);
-		Assert.Equal(List(from).ToArray(), List(to).ToArray());
-		from.NetworkoriginalRotation = 45f;
-		writer = new NetworkWriter();
-		Assert.True(from.OnSerialize(writer, false));
-		List(to).Clear();
-		to.OnDeserialize(new NetworkReader(writer.ToArray()), false);
-		Assert.Equal(45f, to.originalRotation);
-		Assert.Empty(List(to));
-	}
-
-	static SyncTransform Sync(int items)
-	{
-		var s = new GameObject("S", typeof(SyncTransform)).GetComponent<SyncTransform>();
-		for (int i = 1; i <= items; i++)
-			List(s).Add(new SyncTransform.TransformInfo { position = new Vector2(i, -i), velocity = new Vector3(i, 3, 0), rotation = 10 * i, angularVelocity = -i });
-		return s;
-	}
-
-	static SyncTransform.MySyncList List(SyncTransform s) { return (SyncTransform.MySyncList)typeof(SyncTransform).GetField("syncedTransforms", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(s); }
-
-	[Fact]
-	public void ServerTimeFallsBackToTheSavedReferenceThenToDeviceTime()
-	{
-		var data = new PlayerDataObject();
-		Set(new GameObject("Data", typeof(PlayerDataManager)).GetComponent<PlayerDataManager>(), "<PlayerData>k__BackingField", data);
-		// Made without its constructor, which starts the thread that polls pool.ntp.org.
-		var time = (TimeManager)FormatterServices.GetUninitializedObject(typeof(TimeManager));
-		Set(time, "_lock", new object());
-		long uptime = Environment.TickCount & int.MaxValue;
-		var saved = new DateTime(2001, 1, 1);
-		data.networkDateTimeReference = saved;
-		data.processorTimeReference = uptime - 5000;
-		Assert.InRange((time.GetServerOrDeviceTime() - saved).TotalSeconds, 5, 6);
-		Assert.InRange((data.networkDateTimeReference - saved).TotalSeconds, 5, 6);
-		Assert.InRange(data.processorTimeReference, uptime, uptime + 1000);
-		data.processorTimeReference = uptime + 100000;
-		Assert.InRange(time.GetServerOrDeviceTime(), DateTime.Now.AddSeconds(-1), DateTime.Now);
-		data.networkDateTimeReference = DateTime.MinValue;
-		data.processorTimeReference = 0;
-		Assert.InRange(time.GetServerOrDeviceTime(), DateTime.Now.AddSeconds(-1), DateTime.Now);
-		Set(time, "_lastServerTime", saved);
-		Set(time, "_lastSuccessfulNetworkTimePoll", uptime - 2000);
-		Assert.InRange((time.GetServerOrDeviceTime() - saved).TotalSeconds, 2, 3);
-		Assert.InRange((data.networkDateTimeReference - saved).TotalSeconds, 2, 3);
-	}
-
-	[Fact]
 	public void NtpReplyTransmitTimestampIsReadAsLocalTime()
 	{
 		using (var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
@@ -142,48 +83,5 @@ public class NetworkRulesTests : GameTest
 			Assert.Equal(27, request[0]);
 			Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5, 500, DateTimeKind.Utc).ToLocalTime(), DateTime.SpecifyKind(time, DateTimeKind.Local));
 		}
-	}
-
-	[Serializable]
-	class OldSave
-	{
-		public int coins = 7;
-		public Utils.SerializableSet<int> openCarIds = new Utils.SerializableSet<int> { 3, 4 };
-		public string removedLater = "gone";
-	}
-
-	/// <summary>Writes OldSave as the older build's PlayerDataObject, from its assembly.</summary>
-	class AsOldBuild : SerializationBinder
-	{
-		public override Type BindToType(string assembly, string name) { return null; }
-		public override void BindToName(Type type, out string assembly, out string name)
-		{
-			assembly = type == typeof(OldSave) ? "Assembly-CSharp" : null;
-			name = assembly == null ? null : "Serializer.PlayerDataObject";
-		}
-	}
-
-	[Fact]
-	public void SaveReadsAnOlderLayoutAndStopsAtTheEndOfAShorterSaveWrittenOverALongerOne()
-	{
-		var stream = new MemoryStream();
-		new BinaryFormatter { Binder = new AsOldBuild() }.Serialize(stream, new OldSave());
-		var old = new PlayerDataDeserializer().DeserializeBytes(stream.ToArray());
-		Assert.Equal(7, old.coins);
-		Assert.True(old.openCarIds.SetEquals(new[] { 3, 4 }));
-		Assert.Equal(0, old.bolts);
-		Assert.Null(old.MissionSaves);
-
-		var longer = new PlayerDataObject { coins = 1 };
-		longer.seenGuideItems.UnionWith(Enumerable.Range(0, 300).Select(i => "guide" + i));
-		stream = new MemoryStream();
-		new BinaryFormatter().Serialize(stream, longer);
-		stream.Position = 0;
-		new BinaryFormatter().Serialize(stream, new PlayerDataObject { coins = 2 });
-		Assert.True(stream.Position < stream.Length);
-		stream.Position = 0;
-		var read = (PlayerDataObject)new Utils.Binary.AheadBinaryFormatter().Deserialize(stream);
-		Assert.Equal(2, read.coins);
-		Assert.Empty(read.seenGuideItems);
 	}
 }

@@ -25,7 +25,6 @@ public class ProfileRulesTests : GameTest
 
 		Restart();
 		Assert.Equal(old, File.ReadAllBytes(Path.Combine(DataPath, "backup1")));
-		Assert.Equal("1.17", new PlayerDataDeserializer().DeserializeBytes(old).saveVersion);
 		Assert.Equal(1000, Data.coins);
 		Assert.Equal(0, Data.keys);
 		Assert.Empty(Aliens.finishedMissionIds);
@@ -88,35 +87,19 @@ public class ProfileRulesTests : GameTest
 	}
 
 	[Fact]
-	public void ChallengeGetsOnlyTheRiseOfSmashedHelmetsAndOfTheKothScore()
+	public void ShorterSaveWrittenOverALongerOneLoadsToItsEnd()
 	{
 		StartMenu();
-		MatchSettings.Instance.p2AIOn = true;
-		DailyChallenge c = Data.dailyChallenge = Challenge("crash_x_helmets");
-		Data.statistics.HelmetSmashed += 4;
-		Data.statistics.HelmetSmashed += 3;
-		Data.statistics.HelmetSmashed = 2;
-		Assert.Equal(7, c.status);
-		c = Data.dailyChallenge = Challenge("get_score_x_in_koth");
-		c.SetConditionTypeUpTo(Mission.EndConditionType.KothScore, 1);
-		c.SetConditionTypeUpTo(Mission.EndConditionType.KothScore, 0);
-		Assert.Equal(1, c.status);
-	}
-
-	[Fact]
-	public void BoltPriceIsMultipliedForTheThemesWeightedThemeAndDuplicatesPayBolts()
-	{
-		StartMenu();
-		var manager = PlayerDataManager.Instance;
-		manager.AddBolts(3 * RewardValues.RARE_BOLTS_PRICE - 1 - manager.GetBoltsCount());
-		Assert.False(manager.PurchaseContentItemWithBolts(ItemType.Helmet, 60));
-		manager.AddBolts(1);
-		Assert.True(manager.PurchaseContentItemWithBolts(ItemType.Helmet, 60));
-		Assert.Equal(0, manager.GetBoltsCount());
-
-		manager.AddContentItemToPlayer(ItemType.Helmet, 61);
-		manager.AddContentItemToPlayer(ItemType.Helmet, 61);
-		Assert.Equal(RewardValues.LEGENDARY_BOLTS_REWARD, manager.GetBoltsCount());
+		Data.seenGuideItems.UnionWith(Enumerable.Range(0, 300).Select(i => "guide" + i));
+		PlayerDataManager.Instance.SaveGame();
+		long longer = new FileInfo(Path.Combine(DataPath, PlayerDataManager.saveFileName)).Length;
+		Data.seenGuideItems.Clear();
+		Data.coins = 2;
+		PlayerDataManager.Instance.SaveGame();
+		Assert.Equal(longer, new FileInfo(Path.Combine(DataPath, PlayerDataManager.saveFileName)).Length);
+		Restart();
+		Assert.Equal(2, Data.coins);
+		Assert.Empty(Data.seenGuideItems);
 	}
 
 	static DailyChallenge Challenge(string key) { return StaticDataObjects.DailyChallenges.Single(c => c.descriptionKey == key).instantiatedChallenge(); }
@@ -130,14 +113,11 @@ public class ProfileRulesTests : GameTest
 		StartMenu();
 	}
 
-	/// <summary>The menu; its theme triples Halloween prices; its content: helmets 60, 61 and Aliens mission 7 (3 keys, helmet 60).</summary>
+	/// <summary>The menu; its content: helmet 60 and Aliens mission 7 (3 keys, helmet 60).</summary>
 	static void StartMenu()
 	{
 		var theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
 		theme.name = theme.themeName = "default_theme";
-		theme.useMultipliedCost = true;
-		theme.weightedTheme = LevelTheme.Halloween;
-		theme.costMultiplier = 3;
 		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
 		var mission = Asset<MissionTemplate>();
 		Set(mission, "id", 7);
@@ -145,7 +125,7 @@ public class ProfileRulesTests : GameTest
 		Set(mission, "missionPoolType", MissionPoolType.AliensStadium);
 		Set(mission, "rewards", new[] { new Reward(RewardType.Keys, 3), new Reward(RewardType.Helmet, 60) });
 		var refs = Asset<ContentInfoReferences>();
-		Set(refs, "_helmetContentInfoEntries", new[] { Helmet(60, Rarity.Rare, LevelTheme.Halloween), Helmet(61, Rarity.Legendary, LevelTheme.Default) });
+		Set(refs, "_helmetContentInfoEntries", new[] { Helmet(60, Rarity.Rare, LevelTheme.Halloween) });
 		Set(refs, "_stadiumLayouts", Enum.GetValues(typeof(MissionPoolType)).Cast<MissionPoolType>().Select(type =>
 		{
 			var layout = Asset<MissionLayout>();

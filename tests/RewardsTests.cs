@@ -54,42 +54,61 @@ public class RewardsTests : GameTest
 	[Fact]
 	public void DailyRewardCountsConsecutiveDaysPaysCoinsAndAnItemOnTheFifthDay()
 	{
+		PlayerPrefs.SetInt("tutorialCompleted", 1);
 		StartMenu();
 		Restart();
 		StartMenu(Helmet(60, Rarity.Legendary, UnlockedBy.SlotMachine));
 		Assert.False(PlayerDataManager.Instance.FirstRun);
-		MenuHandler handler = UnityEngine.Object.FindObjectOfType<MenuHandler>();
-		handler.dailyRewardPopUpPrefab = DailyRewardPopupPrefab();
+		MainMenu main = MainMenuScreen();
 		DailyReward reward = PlayerDataManager.Instance.GetDailyRewardObject();
 		DateTime day1 = new DateTime(2024, 3, 4, 10, 0, 0);
 
 		SetNow(day1);
-		DailyRewardPopup popup = reward.TryGetDailyRewardPopup(handler.GetDailyRewardPopup());
-		Assert.NotNull(popup);
+		int coins = Data.coins;
+		EnterMainMenu(main);
 		Assert.Equal(1, reward.consecutiveDays);
 		Assert.Equal(day1.Date.AddDays(1), reward.nextRewardTime);
-		int coins = Data.coins;
-		handler.ShowPopup(popup);
-		Engine.Run(1f);
 		Assert.Equal(coins + 100, Data.coins);
-		popup.Hide();
 
 		SetNow(day1.AddHours(12));
-		Assert.Null(reward.TryGetDailyRewardPopup(handler.GetDailyRewardPopup()));
+		Assert.False(EnterMainMenu(main));
 		for (int day = 2; day <= 5; day++)
 		{
 			SetNow(day1.AddDays(day - 1));
-			popup = reward.TryGetDailyRewardPopup(handler.GetDailyRewardPopup());
-			Assert.NotNull(popup);
+			Assert.True(EnterMainMenu(main));
 			Assert.Equal(day, reward.consecutiveDays);
 		}
-		handler.ShowPopup(popup);
-		Engine.Run(1f);
 		Assert.Contains(60, Data.openHelmetIds);
 
 		SetNow(day1.AddDays(6));
-		Assert.NotNull(reward.TryGetDailyRewardPopup(handler.GetDailyRewardPopup()));
+		Assert.True(EnterMainMenu(main));
 		Assert.Equal(1, reward.consecutiveDays);
+	}
+
+	/// <summary>The main menu's screen under the menu canvas, with the daily reward popup's prefab on its handler.</summary>
+	static MainMenu MainMenuScreen()
+	{
+		MenuHandler handler = UnityEngine.Object.FindObjectOfType<MenuHandler>();
+		handler.dailyRewardPopUpPrefab = DailyRewardPopupPrefab();
+		GameObject go = new GameObject("MainMenu", typeof(RectTransform));
+		go.SetActive(false);
+		go.transform.SetParent(handler.transform, false);
+		MainMenu main = go.AddComponent<MainMenu>();
+		main.garageButton = main.casinoButton = main.playButton = main.logo = Child(go, "Button");
+		go.SetActive(true);
+		return main;
+	}
+
+	/// <summary>The main menu's transition ends: true when a daily reward popup was shown, which the player then closes.</summary>
+	static bool EnterMainMenu(MainMenu main)
+	{
+		main.DidEnterMenu();
+		Engine.Run(1f);
+		DailyRewardPopup popup = UnityEngine.Object.FindObjectOfType<DailyRewardPopup>();
+		if (popup == null) return false;
+		popup.Hide();
+		Engine.Frames(1);
+		return true;
 	}
 
 	[Fact]
@@ -129,8 +148,9 @@ public class RewardsTests : GameTest
 	public void AchievementsReportProgressAndUnlockItemsWhoseConditionIsMet()
 	{
 		StartMenu(Helmet(153, Rarity.Achievement, UnlockedBy.Achievement), Helmet(52, Rarity.Achievement, UnlockedBy.Achievement));
-		GameManager.Instance.AchievementManager.Initialize();
+		MainMenuScreen().OnClickAchievements();
 		Engine.Frames(1);
+		Assert.True(Social.localUser.authenticated);
 
 		Data.statistics.MissionCompleted = 20;
 		GameManager.Instance.GiveRewards(new[] { new Reward(RewardType.BossAchievement, 3) }, true);
