@@ -92,10 +92,10 @@ public class MenuExtrasTests : GameTest
 		string[] titles = texts.Where((t, i) => i % 2 == 1).Select(t => t.text).ToArray();
 		Assert.Equal(20, values.Length);
 		Assert.Equal(new[] { "5/8    62.5%", "5/10    50.0%", "5/5    100.0%", "12" }, values.Take(4));
-		Assert.Equal("singleplayer_matches_played", titles[3]);
-		Assert.Equal("7", values[Array.IndexOf(titles, "helmets_smashed")]);
-		Assert.Equal("car3", values[Array.IndexOf(titles, "favorite_car")]);
-		Assert.Equal("car4", values[Array.IndexOf(titles, "deadliest_nemesis")]);
+		Assert.Equal("Single player matches played", titles[3]);
+		Assert.Equal("7", values[Array.IndexOf(titles, "Helmets smashed")]);
+		Assert.Equal("car3", values[Array.IndexOf(titles, "Favourite car")]);
+		Assert.Equal("car4", values[Array.IndexOf(titles, "Deadliest nemesis")]);
 	}
 
 	[Fact]

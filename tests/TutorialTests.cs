@@ -72,6 +72,25 @@ public class TutorialTests : GameTest
 		Assert.Null(TutorialSteps.CurrentStep);
 	}
 
+	[Fact]
+	public void EndOfTutorialReminderAndNicknameErrorReadInEnglish()
+	{
+		PlayerPrefs.SetInt("tutorialStep", (int)TutorialSteps.Steps.DailyChallenge);
+		SceneManager.sceneLoaded += (scene, mode) => new GameObject("Dimmer", typeof(RectTransform), typeof(Image), typeof(HighlightDimmer));
+		Load(Scenes.Menu, 5);
+		Assert.Equal("A new daily mission is available!", LocalNotificationAndroid.scheduled[PlayerPrefs.GetInt("notificationcount") - 3].message);
+
+		var licence = new GameObject("DriversLisence", typeof(RectTransform)).AddComponent<DriversLisence>();
+		var nickname = new GameObject("Nickname", typeof(RectTransform), typeof(InputField)).GetComponent<InputField>();
+		var error = new GameObject("Error", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+		Set(licence, "nicknameField", nickname);
+		Set(licence, "errorText", error);
+		Engine.Frames(1);
+		nickname.text = "bastard";
+		licence.TypingEnded();
+		Assert.Equal("Invalid nickname. Please choose another one.", error.text);
+	}
+
 	static GameObject Highlightable(string name, int phase)
 	{
 		var go = new GameObject(name, typeof(RectTransform));
