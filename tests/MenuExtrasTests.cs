@@ -68,7 +68,7 @@ public class MenuExtrasTests : GameTest
 		Engine.Run(1f);
 		Assert.Equal(14, bubble.item.id);
 		Assert.True(bubble.button1.activeSelf);
-		Assert.Equal("x_is_waiting_for_you", bubble.textElement.text);
+		Assert.Equal("King of the Hill is waiting for you!", bubble.textElement.text);
 		Assert.False(GameManager.Instance.PromotionManager.IsNextPromotionItemAvailable());
 		PlayerDataManager.Instance.LoadGame();
 		PromotionSeenData seen = Data.seenPromotionItems[14];
