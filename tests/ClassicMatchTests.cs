@@ -149,7 +149,7 @@ public class ClassicMatchTests : GameTest
 		ui.panelSliders = Object.FindObjectOfType<SliderPanel>().gameObject;
 		ui.panelGameOverMenu = Object.FindObjectOfType<GameOverPanel>().gameObject;
 		Fill(ui);
-		foreach (Type t in new[] { typeof(FootballModeUI), typeof(MissionModeUI), typeof(ChooseMissionReward), typeof(GameOverOffer) })
+		foreach (Type t in new[] { typeof(FootballModeUI), typeof(MissionModeUI), typeof(GameOverOffer) })
 			((Component)Object.FindObjectOfType(t)).gameObject.SetActive(false);
 		GameOverPanel gameOver = ui.panelGameOverMenu.GetComponent<GameOverPanel>();
 		Fill(gameOver, typeof(Text));

@@ -189,7 +189,7 @@ public class ModeMatchTests : GameTest
 			ui.panelGameOverMenu.GetComponent<GameOverPanel>().buttonPanelObj = buttons;
 			foreach (MonoBehaviour mb in ui.GetComponentsInChildren<MonoBehaviour>(true)) Fill(mb);
 			ui.GetComponentInChildren<DailyChallengeUI>().extraPopup = null;
-			foreach (string name in new[] { "FootballModeUI", "MissionModeUI", "ChooseMissionReward", "GameOverOffer", "InGameDebugMenu" }) panel(name).SetActive(false);
+			foreach (string name in new[] { "FootballModeUI", "MissionModeUI", "GameOverOffer", "InGameDebugMenu" }) panel(name).SetActive(false);
 		});
 	}
 

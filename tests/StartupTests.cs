@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,7 +9,6 @@ public class StartupTests : GameTest
 	[Fact]
 	public void NewPlayerGoesFromSplashToTutorial()
 	{
-		SceneManager.sceneLoaded += FillSplash;
 		Load(Scenes.Splash, 1);
 		Engine.Run(15f);
 
@@ -26,7 +24,6 @@ public class StartupTests : GameTest
 	{
 		using (var file = File.Create(Path.Combine(Application.persistentDataPath, "gamedatau")))
 			new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, new Serializer.PlayerDataObject());
-		SceneManager.sceneLoaded += FillSplash;
 		Load(Scenes.Splash, 1);
 		Engine.Run(15f);
 
@@ -50,18 +47,5 @@ public class StartupTests : GameTest
 		for (int id = last - 3; id <= last; id++)
 			days.Add(System.Math.Round((LocalNotificationAndroid.scheduled[id].fireTime - System.DateTime.Now).TotalDays));
 		Assert.Equal(new double[] { 1, 3, 7, 14 }, days);
-	}
-
-	static void FillSplash(Scene scene, LoadSceneMode mode)
-	{
-		var splash = Object.FindObjectOfType<SplashScreen>();
-		if (splash == null) return;
-		foreach (string f in new[] { "_DASplashimage", "_DASplashimageIPad", "_MGSplashimage" })
-			Set(splash, f, new GameObject(f, typeof(RectTransform), typeof(Image)).GetComponent<Image>());
-		foreach (string f in new[] { "_DASplashFadeOutEasing", "_MGFadeInEasing", "_MGSplashFadeOutEasing" })
-			Set(splash, f, AnimationCurve.Linear(0f, 0f, 1f, 1f));
-		foreach (string f in new[] { "_DASplashFadeOutDuration", "_MGSplashFadeInDuration", "_MGSplashFadeOutDuration", "MGSplashFadeInTime", "MGSplashShowTime" })
-			Set(splash, f, 0.5f);
-		splash.ProgressBar = new GameObject("ProgressBar", typeof(RectTransform), typeof(UnityEngine.UI.Slider)).GetComponent<UnityEngine.UI.Slider>();
 	}
 }
