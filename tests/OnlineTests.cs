@@ -65,10 +65,11 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
-	public void RewardedAdForCoinsAddsTheCoinsAfterTheAdIsWatched()
+	public void RewardedAdForCoinsAddsTheCoinsAfterAMatchAndTheAdIsWatched()
 	{
-		Engine.RegisterResource("AudioMixer1", new UnityEngine.Audio.AudioMixer("Ambient", "FX"));
 		StartMenuAfterTutorial();
+		Load(Scenes.Game);
+		Load(Scenes.Menu);
 		var data = PlayerDataManager.Instance.PlayerData;
 		int coins = data.coins;
 

@@ -181,7 +181,8 @@ namespace UnityEngine
 		{
 			for (int pass = 0; pass < 8; pass++)
 			{
-				var pending = s_Behaviours.Where(b => !b.m_Started && b.m_EnabledState && !b.m_Destroyed).ToArray();
+				// An object due to be destroyed this frame (as one that destroys itself in Awake) gets no Start, hence no later message.
+				var pending = s_Behaviours.Where(b => !b.m_Started && b.m_EnabledState && !b.m_Destroyed && !s_DestroyQueue.Any(p => p.Value <= Time.time && (p.Key == b || p.Key == b.gameObject))).ToArray();
 				if (pending.Length == 0) return;
 				foreach (MonoBehaviour mb in pending)
 				{
