@@ -375,7 +375,7 @@ public class IAPShopMenu : MenuScreenBase
 
     public void WatchAddClicked()
     {
-        SingletonBase<AdsHelper>.Instance.ShowRewardedAd(Utils.AdRewardType.Coins, "IAP Menu");
+        SingletonBase<AdsHelper>.Instance.ShowRewardedAd(Utils.AdRewardType.Coins, "IAP Menu", GlobalConstants.INTERSTITIAL_COIN_REWARD);
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
 public class OnlineTests : GameTest
@@ -37,31 +38,76 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
-	public void UnpaidAndRefusedPurchasesGrantNothing()
+	public void AShopPurchaseGrantsItsCoinsOnlyWhenPaid()
 	{
+		var pack = Asset<IapControllers.IAPContentInfo>();
+		Set(pack, "_IAPSKUString", IAPManager.SKU_WARM_UP_PACK);
+		Set(pack, "_coinAmount", 1000);
+		Engine.RegisterResource("IAPContentInfos/ContentInfos/WarmUp", pack);
 		StartMenuAfterTutorial();
+		DialogManager();
 		IAPManager iap = GameManager.Instance.IAPManager;
-		var data = PlayerDataManager.Instance.PlayerData;
-		int coins = data.coins;
-		var shop = new GameObject("IAPShopMenu", typeof(RectTransform), typeof(IAPShopMenu)).GetComponent<IAPShopMenu>();
+		int coins = Data.coins;
+		var shop = Shop();
+		Object.FindObjectOfType<MenuHandler>().iapShopMenuObj = shop.gameObject;
 
-		Assert.True(iap.IsInitialized());
 		shop.OnButtonClick(IAPManager.SKU_WARM_UP_PACK);
 		Assert.True(iap.ProcessingPayment());
 		Engine.Frames(2);
 		Assert.False(iap.ProcessingPayment());
+		Assert.Equal(coins, Data.coins);
+		Assert.Empty(Data.GetBoughtIaps());
 
+		Assert.Equal(PurchaseProcessingResult.Complete, FakeStore.CompletePurchaseForTest(IAPManager.SKU_WARM_UP_PACK));
+		Engine.Frames(2);
+		Assert.Equal(coins + 1000, Data.coins);
+		Assert.Equal(new[] { IAPManager.SKU_WARM_UP_PACK }, Data.GetBoughtIaps());
+		IAPManager.PurchaseEventActive = false;
+	}
+
+	/// <summary>The menu's dialog manager as its inspector holds it: a fade screen and the bought-item dialog.</summary>
+	static void DialogManager()
+	{
+		var manager = new GameObject("DADialogManager", typeof(RectTransform));
+		manager.SetActive(false);
+		Child(manager, typeof(Image), typeof(FadeScreen)).GetComponent<FadeScreen>().fadeEasingCurve = new AnimationCurve();
+		var prefab = Child(manager, typeof(CoroutineController));
+		prefab.GetComponent<CoroutineController>().animations = new CoroutineController.CoroutineGroup[0];
+		var dialog = prefab.AddComponent<BoughtItemDialog>();
+		dialog.DialogType = DADialogManager.DADialogType.BoughtItemDialog;
+		dialog.CoinParticles = new GameObject("CoinParticles");
+		dialog.ItemRarity = Child(prefab, typeof(Text)).GetComponent<Text>();
+		dialog.glow = Child(prefab, typeof(Image)).GetComponent<Image>();
+		dialog.infoPanelFrame = Child(prefab, typeof(Image)).GetComponent<Image>();
+		Child(prefab, typeof(Image), typeof(Button));
+		manager.AddComponent<DADialogManager>().DialogPrefabs = new DADialog[] { dialog };
+		manager.SetActive(true);
+	}
+
+	static IAPShopMenu Shop() { return new GameObject("IAPShopMenu", typeof(RectTransform), typeof(IAPShopMenu)).GetComponent<IAPShopMenu>(); }
+
+	static GameObject Child(GameObject parent, params System.Type[] components)
+	{
+		var go = new GameObject("Child", components);
+		go.transform.SetParent(parent.transform);
+		return go;
+	}
+
+	[Fact]
+	public void TheShopsLikeButtonOpensTheBrowserPageAndPaysOnce()
+	{
+		StartMenuAfterTutorial();
+		int coins = Data.coins;
+		var shop = Shop();
 		var log = new System.Collections.Generic.List<string>();
 		Application.LogCallback collect = (message, stack, type) => log.Add(message);
 		Application.logMessageReceived += collect;
-		Assert.Equal(PurchaseProcessingResult.Complete, FakeStore.CompletePurchaseForTest(IAPManager.SKU_WARM_UP_PACK));
-		Engine.Frames(2);
+
+		shop.LikeOnFBClicked();
+		shop.LikeOnFBClicked();
 		Application.logMessageReceived -= collect;
-		Assert.Contains("#IAP receipt validation failed for item: " + IAPManager.SKU_WARM_UP_PACK, log);
-		Assert.Equal(coins, data.coins);
-		Assert.Empty(data.GetBoughtIaps());
-		Assert.False(iap.ProcessingPayment());
-		IAPManager.PurchaseEventActive = false;
+		Assert.Equal(2, log.FindAll(m => m == "Application.OpenURL: http://social.example/game-page").Count);
+		Assert.Equal(coins + Utils.GlobalConstants.FBLikeRewardAmount, Data.coins);
 	}
 
 	[Fact]
@@ -73,11 +119,11 @@ public class OnlineTests : GameTest
 		int coins = data.coins;
 
 		Assert.True(AdsHelper.Instance.IsAdReady());
-		AdsHelper.Instance.ShowRewardedAd(Utils.AdRewardType.Coins, "Garage Screen", 50);
+		Shop().WatchAddClicked();
 		Assert.Equal(coins, data.coins);
 		Engine.Frames(5);
 
-		Assert.Equal(coins + 50, data.coins);
+		Assert.Equal(coins + Utils.GlobalConstants.INTERSTITIAL_COIN_REWARD, data.coins);
 		Assert.Equal(1, AdsHelper.Instance.AdsWatchedThisSession);
 		Assert.True(AdsHelper.Instance.IsAdReady());
 	}

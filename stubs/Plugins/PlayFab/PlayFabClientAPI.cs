@@ -113,14 +113,17 @@ namespace PlayFab
 			Succeed(resultCallback, result);
 		}
 
-		/// <summary>Nothing was paid to Google here, so no receipt passes validation: the answer is always an InvalidReceipt error.</summary>
+		/// <summary>Only a purchase that the store stand-in completed for a test passes, once: asked again it is ReceiptAlreadyUsed,
+		/// and any other receipt is an InvalidReceipt error.</summary>
 		public static void ValidateGooglePlayPurchase(ValidateGooglePlayPurchaseRequest request, Action<ValidateGooglePlayPurchaseResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
 		{
 			PlayFabServer.Account session = PlayFabServer.Session;
 			if (session == null) { Fail(errorCallback, PlayFabServer.NotAuthenticated()); return; }
 			if (string.IsNullOrEmpty(request.ReceiptJson)) { Fail(errorCallback, PlayFabServer.Missing("ReceiptJson")); return; }
 			if (string.IsNullOrEmpty(request.Signature)) { Fail(errorCallback, PlayFabServer.Missing("Signature")); return; }
-			Fail(errorCallback, PlayFabServer.Error(400, "BadRequest", PlayFabErrorCode.InvalidReceipt, "Receipt is not valid: its signature could not be verified"));
+			if (!UnityEngine.Purchasing.FakeStore.s_Issued.Contains((request.ReceiptJson, request.Signature))) { Fail(errorCallback, PlayFabServer.Error(400, "BadRequest", PlayFabErrorCode.InvalidReceipt, "Receipt is not valid: its signature could not be verified")); return; }
+			if (!PlayFabServer.s_UsedReceipts.Add(request.ReceiptJson)) { Fail(errorCallback, PlayFabServer.Error(400, "BadRequest", PlayFabErrorCode.ReceiptAlreadyUsed, "Receipt has already been used")); return; }
+			Succeed(resultCallback, new ValidateGooglePlayPurchaseResult());
 		}
 
 		static void Succeed<T>(Action<T> callback, T result) { Engine.NextFrame(() => callback?.Invoke(result)); }
@@ -149,6 +152,8 @@ namespace PlayFab
 		static readonly Dictionary<(string, string), Account> s_ByPlayFabId = new Dictionary<(string, string), Account>();
 		static readonly Dictionary<(string, string), List<CatalogItem>> s_Catalogs = new Dictionary<(string, string), List<CatalogItem>>();
 		static ulong s_LastId;
+		/// <summary>The purchase data of every receipt that passed validation.</summary>
+		internal static readonly HashSet<string> s_UsedReceipts = new HashSet<string>();
 
 		/// <summary>The account the client is logged in as; null before the first successful login.</summary>
 		internal static Account Session;

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Plugins")]
+
 namespace UnityEngine.Purchasing
 {
 	public interface IStoreListener
@@ -95,6 +97,8 @@ namespace UnityEngine.Purchasing
 	public sealed class FakeStore : IStoreController, IExtensionProvider, IAppleExtensions, IGooglePlayStoreExtensions
 	{
 		internal static FakeStore s_Current;
+		/// <summary>The Google Play purchase data and signature of every purchase completed by a test, as a validating server would check them.</summary>
+		internal static readonly HashSet<(string, string)> s_Issued = new HashSet<(string, string)>();
 		static int s_NextTransaction = 1;
 		readonly IStoreListener m_Listener;
 		readonly ProductCollection m_Products;
@@ -155,6 +159,7 @@ namespace UnityEngine.Purchasing
 			string purchase = "{\"orderId\":\"" + transaction + "\",\"packageName\":\"" + Application.identifier + "\",\"productId\":\"" + product.definition.storeSpecificId +
 				"\",\"purchaseTime\":" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + ",\"purchaseState\":0,\"purchaseToken\":\"test-token-" + n + "\"}";
 			string payload = "{\"json\":" + Quote(purchase) + ",\"signature\":\"TEST-SIGNATURE\"}";
+			s_Issued.Add((purchase, "TEST-SIGNATURE"));
 			product.transactionID = transaction;
 			product.receipt = "{\"Store\":\"" + StandardPurchasingModule.StoreName + "\",\"TransactionID\":\"" + transaction + "\",\"Payload\":" + Quote(payload) + "}";
 			return store.m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
