@@ -13,8 +13,12 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
-	public void PlayfabLogsInWithTheDeviceIdAndKeepsTheAccountOnTheNextLaunch()
+	public void PlayfabLogsInGrantsTheCharactersAndRestoresASyncedCarOnTheNextLaunch()
 	{
+		var log = new System.Collections.Generic.List<string>();
+		Application.LogCallback collect = (message, stack, type) => log.Add(message);
+		Application.logMessageReceived += collect;
+		CarContent(7);
 		StartMenuAfterTutorial();
 		PlayfabManager playfab = GameManager.Instance.PlayfabManager;
 
@@ -22,19 +26,48 @@ public class OnlineTests : GameTest
 		Assert.Equal(PlayfabManager.LoginResult.NewAccount, playfab.loginResult);
 		Assert.False(string.IsNullOrEmpty(playfab.playfabId));
 		Assert.Equal(playfab.playfabId, PlayerDataManager.Instance.PlayerData.playfabID);
-		// grantCharacters is unknown to the server: no character is granted, so no inventory is synced,
-		// and the unknown campaigns/youtube answers leave the game's lists as they were.
-		Assert.Null(playfab.CarCharacterID);
+		Assert.NotNull(playfab.CarCharacterID);
+		Assert.NotNull(playfab.HelmetCharacterID);
+		// No campaign or video is configured: the promotions stay as they were, and the answers throw nothing.
 		Assert.Null(playfab.youtubeContent);
 		Assert.Empty(GameManager.Instance.activeCampaigns);
+		Assert.DoesNotContain(log, m => m.Contains("at PlayfabManager."));
 
+		Assert.DoesNotContain(7, Data.openCarIds);
+		GameManager.Instance.AddItemToPlayersCollection(Utils.ItemType.Car, 7, true);
+		Engine.Frames(3);
+		var inventory = new System.Collections.Generic.List<PlayFab.ClientModels.ItemInstance>();
+		PlayFab.PlayFabClientAPI.GetCharacterInventory(new PlayFab.ClientModels.GetCharacterInventoryRequest { CharacterId = playfab.CarCharacterID }, r => inventory = r.Inventory, null);
+		Engine.Frames(2);
+		Assert.Contains(inventory, i => i.ItemId == PlayfabManager.carItemPrefix + 7);
+
+		// The next launch, with the save gone, keeps the account and reads the car back from its character.
 		string firstId = playfab.playfabId;
 		Engine.Reset();
+		System.IO.File.Delete(System.IO.Path.Combine(DataPath, PlayerDataManager.saveFileName));
 		Scenes.Register();
+		CarContent(7);
 		StartMenuAfterTutorial();
+		Application.logMessageReceived -= collect;
 		playfab = GameManager.Instance.PlayfabManager;
 		Assert.Equal(PlayfabManager.LoginResult.OldAccount, playfab.loginResult);
 		Assert.Equal(firstId, playfab.playfabId);
+		Assert.Contains(7, Data.openCarIds);
+	}
+
+	/// <summary>The car's entry in the content asset that the resource manager's inspector holds.</summary>
+	static void CarContent(int id)
+	{
+		var car = Asset<CarContentInfoScriptable>();
+		Set(car, "_id", id);
+		var prefab = new GameObject("car" + id);
+		prefab.SetActive(false);
+		Object.DontDestroyOnLoad(prefab);
+		prefab.AddComponent<CarBehavior>();
+		Set(car, "_prefab", prefab);
+		var refs = Asset<ContentInfoReferences>();
+		Set(refs, "_carContentInfoEntries", new[] { car });
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Set(ResourceManagerMono.Instance, "_contentInfoReferencesAsset", refs);
 	}
 
 	[Fact]

@@ -71,7 +71,7 @@ namespace PlayFab.ClientModels
 
 	public class ExecuteCloudScriptResult
 	{
-		/// <summary>What the function returned, decoded as by PlayFab.Json (JsonObject for an object); null when it returned nothing or failed.</summary>
+		/// <summary>What the function returned, decoded as by PlayFab.Json (JsonObject for an object, JsonArray for an array); null when it returned nothing or failed.</summary>
 		public object FunctionResult;
 		public List<LogStatement> Logs;
 		/// <summary>Set when the function could not run or threw; the call itself still succeeds.</summary>

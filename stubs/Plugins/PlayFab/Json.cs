@@ -7,10 +7,16 @@ using System.Text.Json.Serialization;
 
 namespace PlayFab.Json
 {
-	/// <summary>A decoded JSON object: names to values (JsonObject, List&lt;object&gt;, string, double, bool or null). ToString gives its JSON text.</summary>
+	/// <summary>A decoded JSON object: names to values (JsonObject, JsonArray, string, double, bool or null). ToString gives its JSON text.</summary>
 	public class JsonObject : Dictionary<string, object>
 	{
 		public override string ToString() { return JsonSerializer.Serialize<Dictionary<string, object>>(this); }
+	}
+
+	/// <summary>A decoded JSON array. ToString gives its JSON text.</summary>
+	public class JsonArray : List<object>
+	{
+		public override string ToString() { return JsonSerializer.Serialize<List<object>>(this); }
 	}
 
 	public static class SimpleJson
@@ -22,7 +28,7 @@ namespace PlayFab.Json
 		};
 
 		/// <summary>Decodes JSON text into T, filling public fields and properties by their exact names; untyped values become
-		/// JsonObject, List&lt;object&gt;, string, double, bool or null. Invalid text throws.</summary>
+		/// JsonObject, JsonArray, string, double, bool or null. Invalid text throws.</summary>
 		public static T DeserializeObject<T>(string json) { return JsonSerializer.Deserialize<T>(json, s_Options); }
 
 		/// <summary>Reads values declared as object into the SDK's untyped shapes.</summary>
@@ -48,7 +54,7 @@ namespace PlayFab.Json
 						foreach (JsonProperty p in e.EnumerateObject()) obj[p.Name] = Convert(p.Value);
 						return obj;
 					case JsonValueKind.Array:
-						var list = new List<object>();
+						var list = new JsonArray();
 						foreach (JsonElement item in e.EnumerateArray()) list.Add(Convert(item));
 						return list;
 					case JsonValueKind.String: return e.GetString();

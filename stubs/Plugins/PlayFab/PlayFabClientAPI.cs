@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 using PlayFab.ClientModels;
+using PlayFab.Json;
 using UnityEngine;
 
 namespace PlayFab
@@ -87,29 +89,65 @@ namespace PlayFab
 		{
 			PlayFabServer.Account session = PlayFabServer.Session;
 			if (session == null) { Fail(errorCallback, PlayFabServer.NotAuthenticated()); return; }
-			Succeed(resultCallback, new GetUserInventoryResult { Inventory = session.Inventory.Select(PlayFabServer.Copy).ToList() });
+			// Items are granted to characters only, so the player's own inventory is empty.
+			Succeed(resultCallback, new GetUserInventoryResult { Inventory = new List<ItemInstance>() });
 		}
 
 		public static void GetCatalogItems(GetCatalogItemsRequest request, Action<GetCatalogItemsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
 		{
 			PlayFabServer.Account session = PlayFabServer.Session;
 			if (session == null) { Fail(errorCallback, PlayFabServer.NotAuthenticated()); return; }
-			Succeed(resultCallback, new GetCatalogItemsResult { Catalog = PlayFabServer.Catalog(session.TitleId, request.CatalogVersion) });
+			// The title's catalogs live on the real server, so every catalog is empty here.
+			Succeed(resultCallback, new GetCatalogItemsResult { Catalog = new List<CatalogItem>() });
 		}
 
-		/// <summary>The title's server-side functions are not part of this server, so every name is answered as an unknown function:
-		/// a successful call whose Error says CloudScriptNotFound, with no FunctionResult and no logs.</summary>
+		/// <summary>Runs the title's functions that the game calls on this server's state, its parameters passed as JSON: grantCharacters gives
+		/// the player a character of each type in Characters and answers them as "type_id;..." in grantedCharacters; giveItemsToCharacter puts
+		/// the Items of CatalogVersion into the character CharacterID and answers a list of {ItemId, ItemInstanceId, Result};
+		/// removeItemsFromPlayer finds none of InstanceIDs, as the player holds no items of its own; activeCampaigns, youtubeContent and
+		/// gameTheme answer an empty object: no campaign, video or theme is configured. Any other name is answered as an unknown function:
+		/// a successful call whose Error says CloudScriptNotFound.</summary>
 		public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
 		{
 			PlayFabServer.Account session = PlayFabServer.Session;
 			if (session == null) { Fail(errorCallback, PlayFabServer.NotAuthenticated()); return; }
 			if (string.IsNullOrEmpty(request.FunctionName)) { Fail(errorCallback, PlayFabServer.Missing("FunctionName")); return; }
-			var result = new ExecuteCloudScriptResult
+			JsonObject args = SimpleJson.DeserializeObject<JsonObject>(JsonSerializer.Serialize(request.FunctionParameter));
+			var result = new ExecuteCloudScriptResult { Logs = new List<LogStatement>() };
+			switch (request.FunctionName)
 			{
-				FunctionResult = null,
-				Logs = new List<LogStatement>(),
-				Error = new ScriptExecutionError { Error = "CloudScriptNotFound", Message = "No function named " + request.FunctionName + " was found to execute" }
-			};
+				case "grantCharacters":
+					var granted = new List<string>();
+					foreach (object type in (List<object>)args["Characters"])
+					{
+						var character = new PlayFabServer.Character { CharacterId = PlayFabServer.NewId(), CharacterType = (string)type };
+						session.Characters.Add(character);
+						granted.Add(character.CharacterType + "_" + character.CharacterId);
+					}
+					result.FunctionResult = new JsonObject { { "grantedCharacters", string.Join(";", granted) } };
+					break;
+				case "giveItemsToCharacter":
+					PlayFabServer.Character owner = session.Characters.FirstOrDefault(c => c.CharacterId == (string)args["CharacterID"]);
+					var grants = new JsonArray();
+					foreach (object id in (List<object>)args["Items"])
+					{
+						var item = new ItemInstance { ItemId = (string)id, ItemInstanceId = PlayFabServer.NewId(), CatalogVersion = (string)args["CatalogVersion"] };
+						owner?.Inventory.Add(item);
+						grants.Add(new JsonObject { { "ItemId", item.ItemId }, { "ItemInstanceId", item.ItemInstanceId }, { "Result", owner != null } });
+					}
+					result.FunctionResult = grants;
+					break;
+				case "removeItemsFromPlayer":
+					break;
+				case "activeCampaigns":
+				case "youtubeContent":
+				case "gameTheme":
+					result.FunctionResult = new JsonObject();
+					break;
+				default:
+					result.Error = new ScriptExecutionError { Error = "CloudScriptNotFound", Message = "No function named " + request.FunctionName + " was found to execute" };
+					break;
+			}
 			Succeed(resultCallback, result);
 		}
 
@@ -131,15 +169,14 @@ namespace PlayFab
 		static void Fail(Action<PlayFabError> callback, PlayFabError error) { Engine.NextFrame(() => callback?.Invoke(error)); }
 	}
 
-	/// <summary>The in-memory game server, one per process: accounts by title and custom id, their characters, the inventories of
-	/// players and characters, and the catalogs (empty: the title's data lives on the real server). Also the client's session.</summary>
+	/// <summary>The in-memory game server, one per process: accounts by title and custom id, their characters and the characters'
+	/// inventories. Also the client's session.</summary>
 	static class PlayFabServer
 	{
 		internal sealed class Account
 		{
 			public string TitleId, CustomId, PlayFabId;
 			public readonly List<Character> Characters = new List<Character>();
-			public readonly List<ItemInstance> Inventory = new List<ItemInstance>();
 		}
 
 		internal sealed class Character
@@ -150,7 +187,6 @@ namespace PlayFab
 
 		static readonly Dictionary<(string, string), Account> s_ByCustomId = new Dictionary<(string, string), Account>();
 		static readonly Dictionary<(string, string), Account> s_ByPlayFabId = new Dictionary<(string, string), Account>();
-		static readonly Dictionary<(string, string), List<CatalogItem>> s_Catalogs = new Dictionary<(string, string), List<CatalogItem>>();
 		static ulong s_LastId;
 		/// <summary>The purchase data of every receipt that passed validation.</summary>
 		internal static readonly HashSet<string> s_UsedReceipts = new HashSet<string>();
@@ -178,20 +214,13 @@ namespace PlayFab
 			return account;
 		}
 
-		/// <summary>A copy of a catalog's items; the primary catalog ("") when the version is null.</summary>
-		internal static List<CatalogItem> Catalog(string titleId, string catalogVersion)
-		{
-			s_Catalogs.TryGetValue((titleId, catalogVersion ?? ""), out List<CatalogItem> items);
-			return items == null ? new List<CatalogItem>() : items.Select(i => new CatalogItem { ItemId = i.ItemId }).ToList();
-		}
-
 		internal static ItemInstance Copy(ItemInstance item)
 		{
 			return new ItemInstance { ItemId = item.ItemId, ItemInstanceId = item.ItemInstanceId, CatalogVersion = item.CatalogVersion };
 		}
 
 		/// <summary>A new 16-digit hexadecimal id, as PlayFab's ids look; distinct within the process.</summary>
-		static string NewId() { return (++s_LastId * 0x9E3779B97F4A7C15UL).ToString("X16"); }
+		internal static string NewId() { return (++s_LastId * 0x9E3779B97F4A7C15UL).ToString("X16"); }
 
 		internal static PlayFabError Error(int httpCode, string httpStatus, PlayFabErrorCode code, string message, Dictionary<string, List<string>> details = null)
 		{
