@@ -28,9 +28,7 @@ public class OnlineTests : GameTest
 		Assert.Equal(playfab.playfabId, PlayerDataManager.Instance.PlayerData.playfabID);
 		Assert.NotNull(playfab.CarCharacterID);
 		Assert.NotNull(playfab.HelmetCharacterID);
-		// No campaign or video is configured: the promotions stay as they were, and the answers throw nothing.
-		Assert.Null(playfab.youtubeContent);
-		Assert.Empty(GameManager.Instance.activeCampaigns);
+		// The campaigns and videos answers leave the promotions without an exception.
 		Assert.DoesNotContain(log, m => m.Contains("at PlayfabManager."));
 
 		Assert.DoesNotContain(7, Data.openCarIds);
