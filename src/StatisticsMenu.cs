@@ -60,15 +60,17 @@ public class StatisticsMenu : MenuScreenBase
 	}
 
 	/// <summary>
-	/// Values shown are those built in Awake; re-entering the menu does not rebuild them here.
+	/// Refreshes the values of the tiles built in Awake, so each entry shows the current statistics.
 	/// </summary>
 	public override void DidEnterMenu()
 	{
 		base.DidEnterMenu();
+		UpdateStatisticsValues();
 	}
 
 	public void ShareButtonOnClick()
 	{
+		StartCoroutine(ScreenShotRoutine());
 	}
 
 	/// <summary>

@@ -81,13 +81,6 @@ public class ClassicMatchTests : GameTest
 		Engine.Run(scene.newRoundDelay + 0.5f);
 	}
 
-	/// <summary>The animation events at the end of a screen change.</summary>
-	static void Transitioned(MenuScreenBase from, MenuScreenBase to)
-	{
-		typeof(MenuScreenBase).GetMethod("InTransitionFinished", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(to, null);
-		from.OutTransitionFinished();
-	}
-
 	/// <summary>Starts the menu on the mode selection screen, with the other screens and the content the inspector holds (cars 2-7, 15, 19; helmets 1-6, 999; arenas 1-5), the player owning the given helmets too.</summary>
 	void StartMenu(params int[] ownedHelmets)
 	{

@@ -5,6 +5,7 @@ using System.Reflection;
 using Serializer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Utils;
 using Xunit;
@@ -58,13 +59,14 @@ public class MenuExtrasTests : GameTest
 	}
 
 	[Fact]
-	public void StatisticsScreenShowsTheProfileStatisticsWhenEntered()
+	public void StatisticsScreenShowsTheCurrentStatisticsEachTimeItIsEnteredAndItsShareButtonGrantsTheAchievement()
 	{
+		MenuScreenBase main = null;
 		MenuButton button = null;
 		StatisticsMenu stats = null;
 		StartMenu(handler =>
 		{
-			MenuScreenBase main = Screen<MenuScreenBase>(handler.transform, s => { });
+			main = Screen<MenuScreenBase>(handler.transform, s => { });
 			button = Child(main.gameObject, "StatisticsButton", typeof(MenuButton)).GetComponent<MenuButton>();
 			button.targetMenu = Menus.Statistics;
 			stats = Screen<StatisticsMenu>(handler.transform, s =>
@@ -72,13 +74,18 @@ public class MenuExtrasTests : GameTest
 				s.contentGameObject = Child(s.gameObject, "Content", typeof(RectTransform)).GetComponent<RectTransform>();
 				GameObject assets = new GameObject("Assets");
 				assets.SetActive(false);
-				s.scrollTilePrefab = Child(assets, "Tile", typeof(RectTransform));
+				s.scrollTilePrefab = s.leftTilePrefab = s.rightTilePrefab = Child(assets, "Tile", typeof(RectTransform));
 				Child(s.scrollTilePrefab, "Value", typeof(Text));
 				Child(s.scrollTilePrefab, "Title", typeof(Text));
+				s.headerTilePrefab = s.footerTilePrefab = Child(assets, "Header", typeof(RectTransform));
+				s.screenshotCamPrefab = Child(assets, "Camera", typeof(Camera));
+				s.screenshotCanvasPrefab = Child(assets, "Canvas", typeof(RectTransform), typeof(Canvas));
+				handler.notifyPopoupPrefab = Child(assets, "Notify", typeof(RectTransform), typeof(Popup));
 			});
 			handler.mainMenuObj = main.gameObject;
 			handler.statisticsMenuObj = stats.gameObject;
 		}, Items(Enumerable.Range(1, 8), Enumerable.Range(1, 10), Enumerable.Range(1, 5)));
+		GameManager.Instance.AchievementManager.Initialize();
 		Data.statistics.HelmetSmashed += 7;
 		Data.statistics.gamesPlayed1PScore = 12;
 		Data.statistics.IncreasePlayTimesToCar(3);
@@ -86,7 +93,7 @@ public class MenuExtrasTests : GameTest
 
 		button.Transition();
 		Engine.Frames(1);
-
+		Transitioned(main, stats);
 		Text[] texts = stats.contentGameObject.GetComponentsInChildren<Text>();
 		string[] values = texts.Where((t, i) => i % 2 == 0).Select(t => t.text).ToArray();
 		string[] titles = texts.Where((t, i) => i % 2 == 1).Select(t => t.text).ToArray();
@@ -96,6 +103,22 @@ public class MenuExtrasTests : GameTest
 		Assert.Equal("7", values[Array.IndexOf(titles, "helmets_smashed")]);
 		Assert.Equal("car3", values[Array.IndexOf(titles, "favorite_car")]);
 		Assert.Equal("car4", values[Array.IndexOf(titles, "deadliest_nemesis")]);
+
+		stats.TransitionToPreviousScreen();
+		Transitioned(stats, main);
+		PlayerDataManager.Instance.AddBolts(ResourceManagerMono.Instance.GetContentInfoForItem(ItemType.Car, 7).GetBoltPrice());
+		Assert.True(PlayerDataManager.Instance.PurchaseContentItemWithBolts(ItemType.Car, 7));
+		button.Transition();
+		Engine.Frames(1);
+		Transitioned(main, stats);
+		Assert.Equal("6/8    75.0%", stats.contentGameObject.GetComponentInChildren<Text>().text);
+
+		stats.ShareButtonOnClick();
+		Engine.Run(1f);
+		IAchievement[] reported = null;
+		Social.LoadAchievements(a => reported = a);
+		Engine.Frames(1);
+		Assert.Equal(100.0, reported.Single(a => a.id == "YOUR_ACHIEVEMENT_ID_17").percentCompleted);
 	}
 
 	[Fact]
