@@ -222,7 +222,7 @@ public class InventoryDialog : MonoBehaviour
 			{
 				// The shown price and the affordability check below use the same rarity and theme
 				// lookup, so they always agree.
-				purchaseButton.GetComponentInChildren<Text>().text = RewardValues.GetRarityBoltPrice(_info.Rarity, _info.Theme).ToString();
+				purchaseButton.GetComponentInChildren<Text>(true).text = RewardValues.GetRarityBoltPrice(_info.Rarity, _info.Theme).ToString();
 				
 				if(PlayerDataManager.Instance.PlayerHasEnoughBolts(RewardValues.GetRarityBoltPrice(_info.Rarity, _info.Theme)))
 				{

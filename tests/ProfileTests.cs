@@ -5,6 +5,7 @@ using System.Reflection;
 using Serializer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Utils;
 using Xunit;
 
@@ -34,20 +35,30 @@ public class ProfileTests : GameTest
 	}
 
 	[Fact]
-	public void CraftingWithBoltsSpendsThePriceAndGivesTheItem()
+	public void CraftingFromTheItemDialogAsksForBoltsThenSpendsThePriceAndGivesTheItem()
 	{
 		StartMenu(Item<HelmetContentInfoScriptable>(ItemType.Helmet, 40, Rarity.Rare));
-		var manager = PlayerDataManager.Instance;
-		manager.AddBolts(RewardValues.RARE_BOLTS_PRICE - 1 - manager.GetBoltsCount());
+		InventoryDialogManager manager = ItemDialog();
+		Engine.Frames(1);
+		var player = PlayerDataManager.Instance;
+		player.AddBolts(RewardValues.RARE_BOLTS_PRICE - 1 - player.GetBoltsCount());
 
-		Assert.False(manager.PurchaseContentItemWithBolts(ItemType.Helmet, 40));
-		Assert.Equal(RewardValues.RARE_BOLTS_PRICE - 1, manager.GetBoltsCount());
-		Assert.False(manager.PlayerHasHelmet(40));
+		manager.ShowContentItemInfoDialog(ResourceManagerMono.Instance.GetContentInfoForItem(ItemType.Helmet, 40));
+		Engine.Run(3f);
+		InventoryDialog dialog = manager.GetComponentInChildren<InventoryDialog>();
+		Assert.True(dialog.purchaseButton.gameObject.activeInHierarchy);
+		Assert.Equal(RewardValues.RARE_BOLTS_PRICE.ToString(), dialog.purchaseButton.GetComponentInChildren<Text>().text);
+		dialog.purchaseButton.onClick.Invoke();
+		Engine.Frames(1);
+		Assert.Equal("not_enough_bolts", UnityEngine.Object.FindObjectOfType<Popup>().titleObj.GetComponent<Text>().text);
+		Assert.False(dialog.confirmButton.gameObject.activeSelf);
 
-		manager.AddBolts(11);
-		Assert.True(manager.PurchaseContentItemWithBolts(ItemType.Helmet, 40));
-		Assert.Equal(10, manager.GetBoltsCount());
-		Assert.True(manager.PlayerHasHelmet(40));
+		player.AddBolts(11);
+		dialog.purchaseButton.onClick.Invoke();
+		Engine.Run(4f);
+		dialog.confirmButton.onClick.Invoke();
+		Assert.Equal(10, player.GetBoltsCount());
+		Assert.True(player.PlayerHasHelmet(40));
 	}
 
 	[Fact]
@@ -91,6 +102,44 @@ public class ProfileTests : GameTest
 		Load(Scenes.Menu);
 	}
 
+	/// <summary>The garage's item dialog under the menu canvas as the scene holds it: a fade screen and the hidden dialog with its texts, thumb, rarity frame, buttons (the purchase button with its price label and states) and craft effects, each animation with its curve; and the menu's no-bolts popup.</summary>
+	static InventoryDialogManager ItemDialog()
+	{
+		Transform canvas = GameObject.Find("Canvas").transform;
+		var popup = new GameObject("NoBoltsPopup", typeof(RectTransform), typeof(Popup));
+		popup.SetActive(false);
+		popup.GetComponent<Popup>().titleObj = Child(popup.transform, "Title", typeof(Text));
+		canvas.GetComponent<MenuHandler>().noBoltsPopupPrefab = popup;
+		var manager = Child(canvas, "InventoryDialogManager").AddComponent<InventoryDialogManager>();
+		var fade = Child(manager.transform, "Fade", typeof(Image), typeof(FadeScreen)).GetComponent<FadeScreen>();
+		fade.fadeEasingCurve = new AnimationCurve();
+		fade.fadeEasingSpeed = 2f;
+		var dialogObject = Child(manager.transform, "Dialog", typeof(ScaleAnimationEffect));
+		dialogObject.SetActive(false);
+		var dialog = dialogObject.AddComponent<InventoryDialog>();
+		Fill(dialog);
+		dialog.craftBoltParticles.AddComponent<ParticleSystem>();
+		dialog.itemRarityFrame.gameObject.AddComponent<Image>();
+		dialog.itemThumb.gameObject.AddComponent<Image>();
+		Child(dialog.itemThumb.transform, "Fade", typeof(Image));
+		dialog.itemThumb.scaleCurve = dialog.itemThumb.fadeCurve = new AnimationCurve();
+		dialog.itemThumb.animationSpeed = 2f;
+		dialog.purchaseButton.gameObject.AddComponent<Image>();
+		Set(dialog.purchaseButton.gameObject.AddComponent<ButtonState>(), "_buttonStateSets", new[] { ButtonStateID.Available, ButtonStateID.NotAvailable }.Select(id => new ButtonStateSet { buttonStateID = id }).ToArray());
+		Child(dialog.purchaseButton.transform, "Price", typeof(Text));
+		foreach (Button button in new[] { dialog.purchaseButton, dialog.confirmButton, dialog.storeButton }) button.gameObject.AddComponent<ScaleAnimationEffect>();
+		foreach (ScaleAnimationEffect effect in manager.GetComponentsInChildren<ScaleAnimationEffect>(true))
+			effect.scaleInEasing = effect.scaleOutEasing = new AnimationCurve();
+		return manager;
+	}
+
+	static GameObject Child(Transform parent, string name, params Type[] components)
+	{
+		var go = new GameObject(name, new[] { typeof(RectTransform) }.Concat(components).ToArray());
+		go.transform.SetParent(parent, false);
+		return go;
+	}
+
 	static T Item<T>(ItemType type, int id, Rarity rarity) where T : ContentInfoScriptable
 	{
 		var item = ScriptableObject.CreateInstance<T>();
@@ -98,6 +147,7 @@ public class ProfileTests : GameTest
 		Set(item, "_id", id);
 		Set(item, "_nameKey", "item" + id);
 		Set(item, "_rarity", rarity);
+		Set(item, "_thumb", Sprite.Create(null, new Rect(0, 0, 8, 8), Vector2.zero));
 		if (type == ItemType.Car)
 		{
 			var prefab = new GameObject("car" + id);
