@@ -105,6 +105,11 @@ public class GDPRDataRequest : MonoBehaviour
             }
         }
 
+        form.AddField("email", emailText.text);
+        form.AddField("requestType", requestType);
+        form.AddField("adId", adId);
+        form.AddField("idType", idType);
+
         using (UnityWebRequest webRequest = UnityWebRequest.Post(Settings.GetRegulationsURL(), form))
         {
             yield return webRequest.SendWebRequest();

@@ -1,6 +1,12 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web;
 using Serializer;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -163,6 +169,62 @@ public class MenuJobsTests : GameTest
 		GameObject.Find("Canvas").GetComponent<GameUI>().OnClickBack();
 		Engine.Frames(2);
 		Assert.Equal(Scenes.Menu, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void GdprRequestRefusesABadEmailAndPostsAValidRequestOnceToTheRegulationsAddress()
+	{
+		var port = new TcpListener(IPAddress.Loopback, 0);
+		port.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/regulations/";
+		port.Stop();
+		using var listener = new HttpListener();
+		listener.Prefixes.Add(url);
+		listener.Start();
+		Environment.SetEnvironmentVariable("REGULATIONS_URL", url);
+		try
+		{
+			Load(Scenes.Menu);
+			var go = new GameObject("GDPRDataRequest", typeof(RectTransform));
+			go.SetActive(false);
+			go.transform.SetParent(GameObject.Find("Canvas").transform, false);
+			var request = go.AddComponent<GDPRDataRequest>();
+			Fill(request);
+			foreach (string checkmark in new[] { "checkmarkDataRetrieve", "checkmarkDataErasure", "checkmarkUnderstood" }) go.transform.Find(checkmark).gameObject.SetActive(false);
+			go.SetActive(true);
+			Engine.Frames(1);
+			InputField email = go.transform.Find("emailText").GetComponent<InputField>();
+			Text error = go.transform.Find("errorMessage").GetComponent<Text>();
+			Task<HttpListenerContext> posted = listener.GetContextAsync();
+
+			email.text = "player@example";
+			request.OnClickDataRetrieve();
+			request.OnClickIUnderstood();
+			request.SendRequest();
+			Engine.Run(0.5f);
+			Assert.Equal("invalid_email", error.text);
+			Assert.Equal(1f, error.color.a);
+			Assert.False(posted.Wait(100));
+
+			email.text = "player@example.com";
+			request.SendRequest();
+			for (int i = 0; i < 200 && !posted.IsCompleted; i++) { Engine.Frames(1); Thread.Sleep(10); }
+			Assert.Equal(0f, error.color.a);
+			Assert.True(posted.IsCompleted);
+			HttpListenerRequest post = posted.Result.Request;
+			Assert.Equal("POST", post.HttpMethod);
+			var form = HttpUtility.ParseQueryString(new StreamReader(post.InputStream).ReadToEnd());
+			Assert.Equal(new[] { "player@example.com", "retrieve", "com.driveaheadgame.adid" }, new[] { form["email"], form["requestType"], form["idType"] });
+			Assert.True(Guid.TryParse(form["adId"], out _));
+			posted.Result.Response.Close();
+			Task<HttpListenerContext> again = listener.GetContextAsync();
+			Engine.Run(0.5f);
+			Assert.False(again.Wait(200));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("REGULATIONS_URL", null);
+		}
 	}
 
 	/// <summary>The content asset the inspector gives ResourceManagerMono: a stadium layout per pool, holding the given missions.</summary>

@@ -20,11 +20,12 @@ namespace Serializer{
         public bool everyplayOn = true;
 
         /// <summary>
-        /// Address the settings menu's GDPR data request (retrieve or erase) is posted to.
+        /// Address the settings menu's GDPR data request (retrieve or erase) is posted to: the
+        /// REGULATIONS_URL environment variable, else a placeholder.
         /// </summary>
         public static string GetRegulationsURL()
         {
-            return "http://studio.example/regulations"; // chosen: placeholder on the studio's example domain
+            return Environment.GetEnvironmentVariable("REGULATIONS_URL") ?? "http://studio.example/regulations"; // chosen: placeholder on the studio's example domain
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application (data path from the environment, Quit ends the frame loop), Debug and Screen.
+// Stand-in for the Unity engine: Application (data path from the environment, Quit ends the frame loop, a per-install advertising id), Debug and Screen.
 using System;
 using System.IO;
 
@@ -38,7 +38,15 @@ namespace UnityEngine
 			Engine.QuitRequested = true;
 		}
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
-		public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback callback) { return false; }
+		/// <summary>Answers on a later frame, as an Android device does: this install's advertising id (made once and kept under persistentDataPath), tracking enabled, no error.</summary>
+		public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback callback)
+		{
+			string path = Path.Combine(persistentDataPath, "advertising-identifier");
+			if (!File.Exists(path)) File.WriteAllText(path, Guid.NewGuid().ToString());
+			string id = File.ReadAllText(path);
+			Engine.NextFrame(() => callback(id, true, ""));
+			return true;
+		}
 
 		internal static void RaiseLog(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
 	}
