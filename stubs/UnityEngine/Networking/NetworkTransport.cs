@@ -54,6 +54,8 @@ namespace UnityEngine.Networking
 		sealed class Peer
 		{
 			public readonly string address; public readonly int port;
+			/// <summary>Packets that Receive handed out for the connection since its rate was last read, and when that was.</summary>
+			public int received; public float lastRead = Time.realtimeSinceStartup;
 			public Peer(string address, int port) { this.address = address; this.port = port; }
 		}
 
@@ -196,7 +198,8 @@ namespace UnityEngine.Networking
 				host.lastBroadcastAddress = e.address;
 				host.lastBroadcastPort = e.port;
 			}
-			else if (e.type == NetworkEventType.DisconnectEvent) host.connections.Remove(e.connectionId);
+			else if (host.connections.TryGetValue(e.connectionId, out Peer peer)) peer.received++;
+			if (e.type == NetworkEventType.DisconnectEvent) host.connections.Remove(e.connectionId);
 			return e.type;
 		}
 
@@ -252,13 +255,16 @@ namespace UnityEngine.Networking
 			error = (byte)NetworkError.Ok;
 		}
 
-		/// <summary>Packets per second received on the connection; no data ever arrives in this process, so 0.</summary>
+		/// <summary>Packets per second the connection received since its rate was last read (rounded up, so 0 only when none came).</summary>
 		public static int GetPacketReceivedRate(int hostId, int connectionId, out byte error)
 		{
-			if (!s_Hosts.TryGetValue(hostId, out Host host)) error = (byte)NetworkError.WrongHost;
-			else if (!host.connections.ContainsKey(connectionId)) error = (byte)NetworkError.WrongConnection;
-			else error = (byte)NetworkError.Ok;
-			return 0;
+			if (!s_Hosts.TryGetValue(hostId, out Host host)) { error = (byte)NetworkError.WrongHost; return 0; }
+			if (!host.connections.TryGetValue(connectionId, out Peer peer)) { error = (byte)NetworkError.WrongConnection; return 0; }
+			error = (byte)NetworkError.Ok;
+			float now = Time.realtimeSinceStartup;
+			int rate = (int)Math.Ceiling(peer.received / Math.Max(now - peer.lastRead, 0.001f));
+			peer.received = 0; peer.lastRead = now;
+			return rate;
 		}
 	}
 }
