@@ -399,7 +399,7 @@ public class InventoryDialog : MonoBehaviour
 					// get the bolt purchase button.
 					yield return StartCoroutine (purchaseButton.GetComponent<ScaleAnimationEffect> ().GetScaleInAnimation ());
 				} else if (_info.Rarity == Rarity.IAP) {
-					storeButton.GetComponentInChildren<Text>().text = LocalizationManager.Instance.GetString("buy_from_shop");
+					storeButton.GetComponentInChildren<Text>(true).text = LocalizationManager.Instance.GetString("buy_from_shop");
 					yield return StartCoroutine(storeButton.GetComponent<ScaleAnimationEffect>().GetScaleInAnimation());
 				}
 			}
