@@ -161,7 +161,6 @@ public class CalendarTests : GameTest
 	static void StartMenu(MissionLayout calendar = null, MissionLayout events = null, MissionLayout boss = null)
 	{
 		PlayerPrefs.SetInt("tutorialCompleted", 1);
-		Engine.RegisterResource("AudioMixer1", new UnityEngine.Audio.AudioMixer("Ambient", "FX"));
 		var generator = ScriptableObject.CreateInstance<MissionGenerator>();
 		generator.missionTypes = new[] { new MissionGenerator.MissionType { name = MissionGenerator.MissionTypeEnums.CLASSIC_DEFAULT } };
 		generator.timedThemes = new MissionGenerator.TimedTheme[0];

@@ -88,7 +88,6 @@ public class ClassicMatchTests : GameTest
 		DAThemeTemplate theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
 		theme.themeName = "default_theme";
 		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
-		Engine.RegisterResource("AudioMixer1", new AudioMixer("Ambient", "FX", "CarEngine"));
 		_assets = new GameObject("Assets");
 		_assets.SetActive(false);
 		Object.DontDestroyOnLoad(_assets);

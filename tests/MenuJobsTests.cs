@@ -107,6 +107,7 @@ public class MenuJobsTests : GameTest
 		Set(template, "_missionID", 101);
 		Set(template, "missionPoolType", MissionPoolType.ClassicStadium);
 		Set(template, "endConditions", new[] { new EndCondition(true, Utils.EndConditionType.CollectItems, 2) });
+		Set(template, "useInvisibleHelmetForP2", true);
 		Content(template);
 		Load(Scenes.Menu);
 		MissionManager missions = MissionManager.Instance;
@@ -114,6 +115,7 @@ public class MenuJobsTests : GameTest
 		MissionPool classic = data.missionPools.Cast<MissionPool>().Single(p => p.id == MissionPoolType.ClassicStadium);
 		RuntimeMission mission = Assert.Single(classic.missions);
 		Assert.Equal(1, classic.missionsUnlocked);
+		Assert.True(mission.UseInvisibleHelmetForP2);
 
 		missions.SetUp(mission);
 		missions.IncreaseConditionTypeBy(Utils.EndConditionType.CollectItems);

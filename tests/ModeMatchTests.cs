@@ -119,7 +119,6 @@ public class ModeMatchTests : GameTest
 		DAThemeTemplate theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
 		theme.name = theme.themeName = "default_theme";
 		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
-		Engine.RegisterResource("AudioMixer1", new AudioMixer("Ambient", "FX", "CarEngine"));
 		_assets = new GameObject("Assets");
 		_assets.SetActive(false);
 		UnityEngine.Object.DontDestroyOnLoad(_assets);

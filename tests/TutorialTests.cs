@@ -133,7 +133,6 @@ public class TutorialTests : GameTest
 		screen.screenCamera = screen.recordCamera = screen.GetComponent<Camera>();
 		screen.recordScreenMaterial = new Material((Shader)null);
 		Engine.RegisterResource("Scene/BgScreen", bg);
-		Engine.RegisterResource("AudioMixer1", new UnityEngine.Audio.AudioMixer("Ambient", "FX"));
 	}
 
 	/// <summary>The tutorial scene's inspector: arena with its two spawns, the UI objects, animators, the coin chest and the prize popup prefab.</summary>
