@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Serializer;
@@ -161,26 +160,15 @@ public class CalendarTests : GameTest
 	static void StartMenu(MissionLayout calendar = null, MissionLayout events = null, MissionLayout boss = null)
 	{
 		PlayerPrefs.SetInt("tutorialCompleted", 1);
-		var generator = ScriptableObject.CreateInstance<MissionGenerator>();
-		generator.missionTypes = new[] { new MissionGenerator.MissionType { name = MissionGenerator.MissionTypeEnums.CLASSIC_DEFAULT } };
-		generator.timedThemes = new MissionGenerator.TimedTheme[0];
-		Engine.RegisterResource("Random Generator/Generator", generator);
-		var monsters = ScriptableObject.CreateInstance<RandomMissionData>();
-		(monsters.carpool, monsters.helmetpool, monsters.levelpool) = (new List<CarID> { CarID.monster }, new List<HelmetID>(), new List<LevelID> { (LevelID)1 });
-		monsters.tags = new[] { MissionGeneratorTags.NormalCars, MissionGeneratorTags.NormalLevels };
-		Engine.RegisterResource("Random Generator/Custom Themes/monsters", monsters);
+		Generator();
 
 		var content = Asset<ContentInfoReferences>();
 		foreach (var layout in new[] { ("_calendarLayouts", calendar), ("_eventLayouts", events), ("_bossLayouts", boss) })
 			if (layout.Item2 != null) Set(content, layout.Item1, new[] { layout.Item2 });
-		var go = new GameObject("ResourceManagerMono");
-		go.SetActive(false);
-		Set(go.AddComponent<ResourceManagerMono>(), "_contentInfoReferencesAsset", content);
-		go.SetActive(true);
+		ResourceManager(content);
 		Load(Scenes.Menu);
 		Engine.Run(2f);
-		Data.networkDateTimeReference = Today;
-		Data.processorTimeReference = Environment.TickCount & int.MaxValue;
+		SetNow(Today);
 		GameManager.Instance.today = Today;
 	}
 
@@ -232,13 +220,7 @@ public class CalendarTests : GameTest
 		return calendar;
 	}
 
-	static T Hidden<T>() where T : MenuScreenBase
-	{
-		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		go.transform.SetParent(Handler.transform, false);
-		return go.AddComponent<T>();
-	}
+	static T Hidden<T>() where T : MenuScreenBase { return Screen<T>(Handler.transform); }
 
 	static GameObject PopupPrefab(string name)
 	{
@@ -261,17 +243,5 @@ public class CalendarTests : GameTest
 		return name;
 	}
 
-	static void Click(DACalendarSlot slot) { slot.GetComponent<SoundButton>().onClick.Invoke(); }
-
 	static object Get(object target, string field) { return Field(target, field).GetValue(target); }
-
-	static FieldInfo Field(object target, string field)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
-	}
 }

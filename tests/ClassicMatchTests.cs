@@ -85,36 +85,26 @@ public class ClassicMatchTests : GameTest
 	void StartMenu(params int[] ownedHelmets)
 	{
 		PlayerPrefs.SetInt("tutorialCompleted", 1);
-		DAThemeTemplate theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
-		theme.themeName = "default_theme";
-		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
-		_assets = new GameObject("Assets");
-		_assets.SetActive(false);
-		Object.DontDestroyOnLoad(_assets);
-		Engine.RegisterResource("Scene/BgScreen", BgScreen());
+		Theme();
+		_assets = Assets();
+		Engine.RegisterResource("Scene/BgScreen", BgScreen(_assets));
 		Engine.RegisterResource("Effects/TyreDust", Child(_assets, "TyreDust", typeof(ParticleSystem)));
 		ContentInfoReferences refs = ScriptableObject.CreateInstance<ContentInfoReferences>();
-		Set(refs, "_carContentInfoEntries", new[] { 2, 3, 4, 5, 6, 7, 15, 19 }.Select(id => Item<CarContentInfoScriptable>(ItemType.Car, id, CarPrefab(id))).ToArray());
+		Set(refs, "_carContentInfoEntries", new[] { 2, 3, 4, 5, 6, 7, 15, 19 }.Select(id => Item<CarContentInfoScriptable>(ItemType.Car, id, CarPrefab(_assets, id))).ToArray());
 		GameObject helmet = Child(_assets, "Helmet", typeof(SpriteRenderer));
 		Set(refs, "_helmetContentInfoEntries", Enumerable.Range(1, 6).Append(999).Select(id => Item<HelmetContentInfoScriptable>(ItemType.Helmet, id, helmet)).ToArray());
 		Set(refs, "_arenaContentInfoEntries", Enumerable.Range(1, 5).Select(id => Item<ArenaContentInfoScriptable>(ItemType.Level, id, ArenaPrefab(id))).ToArray());
 		Set(refs, "_arenaBackgroundEntries", new[] { Background() });
-		Set(refs, "_arenaElementInfos", new[] { Element(ArenaElementID.LeftSpikeWall), Element(ArenaElementID.RightSpikeWall) });
-		Set(refs, "_stadiumLayouts", ((MissionPoolType[])Enum.GetValues(typeof(MissionPoolType))).Select(type =>
-		{
-			MissionLayout layout = ScriptableObject.CreateInstance<MissionLayout>();
-			Set(layout, "_stadiumType", type);
-			Set(layout, "_missions", new MissionTemplate[0]);
-			return layout;
-		}).ToArray());
+		Set(refs, "_arenaElementInfos", new[] { Element(_assets, ArenaElementID.LeftSpikeWall), Element(_assets, ArenaElementID.RightSpikeWall) });
+		Set(refs, "_stadiumLayouts", Stadiums());
 		SceneManager.sceneLoaded += (s, mode) =>
 		{
 			Set(ResourceManagerMono.Instance, "_contentInfoReferencesAsset", refs);
 			if (s.name != Scenes.Menu) return;
 			MenuHandler handler = Object.FindObjectOfType<MenuHandler>();
-			handler.modeSelectionMenuObj = (_modes = Screen<ModeSelectionMenu>(handler, m => Fill(m, typeof(SoundButton), typeof(Text)))).gameObject;
-			handler.modeSelection2PMenuObj = (_modes2P = Screen<ModeSelectionMenu2P>(handler, m => { })).gameObject;
-			handler.carSelectionMenuObj = (_cars = Screen<CarSelectionMenu>(handler, CarSelectionInspector)).gameObject;
+			handler.modeSelectionMenuObj = (_modes = Screen<ModeSelectionMenu>(handler.transform, m => Fill(m, typeof(SoundButton), typeof(Text)))).gameObject;
+			handler.modeSelection2PMenuObj = (_modes2P = Screen<ModeSelectionMenu2P>(handler.transform)).gameObject;
+			handler.carSelectionMenuObj = (_cars = Screen<CarSelectionMenu>(handler.transform, CarSelectionInspector)).gameObject;
 			GameManager.Instance.initialMenuOrder.Add(Menus.ModeSelection);
 		};
 		var build = (Action)Delegate.CreateDelegate(typeof(Action), typeof(Scenes).GetMethod("BuildGame", BindingFlags.NonPublic | BindingFlags.Static));
@@ -174,15 +164,6 @@ public class ClassicMatchTests : GameTest
 			}
 	}
 
-	static GameObject CarPrefab(int id)
-	{
-		GameObject car = Child(_assets, "Car" + id);
-		car.AddComponent<CarBehavior>().id = id;
-		Child(car, "Body", typeof(Rigidbody2D), typeof(PolygonCollider2D)).tag = "Body";
-		Child(car, "Helmet", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(HelmetBehavior)).tag = "Helmet";
-		return car;
-	}
-
 	static GameObject ArenaPrefab(int id)
 	{
 		GameObject arena = Child(_assets, "Arena" + id);
@@ -203,25 +184,6 @@ public class ClassicMatchTests : GameTest
 		bg.cameraFlash = Child(go, "Flash", typeof(Animator));
 		bg.screenPlaceHolder = Child(go, "Screen");
 		return bg;
-	}
-
-	static ArenaElementInfo Element(ArenaElementID id)
-	{
-		ArenaElementInfo info = ScriptableObject.CreateInstance<ArenaElementInfo>();
-		Set(info, "_id", id);
-		Set(info, "_prefab", Child(_assets, id.ToString()));
-		return info;
-	}
-
-	static GameObject BgScreen()
-	{
-		GameObject root = Child(_assets, "BgScreen");
-		Child(root, "Canvas", typeof(Canvas));
-		BgScreen screen = Child(root, "BgScreenCamera", typeof(Camera)).AddComponent<BgScreen>();
-		screen.screenCamera = screen.GetComponent<Camera>();
-		screen.recordCamera = Child(root, "RecordCamera", typeof(Camera)).GetComponent<Camera>();
-		screen.recordScreenMaterial = new Material((Shader)null);
-		return root;
 	}
 
 	static T Item<T>(ItemType type, int id, GameObject prefab) where T : ContentInfoScriptable
@@ -251,41 +213,11 @@ public class ClassicMatchTests : GameTest
 		item.infobuttonObj = Child(tile, "Info", typeof(Button));
 		item.imageObj = Child(tile, "Image", typeof(Image));
 		item.questionMark = Child(tile, "QuestionMark");
-		menu.scrollViewCarsBlue = List<CarScrollView>(menu, "CarsBlue", tile, 1);
-		menu.scrollViewCarsRed = List<CarScrollView>(menu, "CarsRed", tile, 2);
-		menu.scrollViewHelmetsBlue = List<HelmetScrollView>(menu, "HelmetsBlue", tile, 1);
-		menu.scrollViewHelmetsRed = List<HelmetScrollView>(menu, "HelmetsRed", tile, 2);
-		menu.scrollViewArenas = List<ArenaScrollView>(menu, "Arenas", tile, 0);
+		menu.scrollViewCarsBlue = List<CarScrollView>(menu, tile, 1, false);
+		menu.scrollViewCarsRed = List<CarScrollView>(menu, tile, 2, false);
+		menu.scrollViewHelmetsBlue = List<HelmetScrollView>(menu, tile, 1, false);
+		menu.scrollViewHelmetsRed = List<HelmetScrollView>(menu, tile, 2, false);
+		menu.scrollViewArenas = List<ArenaScrollView>(menu, tile, 0, false);
 		Fill(menu, typeof(SoundButton), typeof(Image));
 	}
-
-	static GameObject List<T>(CarSelectionMenu menu, string name, GameObject tile, int player) where T : ScrollViewBehavior
-	{
-		GameObject go = Child(menu.gameObject, name, typeof(RectTransform));
-		T list = go.AddComponent<T>();
-		list.repeating = false;
-		Set(list, "scrollViewItemPrefab", tile);
-		if (player > 0) Set(list, "playerIndex", player);
-		return go;
-	}
-
-	/// <summary>A menu screen under the Canvas, with its inspector fields set before it wakes.</summary>
-	static T Screen<T>(MenuHandler handler, Action<T> inspector) where T : MenuScreenBase
-	{
-		GameObject go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		go.transform.SetParent(handler.transform, false);
-		T screen = go.AddComponent<T>();
-		inspector(screen);
-		return screen;
-	}
-
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		foreach (Type t in components) if (go.GetComponent(t) == null) go.AddComponent(t);
-		return go;
-	}
-
 }

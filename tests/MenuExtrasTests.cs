@@ -21,7 +21,7 @@ public class MenuExtrasTests : GameTest
 		StatisticsMenu stats = null;
 		StartMenu(handler =>
 		{
-			main = Screen<MenuScreenBase>(handler.transform, s => { });
+			main = Screen<MenuScreenBase>(handler.transform);
 			button = Child(main.gameObject, "StatisticsButton", typeof(MenuButton)).GetComponent<MenuButton>();
 			button.targetMenu = Menus.Statistics;
 			stats = Screen<StatisticsMenu>(handler.transform, s =>
@@ -184,9 +184,7 @@ public class MenuExtrasTests : GameTest
 	static void StartMenu(Action<MenuHandler> scene, params ContentInfoScriptable[] items)
 	{
 		PlayerPrefs.SetInt("tutorialCompleted", 1);
-		DAThemeTemplate theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
-		theme.themeName = "default_theme";
-		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
+		Theme();
 		ContentInfoReferences references = Asset<ContentInfoReferences>();
 		Set(references, "_carContentInfoEntries", items.Where(i => i.ItemType == ItemType.Car).ToArray());
 		Set(references, "_helmetContentInfoEntries", items.Where(i => i.ItemType == ItemType.Helmet).ToArray());
@@ -205,47 +203,4 @@ public class MenuExtrasTests : GameTest
 			.Concat(helmets.Select(id => Item<HelmetContentInfoScriptable>(ItemType.Helmet, id)))
 			.Concat(arenas.Select(id => Item<ArenaContentInfoScriptable>(ItemType.Level, id))).ToArray();
 	}
-
-	static T Item<T>(ItemType type, int id, Rarity rarity = Rarity.Common) where T : ContentInfoScriptable
-	{
-		T item = ScriptableObject.CreateInstance<T>();
-		Set(item, "_itemType", type);
-		Set(item, "_id", id);
-		Set(item, "_nameKey", "item" + id);
-		Set(item, "_rarity", rarity);
-		Set(item, "_gameAvailibility", UnlockedBy.Achievement);
-		Set(item, "_thumb", Sprite.Create(null, new Rect(0, 0, 8, 8), Vector2.zero));
-		if (type != ItemType.Level) Set(item, "_redThumb", Sprite.Create(null, new Rect(0, 0, 8, 8), Vector2.zero));
-		if (type == ItemType.Car)
-		{
-			GameObject prefab = new GameObject("car" + id);
-			prefab.SetActive(false);
-			UnityEngine.Object.DontDestroyOnLoad(prefab);
-			CarBehavior car = prefab.AddComponent<CarBehavior>();
-			car.rarity = rarity;
-			car.localizationKey = "car" + id;
-			Set(item, "_prefab", prefab);
-		}
-		return item;
-	}
-
-	/// <summary>A menu screen under the Canvas, with its inspector fields set before it wakes.</summary>
-	static T Screen<T>(Transform canvas, Action<T> inspector) where T : MenuScreenBase
-	{
-		GameObject go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		go.transform.SetParent(canvas, false);
-		T screen = go.AddComponent<T>();
-		inspector(screen);
-		return screen;
-	}
-
-
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name, components);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
 }

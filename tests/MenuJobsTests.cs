@@ -26,7 +26,7 @@ public class MenuJobsTests : GameTest
 		Assert.Equal(1, PlayerPrefs.GetInt("MusicEnabled"));
 
 		Transform content = Ui<RectTransform>(null, "Content").transform;
-		Screen<SettingsMenu>(s =>
+		Screen<SettingsMenu>(Canvas, s =>
 		{
 			var prefab = Ui<RectTransform>(null, "SettingItem").gameObject;
 			Ui<Image>(Ui<Button>(prefab.transform, "Button").transform, "Image");
@@ -34,22 +34,23 @@ public class MenuJobsTests : GameTest
 			s.settingItemPrefab = prefab;
 			s.scrollViewContent = (RectTransform)content;
 			Set(s, "everyplayButton", new GameObject("Everyplay"));
+			s.gameObject.SetActive(true);
 		});
 		Assert.Equal(3, content.childCount);
 
-		Click(content, 0);
+		Click(content.GetChild(0).Find("Button"));
 		Assert.Equal(0, PlayerPrefs.GetInt("MusicEnabled"));
 		Assert.Equal(-80f, Mixer(mixer, "ambientVol"));
-		Click(content, 0);
+		Click(content.GetChild(0).Find("Button"));
 		Assert.Equal(1, PlayerPrefs.GetInt("MusicEnabled"));
 		Assert.Equal(0f, Mixer(mixer, "ambientVol"));
 
-		Click(content, 1);
+		Click(content.GetChild(1).Find("Button"));
 		Assert.Equal(0, PlayerPrefs.GetInt("SoundFXEnabled"));
 		Assert.Equal(-80f, Mixer(mixer, "fxVol"));
 		Assert.Equal(-80f, Mixer(mixer, "carEngineVol"));
 
-		Click(content, 2);
+		Click(content.GetChild(2).Find("Button"));
 		Assert.Equal(0, PlayerPrefs.GetInt("RandomObjectsEnabled"));
 	}
 
@@ -62,7 +63,7 @@ public class MenuJobsTests : GameTest
 		GameObject card = PoolCard();
 		foreach (MissionPool pool in data.missionPools) Engine.RegisterResource(pool.scrollViewItemPrefabName, card);
 		MissionPoolRingView ring = null;
-		MissionPoolMenu menu = Screen<MissionPoolMenu>(m =>
+		MissionPoolMenu menu = Screen<MissionPoolMenu>(Canvas, m =>
 		{
 			m.titleText = Ui<Text>(m.transform, "Title");
 			m.playButton = Ui<Button>(m.transform, "Play");
@@ -73,6 +74,7 @@ public class MenuJobsTests : GameTest
 			m.unlockPriceLabel = Ui<Text>(m.transform, "Price");
 			m.unlockButtonPriceLabel = Ui<Text>(m.transform, "UnlockPrice");
 			m.ringView = ring = Ui<MissionPoolRingView>(m.transform, "Ring");
+			m.gameObject.SetActive(true);
 		});
 		Engine.Frames(2);
 		data.keys = 4;
@@ -140,7 +142,7 @@ public class MenuJobsTests : GameTest
 		info.gameObject.SetActive(false);
 		info.mainText = Ui<Text>(info.transform, "Main");
 		info.subText = Ui<Text>(info.transform, "Sub");
-		var menu = Screen<ModeSelectionMenu2P>(m => { });
+		var menu = Screen<ModeSelectionMenu2P>(Canvas, m => m.gameObject.SetActive(true));
 
 		menu.OnClickWifi();
 		Engine.Run(2.5f);
@@ -233,17 +235,8 @@ public class MenuJobsTests : GameTest
 	static void Content(params MissionTemplate[] missions)
 	{
 		var content = Asset<ContentInfoReferences>();
-		Set(content, "_stadiumLayouts", Enum.GetValues(typeof(MissionPoolType)).Cast<MissionPoolType>().Select(type =>
-		{
-			var layout = Asset<MissionLayout>();
-			Set(layout, "_stadiumType", type);
-			Set(layout, "_missions", missions.Where(m => m.MissionPoolType == type).ToArray());
-			return layout;
-		}).ToArray());
-		var go = new GameObject("ResourceManagerMono");
-		go.SetActive(false);
-		Set(go.AddComponent<ResourceManagerMono>(), "_contentInfoReferencesAsset", content);
-		go.SetActive(true);
+		Set(content, "_stadiumLayouts", Stadiums(missions));
+		ResourceManager(content);
 	}
 
 
@@ -267,22 +260,8 @@ public class MenuJobsTests : GameTest
 		return value;
 	}
 
-	static void Click(Transform content, int index)
-	{
-		content.GetChild(index).Find("Button").GetComponent<Button>().onClick.Invoke();
-	}
-
-	/// <summary>A menu screen under the scene's Canvas, with its inspector fields set before it wakes.</summary>
-	static T Screen<T>(Action<T> inspector) where T : MenuScreenBase
-	{
-		var go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		go.transform.SetParent(GameObject.Find("Canvas").transform, false);
-		T screen = go.AddComponent<T>();
-		inspector(screen);
-		go.SetActive(true);
-		return screen;
-	}
+	/// <summary>The scene's Canvas, which the menu screens stand under.</summary>
+	static Transform Canvas { get { return GameObject.Find("Canvas").transform; } }
 
 	static T Ui<T>(Transform parent, string name) where T : Component
 	{

@@ -116,13 +116,9 @@ public class ModeMatchTests : GameTest
 	/// <summary>Starts the app on the mode selection screen, with the content, resources and screens the inspector gives the menu and the match.</summary>
 	static MenuHandler StartMenu()
 	{
-		DAThemeTemplate theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
-		theme.name = theme.themeName = "default_theme";
-		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
-		_assets = new GameObject("Assets");
-		_assets.SetActive(false);
-		UnityEngine.Object.DontDestroyOnLoad(_assets);
-		Engine.RegisterResource("Scene/BgScreen", BgScreen());
+		Theme();
+		_assets = Assets();
+		Engine.RegisterResource("Scene/BgScreen", BgScreen(_assets));
 		Engine.RegisterResource("Effects/TyreDust", Child(_assets, "TyreDust", typeof(ParticleSystem)));
 		Engine.RegisterResource("Level Items/HelmetShieldEffect", Child(_assets, "Shield"));
 		GameObject lava = Child(_assets, "Lava", typeof(PolygonCollider2D));
@@ -130,25 +126,14 @@ public class ModeMatchTests : GameTest
 		Engine.RegisterResource("Sudden Death Prefabs/Lava", lava);
 
 		ContentInfoReferences refs = Asset<ContentInfoReferences>();
-		Set(refs, "_carContentInfoEntries", new[] { 2, 3, 4, 5, 6, 7, 15, 19 }.Select(id => Item<CarContentInfoScriptable>(ItemType.Car, id, CarPrefab(id))).ToArray());
+		Set(refs, "_carContentInfoEntries", new[] { 2, 3, 4, 5, 6, 7, 15, 19 }.Select(id => Item<CarContentInfoScriptable>(ItemType.Car, id, CarPrefab(_assets, id))).ToArray());
 		Set(refs, "_helmetContentInfoEntries", Enumerable.Range(1, 6).Select(id => Item<HelmetContentInfoScriptable>(ItemType.Helmet, id, Child(_assets, "Helmet" + id, typeof(SpriteRenderer)))).ToArray());
 		Set(refs, "_arenaContentInfoEntries", Enumerable.Range(1, 6).Select(id => Item<ArenaContentInfoScriptable>(ItemType.Level, id, ArenaPrefab(id))).ToArray());
 		GameObject background = Child(_assets, "ArenaBackground", typeof(ArenaBackground));
 		Fill(background.GetComponent<ArenaBackground>());
 		Set(refs, "_arenaBackgroundEntries", new[] { background.GetComponent<ArenaBackground>() });
-		Set(refs, "_arenaElementInfos", new[] { ArenaElementID.LeftSpikeWall, ArenaElementID.RightSpikeWall }.Select(id =>
-		{
-			ArenaElementInfo info = ScriptableObject.CreateInstance<ArenaElementInfo>();
-			Set(info, "_id", id);
-			Set(info, "_prefab", Child(_assets, id.ToString()));
-			return info;
-		}).ToArray());
-		Set(refs, "_stadiumLayouts", Enum.GetValues(typeof(MissionPoolType)).Cast<MissionPoolType>().Select(type =>
-		{
-			MissionLayout layout = Asset<MissionLayout>();
-			Set(layout, "_stadiumType", type);
-			return layout;
-		}).ToArray());
+		Set(refs, "_arenaElementInfos", new[] { Element(_assets, ArenaElementID.LeftSpikeWall), Element(_assets, ArenaElementID.RightSpikeWall) });
+		Set(refs, "_stadiumLayouts", Stadiums());
 		GameObject listItem = Child(_assets, "ListItem", typeof(RectTransform));
 		Fill(listItem.AddComponent<CarSelectionScrollViewItem>());
 		GameObject ticketPopup = Child(_assets, "TicketPopup", typeof(RectTransform), typeof(Canvas));
@@ -162,8 +147,8 @@ public class ModeMatchTests : GameTest
 			GameManager.Instance.initialMenuOrder.AddRange(new[] { Menus.Main, Menus.ModeSelection });
 			MenuHandler handler = UnityEngine.Object.FindObjectOfType<MenuHandler>();
 			handler.eventCurrencyIapPopupPrefab = ticketPopup;
-			handler.modeSelectionMenuObj = Screen<ModeSelectionMenu>(handler, m => Child(m.gameObject, "Soccer2P", typeof(Soccer2PButton))).gameObject;
-			handler.carSelectionMenuObj = Screen<CarSelectionMenu>(handler, m =>
+			handler.modeSelectionMenuObj = Screen<ModeSelectionMenu>(handler.transform, m => { Child(m.gameObject, "Soccer2P", typeof(Soccer2PButton)); Fill(m); }).gameObject;
+			handler.carSelectionMenuObj = Screen<CarSelectionMenu>(handler.transform, m =>
 			{
 				m.scrollViewCarsBlue = List<CarScrollView>(m, listItem, 1);
 				m.scrollViewCarsRed = List<CarScrollView>(m, listItem, 2);
@@ -171,6 +156,7 @@ public class ModeMatchTests : GameTest
 				m.scrollViewHelmetsRed = List<HelmetScrollView>(m, listItem, 2);
 				m.scrollViewArenas = List<ArenaScrollView>(m, listItem, 1);
 				Set(m, "eventTemplates", new[] { new EventMissionTemplate { requiredGameMode = GameMode.EventSoccer, missionTemplate = Soccer(), elementsEnabled = new GameObject[0], elementsDisabled = new GameObject[0] } });
+				Fill(m);
 			}).gameObject;
 		};
 		Load(Scenes.Menu, 1);
@@ -222,26 +208,6 @@ public class ModeMatchTests : GameTest
 		}
 	}
 
-	/// <summary>A menu screen under the menu's canvas with what its inspector holds, inactive until the menu shows it.</summary>
-	static T Screen<T>(MenuHandler handler, Action<T> inspector) where T : MenuScreenBase
-	{
-		GameObject go = new GameObject(typeof(T).Name, typeof(RectTransform));
-		go.SetActive(false);
-		go.transform.SetParent(handler.transform, false);
-		T screen = go.AddComponent<T>();
-		inspector(screen);
-		Fill(screen);
-		return screen;
-	}
-
-	static GameObject List<T>(MonoBehaviour screen, GameObject item, int player) where T : ScrollViewBehavior
-	{
-		T list = Child(screen.gameObject, typeof(T).Name + player, typeof(RectTransform)).AddComponent<T>();
-		Set(list, "scrollViewItemPrefab", item);
-		if (player == 2) Set(list, "playerIndex", 2);
-		return list.gameObject;
-	}
-
 	/// <summary>The event's soccer match: a football mission in the football arena, 6.</summary>
 	static MissionTemplate Soccer()
 	{
@@ -250,15 +216,6 @@ public class ModeMatchTests : GameTest
 		Set(mission, "gameMode", GameMode.Football);
 		Set(mission, "levelPool", new[] { (LevelID)6 });
 		return mission;
-	}
-
-	static GameObject CarPrefab(int id)
-	{
-		GameObject car = Child(_assets, "Car" + id);
-		car.AddComponent<CarBehavior>().id = id;
-		Child(car, "Body", typeof(Rigidbody2D), typeof(PolygonCollider2D)).tag = "Body";
-		Child(car, "Helmet", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(HelmetBehavior)).tag = "Helmet";
-		return car;
 	}
 
 	/// <summary>An arena with three spawn points and lava as its sudden death; arena 6 is the football arena, with a ball, its spawn point, a goal for each side and an out-of-bounds trigger.</summary>
@@ -290,17 +247,6 @@ public class ModeMatchTests : GameTest
 		return arena;
 	}
 
-	static GameObject BgScreen()
-	{
-		GameObject root = Child(_assets, "BgScreen");
-		Child(root, "Canvas", typeof(Canvas));
-		BgScreen screen = Child(root, "BgScreenCamera", typeof(Camera)).AddComponent<BgScreen>();
-		screen.screenCamera = screen.GetComponent<Camera>();
-		screen.recordCamera = Child(root, "RecordCamera", typeof(Camera)).GetComponent<Camera>();
-		screen.recordScreenMaterial = new Material((Shader)null);
-		return root;
-	}
-
 	static T Item<T>(ItemType type, int id, GameObject prefab) where T : ContentInfoScriptable
 	{
 		T item = ScriptableObject.CreateInstance<T>();
@@ -315,14 +261,4 @@ public class ModeMatchTests : GameTest
 		else { Set(item, "_redPrefab", prefab); Set(item, "_redThumb", thumb); }
 		return item;
 	}
-
-
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		foreach (Type t in components) go.AddComponent(t);
-		return go;
-	}
-
 }

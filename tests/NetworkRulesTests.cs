@@ -59,8 +59,7 @@ public class NetworkRulesTests : GameTest
 		Assert.False(NetworkServer.active);
 		Assert.Equal("::ffff:127.0.0.1", NetworkManager.singleton.networkAddress);
 
-		Engine.Reset();
-		Scenes.Register();
+		Restart();
 		// Its own broadcast, under the number FindGame drew, now reads as a peer's with a lower number.
 		Search(uint.MaxValue);
 		Engine.Run(2f);

@@ -101,28 +101,21 @@ public class OnlineTests : GameTest
 	{
 		var manager = new GameObject("DADialogManager", typeof(RectTransform));
 		manager.SetActive(false);
-		Child(manager, typeof(Image), typeof(FadeScreen)).GetComponent<FadeScreen>().fadeEasingCurve = new AnimationCurve();
-		var prefab = Child(manager, typeof(CoroutineController));
+		Child(manager, "Fade", typeof(Image), typeof(FadeScreen)).GetComponent<FadeScreen>().fadeEasingCurve = new AnimationCurve();
+		var prefab = Child(manager, "BoughtItemDialog", typeof(CoroutineController));
 		prefab.GetComponent<CoroutineController>().animations = new CoroutineController.CoroutineGroup[0];
 		var dialog = prefab.AddComponent<BoughtItemDialog>();
 		dialog.DialogType = DADialogManager.DADialogType.BoughtItemDialog;
 		dialog.CoinParticles = new GameObject("CoinParticles");
-		dialog.ItemRarity = Child(prefab, typeof(Text)).GetComponent<Text>();
-		dialog.glow = Child(prefab, typeof(Image)).GetComponent<Image>();
-		dialog.infoPanelFrame = Child(prefab, typeof(Image)).GetComponent<Image>();
-		Child(prefab, typeof(Image), typeof(Button));
+		dialog.ItemRarity = Child(prefab, "Rarity", typeof(Text)).GetComponent<Text>();
+		dialog.glow = Child(prefab, "Glow", typeof(Image)).GetComponent<Image>();
+		dialog.infoPanelFrame = Child(prefab, "Frame", typeof(Image)).GetComponent<Image>();
+		Child(prefab, "Button", typeof(Image), typeof(Button));
 		manager.AddComponent<DADialogManager>().DialogPrefabs = new DADialog[] { dialog };
 		manager.SetActive(true);
 	}
 
 	static IAPShopMenu Shop() { return new GameObject("IAPShopMenu", typeof(RectTransform), typeof(IAPShopMenu)).GetComponent<IAPShopMenu>(); }
-
-	static GameObject Child(GameObject parent, params System.Type[] components)
-	{
-		var go = new GameObject("Child", components);
-		go.transform.SetParent(parent.transform);
-		return go;
-	}
 
 	[Fact]
 	public void TheShopsLikeButtonOpensTheBrowserPageAndPaysOnce()

@@ -1,9 +1,7 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using Serializer;
-using UnityEngine;
 using Utils;
 using Xunit;
 
@@ -24,6 +22,7 @@ public class ProfileRulesTests : GameTest
 		byte[] old = File.ReadAllBytes(Path.Combine(DataPath, "gamedatau"));
 
 		Restart();
+		StartMenu();
 		Assert.Equal(old, File.ReadAllBytes(Path.Combine(DataPath, "backup1")));
 		Assert.Equal(1000, Data.coins);
 		Assert.Equal(0, Data.keys);
@@ -35,6 +34,7 @@ public class ProfileRulesTests : GameTest
 		Data.nickname = "";
 		Data.AddCoins(-300, CoinSinkOrSource.PrizeMachineRoll);
 		Restart();
+		StartMenu();
 		Assert.Equal(700, Data.coins);
 		Assert.Equal("", Data.nickname);
 		Assert.Equal(old, File.ReadAllBytes(Path.Combine(DataPath, "backup1")));
@@ -51,6 +51,7 @@ public class ProfileRulesTests : GameTest
 		PlayerDataManager.Instance.SaveGame();
 
 		Restart();
+		StartMenu();
 		Assert.Equal(0, Data.coins);
 		Assert.Equal(3, Aliens.missionsUnlocked);
 		Assert.Equal(3, Data.keys);
@@ -98,6 +99,7 @@ public class ProfileRulesTests : GameTest
 		PlayerDataManager.Instance.SaveGame();
 		Assert.Equal(longer, new FileInfo(Path.Combine(DataPath, PlayerDataManager.saveFileName)).Length);
 		Restart();
+		StartMenu();
 		Assert.Equal(2, Data.coins);
 		Assert.Empty(Data.seenGuideItems);
 	}
@@ -106,19 +108,10 @@ public class ProfileRulesTests : GameTest
 
 	static MissionPool Aliens { get { return Data.missionPools.Cast<MissionPool>().Single(p => p.id == MissionPoolType.AliensStadium); } }
 
-	static void Restart()
-	{
-		Engine.Reset();
-		Scenes.Register();
-		StartMenu();
-	}
-
 	/// <summary>The menu; its content: helmet 60 and Aliens mission 7 (3 keys, helmet 60).</summary>
 	static void StartMenu()
 	{
-		var theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
-		theme.name = theme.themeName = "default_theme";
-		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
+		Theme();
 		var mission = Asset<MissionTemplate>();
 		Set(mission, "id", 7);
 		Set(mission, "_missionID", 107);
@@ -126,17 +119,8 @@ public class ProfileRulesTests : GameTest
 		Set(mission, "rewards", new[] { new Reward(RewardType.Keys, 3), new Reward(RewardType.Helmet, 60) });
 		var refs = Asset<ContentInfoReferences>();
 		Set(refs, "_helmetContentInfoEntries", new[] { Helmet(60, Rarity.Rare, LevelTheme.Halloween) });
-		Set(refs, "_stadiumLayouts", Enum.GetValues(typeof(MissionPoolType)).Cast<MissionPoolType>().Select(type =>
-		{
-			var layout = Asset<MissionLayout>();
-			Set(layout, "_stadiumType", type);
-			Set(layout, "_missions", type == MissionPoolType.AliensStadium ? new[] { mission } : new MissionTemplate[0]);
-			return layout;
-		}).ToArray());
-		var go = new GameObject("ResourceManagerMono");
-		go.SetActive(false);
-		Set(go.AddComponent<ResourceManagerMono>(), "_contentInfoReferencesAsset", refs);
-		go.SetActive(true);
+		Set(refs, "_stadiumLayouts", Stadiums(mission));
+		ResourceManager(refs);
 		Load(Scenes.Menu);
 	}
 

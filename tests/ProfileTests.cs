@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -24,8 +23,7 @@ public class ProfileTests : GameTest
 		manager.PlayerData.AddCoins(250, CoinSinkOrSource.AdReward);
 		Assert.True(File.Exists(Path.Combine(DataPath, PlayerDataManager.saveFileName)));
 
-		Engine.Reset();
-		Scenes.Register();
+		Restart();
 		StartMenu();
 		manager = PlayerDataManager.Instance;
 		Assert.False(manager.FirstRun);
@@ -37,7 +35,7 @@ public class ProfileTests : GameTest
 	[Fact]
 	public void CraftingFromTheItemDialogAsksForBoltsThenSpendsThePriceAndGivesTheItem()
 	{
-		StartMenu(Item<HelmetContentInfoScriptable>(ItemType.Helmet, 40, Rarity.Rare));
+		StartMenu(Item<HelmetContentInfoScriptable>(ItemType.Helmet, 40, Rarity.Rare, UnlockedBy.None));
 		InventoryDialogManager manager = ItemDialog();
 		Engine.Frames(1);
 		var player = PlayerDataManager.Instance;
@@ -65,12 +63,12 @@ public class ProfileTests : GameTest
 	public void PlayerXpCountsOwnedItemsByRarity()
 	{
 		StartMenu(
-			Item<CarContentInfoScriptable>(ItemType.Car, 20, Rarity.Legendary),
-			Item<CarContentInfoScriptable>(ItemType.Car, 21, Rarity.Tournament),
-			Item<HelmetContentInfoScriptable>(ItemType.Helmet, 30, Rarity.Common),
-			Item<HelmetContentInfoScriptable>(ItemType.Helmet, 31, Rarity.IAP),
-			Item<ArenaContentInfoScriptable>(ItemType.Level, 50, Rarity.Rare),
-			Item<ArenaContentInfoScriptable>(ItemType.Level, 51, Rarity.Achievement));
+			Item<CarContentInfoScriptable>(ItemType.Car, 20, Rarity.Legendary, UnlockedBy.None),
+			Item<CarContentInfoScriptable>(ItemType.Car, 21, Rarity.Tournament, UnlockedBy.None),
+			Item<HelmetContentInfoScriptable>(ItemType.Helmet, 30, Rarity.Common, UnlockedBy.None),
+			Item<HelmetContentInfoScriptable>(ItemType.Helmet, 31, Rarity.IAP, UnlockedBy.None),
+			Item<ArenaContentInfoScriptable>(ItemType.Level, 50, Rarity.Rare, UnlockedBy.None),
+			Item<ArenaContentInfoScriptable>(ItemType.Level, 51, Rarity.Achievement, UnlockedBy.None));
 		var data = PlayerDataManager.Instance.PlayerData;
 		data.openCarIds.UnionWith(new[] { 20, 21 });
 		data.openHelmetIds.UnionWith(new[] { 30, 31 });
@@ -84,20 +82,12 @@ public class ProfileTests : GameTest
 	/// <summary>Loads the menu with the assets the game finds: the default theme, and the content asset the inspector gives ResourceManagerMono (the items and an empty layout per stadium).</summary>
 	static void StartMenu(params ContentInfoScriptable[] items)
 	{
-		var theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
-		theme.themeName = "default_theme";
-		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
+		Theme();
 		var references = ScriptableObject.CreateInstance<ContentInfoReferences>();
 		Set(references, "_carContentInfoEntries", items.Where(i => i.ItemType == ItemType.Car).ToArray());
 		Set(references, "_helmetContentInfoEntries", items.Where(i => i.ItemType == ItemType.Helmet).ToArray());
 		Set(references, "_arenaContentInfoEntries", items.Where(i => i.ItemType == ItemType.Level).ToArray());
-		Set(references, "_stadiumLayouts", ((MissionPoolType[])Enum.GetValues(typeof(MissionPoolType))).Select(type =>
-		{
-			var layout = ScriptableObject.CreateInstance<MissionLayout>();
-			Set(layout, "_stadiumType", type);
-			Set(layout, "_missions", new MissionTemplate[0]);
-			return layout;
-		}).ToArray());
+		Set(references, "_stadiumLayouts", Stadiums());
 		SceneManager.sceneLoaded += (scene, mode) => Set(ResourceManagerMono.Instance, "_contentInfoReferencesAsset", references);
 		Load(Scenes.Menu);
 	}
@@ -108,55 +98,28 @@ public class ProfileTests : GameTest
 		Transform canvas = GameObject.Find("Canvas").transform;
 		var popup = new GameObject("NoBoltsPopup", typeof(RectTransform), typeof(Popup));
 		popup.SetActive(false);
-		popup.GetComponent<Popup>().titleObj = Child(popup.transform, "Title", typeof(Text));
+		popup.GetComponent<Popup>().titleObj = Child(popup, "Title", typeof(RectTransform), typeof(Text));
 		canvas.GetComponent<MenuHandler>().noBoltsPopupPrefab = popup;
-		var manager = Child(canvas, "InventoryDialogManager").AddComponent<InventoryDialogManager>();
-		var fade = Child(manager.transform, "Fade", typeof(Image), typeof(FadeScreen)).GetComponent<FadeScreen>();
+		var manager = Child(canvas.gameObject, "InventoryDialogManager", typeof(RectTransform)).AddComponent<InventoryDialogManager>();
+		var fade = Child(manager.gameObject, "Fade", typeof(RectTransform), typeof(Image), typeof(FadeScreen)).GetComponent<FadeScreen>();
 		fade.fadeEasingCurve = new AnimationCurve();
 		fade.fadeEasingSpeed = 2f;
-		var dialogObject = Child(manager.transform, "Dialog", typeof(ScaleAnimationEffect));
+		var dialogObject = Child(manager.gameObject, "Dialog", typeof(RectTransform), typeof(ScaleAnimationEffect));
 		dialogObject.SetActive(false);
 		var dialog = dialogObject.AddComponent<InventoryDialog>();
 		Fill(dialog);
 		dialog.craftBoltParticles.AddComponent<ParticleSystem>();
 		dialog.itemRarityFrame.gameObject.AddComponent<Image>();
 		dialog.itemThumb.gameObject.AddComponent<Image>();
-		Child(dialog.itemThumb.transform, "Fade", typeof(Image));
+		Child(dialog.itemThumb.gameObject, "Fade", typeof(RectTransform), typeof(Image));
 		dialog.itemThumb.scaleCurve = dialog.itemThumb.fadeCurve = new AnimationCurve();
 		dialog.itemThumb.animationSpeed = 2f;
 		dialog.purchaseButton.gameObject.AddComponent<Image>();
 		Set(dialog.purchaseButton.gameObject.AddComponent<ButtonState>(), "_buttonStateSets", new[] { ButtonStateID.Available, ButtonStateID.NotAvailable }.Select(id => new ButtonStateSet { buttonStateID = id }).ToArray());
-		Child(dialog.purchaseButton.transform, "Price", typeof(Text));
+		Child(dialog.purchaseButton.gameObject, "Price", typeof(RectTransform), typeof(Text));
 		foreach (Button button in new[] { dialog.purchaseButton, dialog.confirmButton, dialog.storeButton }) button.gameObject.AddComponent<ScaleAnimationEffect>();
 		foreach (ScaleAnimationEffect effect in manager.GetComponentsInChildren<ScaleAnimationEffect>(true))
 			effect.scaleInEasing = effect.scaleOutEasing = new AnimationCurve();
 		return manager;
 	}
-
-	static GameObject Child(Transform parent, string name, params Type[] components)
-	{
-		var go = new GameObject(name, new[] { typeof(RectTransform) }.Concat(components).ToArray());
-		go.transform.SetParent(parent, false);
-		return go;
-	}
-
-	static T Item<T>(ItemType type, int id, Rarity rarity) where T : ContentInfoScriptable
-	{
-		var item = ScriptableObject.CreateInstance<T>();
-		Set(item, "_itemType", type);
-		Set(item, "_id", id);
-		Set(item, "_nameKey", "item" + id);
-		Set(item, "_rarity", rarity);
-		Set(item, "_thumb", Sprite.Create(null, new Rect(0, 0, 8, 8), Vector2.zero));
-		if (type == ItemType.Car)
-		{
-			var prefab = new GameObject("car" + id);
-			prefab.SetActive(false);
-			UnityEngine.Object.DontDestroyOnLoad(prefab);
-			prefab.AddComponent<CarBehavior>().rarity = rarity;
-			Set(item, "_prefab", prefab);
-		}
-		return item;
-	}
-
 }

@@ -90,12 +90,8 @@ public class RewardsTests : GameTest
 	{
 		MenuHandler handler = UnityEngine.Object.FindObjectOfType<MenuHandler>();
 		handler.dailyRewardPopUpPrefab = DailyRewardPopupPrefab();
-		GameObject go = new GameObject("MainMenu", typeof(RectTransform));
-		go.SetActive(false);
-		go.transform.SetParent(handler.transform, false);
-		MainMenu main = go.AddComponent<MainMenu>();
-		main.garageButton = main.casinoButton = main.playButton = main.logo = Child(go, "Button");
-		go.SetActive(true);
+		MainMenu main = Screen<MainMenu>(handler.transform, m => m.garageButton = m.casinoButton = m.playButton = m.logo = Child(m.gameObject, "Button"));
+		main.gameObject.SetActive(true);
 		return main;
 	}
 
@@ -179,9 +175,7 @@ public class RewardsTests : GameTest
 	/// <summary>Starts the app on the menu with the given content as the inspector's ContentInfoReferences asset, past GameManager.Start.</summary>
 	static void StartMenu(params ContentInfoScriptable[] items)
 	{
-		DAThemeTemplate theme = ScriptableObject.CreateInstance<DAThemeTemplate>();
-		theme.name = theme.themeName = "default_theme";
-		Engine.RegisterResource("ThemeTemplates/default_theme", theme);
+		Theme();
 		Load(Scenes.Menu, 1);
 		ContentInfoReferences refs = ScriptableObject.CreateInstance<ContentInfoReferences>();
 		Set(refs, "_carContentInfoEntries", items.Where(i => i.ItemType == ItemType.Car).ToArray());
@@ -191,50 +185,15 @@ public class RewardsTests : GameTest
 		Engine.Run(1f);
 	}
 
-	/// <summary>Quits the app: the next StartMenu is a later launch on the same saved profile.</summary>
-	static void Restart()
-	{
-		Engine.Reset();
-		Scenes.Register();
-	}
-
-	/// <summary>"Now" as the game's TimeManager derives it without a fresh NTP answer: the saved network time reference plus the uptime since.</summary>
-	static void SetNow(DateTime now)
-	{
-		Data.networkDateTimeReference = now;
-		Data.processorTimeReference = Environment.TickCount & int.MaxValue;
-	}
-
 	static ContentInfoScriptable Helmet(int id, Rarity rarity, UnlockedBy by) { return Item<HelmetContentInfoScriptable>(ItemType.Helmet, id, rarity, by); }
 
-	static ContentInfoScriptable Car(int id, Rarity rarity, UnlockedBy by)
-	{
-		GameObject prefab = new GameObject("Car" + id);
-		prefab.SetActive(false);
-		prefab.AddComponent<CarBehavior>().rarity = rarity;
-		ContentInfoScriptable car = Item<CarContentInfoScriptable>(ItemType.Car, id, rarity, by);
-		Set(car, "_prefab", prefab);
-		return car;
-	}
-
-	static T Item<T>(ItemType type, int id, Rarity rarity, UnlockedBy by) where T : ContentInfoScriptable
-	{
-		T item = ScriptableObject.CreateInstance<T>();
-		Set(item, "_itemType", type);
-		Set(item, "_id", id);
-		Set(item, "_rarity", rarity);
-		Set(item, "_gameAvailibility", by);
-		Set(item, "_nameKey", "item_" + id);
-		return item;
-	}
+	static ContentInfoScriptable Car(int id, Rarity rarity, UnlockedBy by) { return Item<CarContentInfoScriptable>(ItemType.Car, id, rarity, by); }
 
 	/// <summary>The prize machine screen under the menu canvas, with what its inspector holds: the machine prefab, the camera, the buttons and a forced reward.</summary>
 	static PrizeMachineMenu PrizeMachine(int forcedRoll, ItemType forcedType, int forcedId)
 	{
-		GameObject go = new GameObject("PrizeMachineMenu", typeof(RectTransform));
-		go.SetActive(false);
-		go.transform.SetParent(UnityEngine.Object.FindObjectOfType<MenuHandler>().transform, false);
-		PrizeMachineMenu menu = go.AddComponent<PrizeMachineMenu>();
+		PrizeMachineMenu menu = Screen<PrizeMachineMenu>(UnityEngine.Object.FindObjectOfType<MenuHandler>().transform);
+		GameObject go = menu.gameObject;
 		new GameObject("PrizeMachineCamera", typeof(Camera), typeof(CameraResizer), typeof(CameraMover));
 		GameObject assets = new GameObject("Assets");
 		assets.SetActive(false);
@@ -287,12 +246,4 @@ public class RewardsTests : GameTest
 		popup.nextSetOfDaysAnimatedPanel = panels[2];
 		return root;
 	}
-
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name, components);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Reflection;
 using Serializer;
@@ -56,9 +55,8 @@ public class TutorialTests : GameTest
 		Assert.True(UnityEngine.Object.FindObjectOfType<HighlightDimmer>().GetComponent<Image>().enabled);
 		Assert.Equal(30001, craft.GetComponent<Canvas>().sortingOrder);
 
-		var inventory = new GameObject("InventoryView", typeof(RectTransform));
-		inventory.transform.SetParent(GameObject.Find("Canvas").transform, false);
-		InventoryView view = inventory.AddComponent<InventoryView>();
+		InventoryView view = Screen<InventoryView>(GameObject.Find("Canvas").transform);
+		view.gameObject.SetActive(true);
 		view.DidEnterMenu();
 		Engine.Frames(2);
 		Assert.Equal(1, PlayerPrefs.GetInt("tutorialPhase"));
@@ -105,34 +103,14 @@ public class TutorialTests : GameTest
 	/// <summary>What the game loads itself: car 19 in the content asset, the stadium layouts, the BgScreen prefab and the mixer.</summary>
 	static void Content()
 	{
-		var car = ScriptableObject.CreateInstance<CarContentInfoScriptable>();
-		Set(car, "_itemType", ItemType.Car);
-		Set(car, "_id", 19);
-		Set(car, "_rarity", Rarity.Legendary);
-		Set(car, "_nameKey", "item_19");
-		var prefab = new GameObject("car19");
-		prefab.SetActive(false);
-		UnityEngine.Object.DontDestroyOnLoad(prefab);
-		prefab.AddComponent<CarBehavior>().rarity = Rarity.Legendary;
-		Set(car, "_prefab", prefab);
+		var car = Item<CarContentInfoScriptable>(ItemType.Car, 19, Rarity.Legendary, UnlockedBy.None);
 		var refs = ScriptableObject.CreateInstance<ContentInfoReferences>();
 		Set(refs, "_carContentInfoEntries", new[] { car });
 		Set(refs, "_helmetContentInfoEntries", new HelmetContentInfoScriptable[0]);
 		Set(refs, "_arenaContentInfoEntries", new ArenaContentInfoScriptable[0]);
-		Set(refs, "_stadiumLayouts", ((MissionPoolType[])Enum.GetValues(typeof(MissionPoolType))).Select(type =>
-		{
-			var layout = ScriptableObject.CreateInstance<MissionLayout>();
-			Set(layout, "_stadiumType", type);
-			Set(layout, "_missions", new MissionTemplate[0]);
-			return layout;
-		}).ToArray());
+		Set(refs, "_stadiumLayouts", Stadiums());
 		SceneManager.sceneLoaded += (scene, mode) => Set(ResourceManagerMono.Instance, "_contentInfoReferencesAsset", refs);
-		GameObject bg = Child(Assets(), "BgScreen");
-		Child(bg, "Canvas", typeof(Canvas));
-		BgScreen screen = Child(bg, "BgScreenCamera", typeof(Camera)).AddComponent<BgScreen>();
-		screen.screenCamera = screen.recordCamera = screen.GetComponent<Camera>();
-		screen.recordScreenMaterial = new Material((Shader)null);
-		Engine.RegisterResource("Scene/BgScreen", bg);
+		Engine.RegisterResource("Scene/BgScreen", BgScreen(Assets()));
 	}
 
 	/// <summary>The tutorial scene's inspector: arena with its two spawns, the UI objects, animators, the coin chest and the prize popup prefab.</summary>
@@ -174,20 +152,4 @@ public class TutorialTests : GameTest
 		Child(popup, "InvisibleButton", typeof(RectTransform), typeof(Image), typeof(Button));
 		Set(t, "_prizeMachinePopupPrefab", popup);
 	}
-
-	static GameObject Assets()
-	{
-		GameObject assets = new GameObject("Assets");
-		assets.SetActive(false);
-		UnityEngine.Object.DontDestroyOnLoad(assets);
-		return assets;
-	}
-
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name, components);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
 }
