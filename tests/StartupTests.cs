@@ -47,5 +47,6 @@ public class StartupTests : GameTest
 		for (int id = last - 3; id <= last; id++)
 			days.Add(System.Math.Round((LocalNotificationAndroid.scheduled[id].fireTime - System.DateTime.Now).TotalDays));
 		Assert.Equal(new double[] { 1, 3, 7, 14 }, days);
+		Assert.Equal("A new daily mission is available!", LocalNotificationAndroid.scheduled[last - 3].message);
 	}
 }

@@ -71,13 +71,9 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void EndOfTutorialReminderAndNicknameErrorReadInEnglish()
+	public void NicknameWithABadWordShowsItsErrorInEnglish()
 	{
-		PlayerPrefs.SetInt("tutorialStep", (int)TutorialSteps.Steps.DailyChallenge);
-		SceneManager.sceneLoaded += (scene, mode) => new GameObject("Dimmer", typeof(RectTransform), typeof(Image), typeof(HighlightDimmer));
-		Load(Scenes.Menu, 5);
-		Assert.Equal("A new daily mission is available!", LocalNotificationAndroid.scheduled[PlayerPrefs.GetInt("notificationcount") - 3].message);
-
+		Load(Scenes.Menu);
 		var licence = new GameObject("DriversLisence", typeof(RectTransform)).AddComponent<DriversLisence>();
 		var nickname = new GameObject("Nickname", typeof(RectTransform), typeof(InputField)).GetComponent<InputField>();
 		var error = new GameObject("Error", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
