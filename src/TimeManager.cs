@@ -20,6 +20,8 @@ public class TimeManager
 
     private Thread _ntpThread = null;
 
+    private volatile bool _stopPolling = false;
+
     private System.Object _lock = new System.Object();
 
     public TimeManager(GameManager gman)
@@ -33,7 +35,7 @@ public class TimeManager
 
     public void Destroy()
     {
-        _ntpThread.Abort();
+        _stopPolling = true;
     }
 
     public bool HasInternetConnectivity()
@@ -143,7 +145,7 @@ public class TimeManager
 
     private void PollTimeServer()
     {
-        while (true)
+        while (!_stopPolling)
         {
             //try to get the time from NTP server
             DateTime networkTime = NtpClient.GetNetworkTime();
