@@ -79,14 +79,15 @@ public partial class AdvancedSyncTransform : SyncTransform
 				// With the queue empty, a gap of up to 0.1 s is bridged along the last velocity.
 				// Past that, the children stay where they are.
 				delay = renderTime - this.nextSnapshot.time;
+				if (delay > 1f)
+				{
+					skipUpdate = true;
+					this.networkManager.NetworkProblemsDetected = true;
+					break;
+				}
 				if (delay > 0.1f)
 				{
 					skipUpdate = true;
-					break;
-				}
-				if (delay > 1f)
-				{
-					this.networkManager.NetworkProblemsDetected = true;
 					break;
 				}
 				this.extrapolate = true;
