@@ -44,8 +44,8 @@ public class BallExplosion : MonoBehaviour
 
 				rb.AddForce(forceDir, ForceMode2D.Impulse);
 
-				// Only weak pushes below 50 have a one-in-ten chance to break a tyre off.
-				if ((hit.name.StartsWith("Tyre") && UnityEngine.Random.Range(0,10) == 0 && forceDir.magnitude < 50f))
+				// Only strong pushes above 50 have a one-in-ten chance to break a tyre off.
+				if ((hit.name.StartsWith("Tyre") && UnityEngine.Random.Range(0,10) == 0 && forceDir.magnitude > 50f))
 				{
 					var tyreScript = hit.GetComponent<TyreBehaviour>();
 					if (tyreScript != null)
