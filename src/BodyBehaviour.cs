@@ -4,6 +4,7 @@ public class BodyBehaviour : MonoBehaviour
 {
 	private void Awake()
 	{
+		this.waterLayerMask = LayerMask.NameToLayer("Water");
 		// The parent must exist here and handle BodyEnteredWater and BodyExitedWater.
 		this.parentGameobject = base.transform.parent.gameObject;
 	}
@@ -30,5 +31,5 @@ public class BodyBehaviour : MonoBehaviour
 	/// Holds a layer index, not a mask. NameToLayer gives -1 when no Water layer exists, and then
 	/// nothing matches.
 	/// </summary>
-	private int waterLayerMask = LayerMask.NameToLayer("Water");
+	private int waterLayerMask;
 }
