@@ -20,7 +20,7 @@ public partial class CancelableTrigger : MonoBehaviour, IBeginDragHandler, IEndD
         // Measures from the begin-drag point recorded in OnBeginDrag.
         float pointerDistanceSinceBegin = (eventData.position-_dragStartPosition).magnitude;
         
-        if(pointerDistanceSinceBegin < _cancelDistance)
+        if(pointerDistanceSinceBegin > _cancelDistance)
         {
             _eventTrigger.enabled = false;
         }
