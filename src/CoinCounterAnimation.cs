@@ -99,8 +99,8 @@ public class CoinCounterAnimation : MonoBehaviour {
         UpdateText();
 
         if (amount > 0 && showCoins == true) {
-			ShowCoinUpdate coinScript = plusCoinsText.GetComponent<ShowCoinUpdate>();
-			if (coinScript.isActiveAndEnabled) {
+			ShowCoinUpdate coinScript = plusCoinsText != null ? plusCoinsText.GetComponent<ShowCoinUpdate>() : null;
+			if (coinScript != null && coinScript.isActiveAndEnabled) {
 				coinScript.Reset();
             }
 			_amount = amount;
