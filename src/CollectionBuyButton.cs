@@ -63,6 +63,7 @@ public class CollectionBuyButton : CollectionButton
                 int price = RewardValues.GetRarityBoltPrice(info.Rarity, info.Theme);
                 GetComponentInChildren<Text>().text = price.ToString();
                 BoltIcon.SetActive(true);
+                GetComponent<SoundButton>().enabled = true;
                 
                 if (PlayerDataManager.Instance.PlayerHasEnoughBolts(price))
                 {
@@ -81,8 +82,8 @@ public class CollectionBuyButton : CollectionButton
                 GetComponent<Image>().sprite = disabledButtonGraphic;
                 SoundButton button = GetComponent<SoundButton>();
                 button.spriteState = disabledButtonStateGraphics;
-                // Disabling the SoundButton component stops clicks. Refresh never sets it back to
-                // enabled.
+                // Disabling the SoundButton component stops clicks. Refresh sets it back to
+                // enabled once the theme allows the item.
                 button.enabled = false;
 
                 GetComponentInChildren<Text>().text = LocalizationManager.Instance.GetString(textLocalizationKey);
