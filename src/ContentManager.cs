@@ -178,8 +178,11 @@ public class ContentManager : SingletonBase<ContentManager>
 					SingletonBase<PlayerDataManager>.Instance.SetupMissionPools();
 				}
 				
-				SingletonBase<PlayerDataManager>.Instance.PlayerData.contentState = 1;
-				SingletonBase<PlayerDataManager>.Instance.SaveGame ();
+				if (SingletonBase<PlayerDataManager>.Instance.PlayerData != null)
+				{
+					SingletonBase<PlayerDataManager>.Instance.PlayerData.contentState = 1;
+					SingletonBase<PlayerDataManager>.Instance.SaveGame ();
+				}
 			}
 		}
 
