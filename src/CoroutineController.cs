@@ -23,6 +23,7 @@ public class CoroutineController : MonoBehaviour {
     public List<CoroutineGroup> queue = new List<CoroutineGroup>();
 
     bool _isRunning = false;
+    int _runningCount = 0;
 
     // Use this for initialization
     void Start()
@@ -52,6 +53,7 @@ public class CoroutineController : MonoBehaviour {
                     // Bypassing stops every running group, including ones started with
                     // runSameTime.
                     StopAllCoroutines();
+                    _runningCount = 0;
                     StartCoroutine(anims(g));
                 }
                 else
@@ -62,7 +64,7 @@ public class CoroutineController : MonoBehaviour {
 
     void Update()
     {
-        // Only one queued group runs at a time; _isRunning is cleared when its coroutine finishes.
+        // Only one queued group runs at a time; _isRunning is cleared when no group coroutine is still running.
         if (!_isRunning && queue.Count > 0)
         {
             StartCoroutine(anims(queue[0]));
@@ -72,6 +74,7 @@ public class CoroutineController : MonoBehaviour {
 
     IEnumerator anims(CoroutineGroup group)
     {
+        _runningCount++;
         _isRunning = true;
         int current = 0;
 
@@ -94,6 +97,7 @@ public class CoroutineController : MonoBehaviour {
             yield return null;
         }
 
-        _isRunning = false;
+        _runningCount--;
+        _isRunning = _runningCount > 0;
     }
 }
