@@ -35,7 +35,7 @@ public partial class CurveMovement : MonoBehaviour
         // The curve value is added every frame, so it sets a speed rather than a position.
         float horizontalMovementDuringFrame = horizontalMovement.Evaluate(timePassed * horizontalSpeed) * horizontalOffset;
         float verticalMovementDuringFrame = verticalMovement.Evaluate(timePassed * verticalSpeed) * verticalOffset;
-        // Adding the current z to itself each frame doubles z, so z stays unchanged only at zero.
-        _transform.position += new Vector3(horizontalMovementDuringFrame, verticalMovementDuringFrame, _transform.position.z);
+        // Nothing is added to z, so the object keeps its depth.
+        _transform.position += new Vector3(horizontalMovementDuringFrame, verticalMovementDuringFrame, 0f);
     }
 }
