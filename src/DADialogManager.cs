@@ -63,6 +63,7 @@ public class DADialogManager : MonoBehaviour {
         }
         else
         {
+            currentDialog = null;
             if (_fadeBackground.IsActive)
             {
                 FadeOut();
