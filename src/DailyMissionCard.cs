@@ -43,6 +43,7 @@ public class DailyMissionCard : MonoBehaviour
 
     private RuntimeMission _mission;
     private IEnumerator animationRoutine;
+    private Coroutine innerAnimationRoutine;
 
     //0 - card world record
     //1 - card featured challenge
@@ -91,6 +92,8 @@ public class DailyMissionCard : MonoBehaviour
         // alpha at once.
         if (animationRoutine != null)
             StopCoroutine(animationRoutine);
+        if (innerAnimationRoutine != null)
+            StopCoroutine(innerAnimationRoutine);
 
         animationRoutine = SpawnMissionCardRoutine();
 
@@ -107,6 +110,8 @@ public class DailyMissionCard : MonoBehaviour
         // the new one.
         if (animationRoutine != null)
             StopCoroutine(animationRoutine);
+        if (innerAnimationRoutine != null)
+            StopCoroutine(innerAnimationRoutine);
 
         animationRoutine = DespawnMissionCardRoutine();
 
@@ -260,7 +265,8 @@ public class DailyMissionCard : MonoBehaviour
     {
         // The background must finish fading in before the card info is filled and the card starts
         // to grow.
-        yield return StartCoroutine(FadeBackgroundRoutine(1));
+        innerAnimationRoutine = StartCoroutine(FadeBackgroundRoutine(1));
+        yield return innerAnimationRoutine;
 
         RefreshCardInfo();
         if (ResourceManagerMono.Instance.IsEveryplayEnabled())
@@ -349,7 +355,8 @@ public class DailyMissionCard : MonoBehaviour
             }
         }
 
-        yield return StartCoroutine(ScaleRoutine(1));
+        innerAnimationRoutine = StartCoroutine(ScaleRoutine(1));
+        yield return innerAnimationRoutine;
     }
 
     /// <summary>
@@ -470,8 +477,10 @@ public class DailyMissionCard : MonoBehaviour
 
     IEnumerator DespawnMissionCardRoutine()
     {
-        yield return StartCoroutine(ScaleRoutine(-1));
-        yield return StartCoroutine(FadeBackgroundRoutine(-1));
+        innerAnimationRoutine = StartCoroutine(ScaleRoutine(-1));
+        yield return innerAnimationRoutine;
+        innerAnimationRoutine = StartCoroutine(FadeBackgroundRoutine(-1));
+        yield return innerAnimationRoutine;
     }
 
     /// <summary>
