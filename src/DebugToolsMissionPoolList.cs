@@ -41,8 +41,8 @@ public class DebugToolsMissionPoolList : MonoBehaviour
             });
             item.DownOnClick.AddListener(() => {
                 missionPool.missionsCompleted = item.Value;
-                // After a decrease, the mission at Value - 1 is erased, not the one just left.
-                SingletonBase<MissionManager>.Instance.EraseMissionSave(missionPool.missions[item.Value - 1].MissionID);
+                // After a decrease, the mission at Value is the one just left, so it is erased.
+                SingletonBase<MissionManager>.Instance.EraseMissionSave(missionPool.missions[item.Value].MissionID);
                 missionPool.missionsUnlocked = item.Value + 1;
             });
             item.CloseAllOnClick.AddListener(() => {
