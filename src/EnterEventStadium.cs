@@ -39,6 +39,7 @@ public class EnterEventStadium : MonoBehaviour
         // A generated mission means no scheduled event today.
         if (mission.IsGeneratedMission)
         {
+            effects.SetActive(false);
             disabled.SetActive(true);
             disabledText.text = string.Empty;
             int days = 5;
