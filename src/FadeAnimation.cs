@@ -33,11 +33,13 @@ public class FadeAnimation : MonoBehaviour
         Color origColor = graphic.color;
         float time = 0;
         bool process = true;
-        // Nothing sets process to false and there is no yield inside the loop, so running this
-        // coroutine freezes the frame.
+        // The loop runs one step per frame until the end of the fade-out easing curve is reached.
+        float endTime = _fadeOutEasing.length > 0 ? _fadeOutEasing[_fadeOutEasing.length - 1].time : 0f;
         while(process)
         {
             time += Time.deltaTime;
+            process = time < endTime;
+            yield return null;
         }
         yield return null;
     }
