@@ -158,7 +158,9 @@ public partial class FootballModeUI : MonoBehaviour
 
 					if(_gman.EveryplayManager.IsEnabled) {
 						_sliderPanelScript.RunSlideAction(new SliderPanel.SlideAction(_sliderPanelScript.viewReplayBar, SliderPanel.Animations.slideInFromLeft, 1.5f, _sliderPanelScript.position1));
-						_sliderPanelScript.RunSlideAction(new SliderPanel.SlideAction(_sliderPanelScript.watchAdBar, SliderPanel.Animations.slideInFromRight, 1.7f, _sliderPanelScript.position3));
+						if(SingletonBase<ResourceManagerMono>.Instance.IsAdsEnabled()) {
+							_sliderPanelScript.RunSlideAction(new SliderPanel.SlideAction(_sliderPanelScript.watchAdBar, SliderPanel.Animations.slideInFromRight, 1.7f, _sliderPanelScript.position3));
+						}
 						firstPos = _sliderPanelScript.position5;
 					}
 					else if(!SingletonBase<ResourceManagerMono>.Instance.IsAdsEnabled() && !SingletonBase<ResourceManagerMono>.Instance.IsEveryplayEnabled()) {
