@@ -374,8 +374,7 @@ public class GameManager : SingletonBase<GameManager>
             if (isStarterCar)
                 continue;
 
-            // GetCar dereferences the content info and its Prefab directly. An unknown id will
-            // throw before it ever reaches this null check.
+            // GetCar returns null for an unknown id or a missing Prefab.
             CarBehavior temp = GetCar(id);
             if (temp == null)
             {
@@ -1062,8 +1061,11 @@ public class GameManager : SingletonBase<GameManager>
 
 	public CarBehavior GetCar(int carId)
 	{
-		// A missing car id throws here instead of returning null.
-		return SingletonBase<ResourceManagerMono>.Instance.GetCarContentInfo(carId).Prefab.GetComponent<CarBehavior>();
+		// A missing car id returns null.
+		var carInfo = SingletonBase<ResourceManagerMono>.Instance.GetCarContentInfo(carId);
+		if (carInfo == null || carInfo.Prefab == null)
+			return null;
+		return carInfo.Prefab.GetComponent<CarBehavior>();
 	}
 
 	public ArenaContentInfoScriptable GetLevel(int levelId)
