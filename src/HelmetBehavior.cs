@@ -283,14 +283,14 @@ public partial class HelmetBehavior : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Both branches return true, so every caller treats every water contact as too steep.
+	/// Returns true only when the helmet is rotated between 90 and 270 degrees, i.e. upside down.
 	/// </summary>
 	private bool IsHitAngleTooSteep() {
 		Vector3 vectorToTarget = transform.rotation.eulerAngles;
 		if (vectorToTarget.z > 90 && vectorToTarget.z < 270) {
 			return true;
 		}
-		return true;
+		return false;
 	}
 	
 	private void UpdateStats(int killedByLayer) {
