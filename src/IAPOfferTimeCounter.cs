@@ -39,6 +39,15 @@ public class IAPOfferTimeCounter : MonoBehaviour
         }
     }
 
+    private void OnEnable ()
+    {
+        if (useCountDown)
+        {
+            StopAllCoroutines();
+            StartCoroutine(UpdateTimeField());
+        }
+    }
+
     private DateTime _time;
 
     private IEnumerator UpdateTimeField()
