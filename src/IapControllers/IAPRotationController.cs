@@ -245,7 +245,7 @@ namespace IapControllers
                     // that is available takes its slot. If none qualifies, the slot stays empty.
                     foreach (var iapFillContentInfo in DefaultStore.FillContent)
                     {
-                        if (iapFillContentInfo.Category == iapContentInfo.Category)
+                        if (iapFillContentInfo.Category == iapContentInfo.Category && !CurrentlyActiveIaps.Contains(iapFillContentInfo))
                         {
                             if (PlayerDoesNotOwnAllContent(iapFillContentInfo))
                             {
