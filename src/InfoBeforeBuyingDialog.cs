@@ -36,7 +36,7 @@ public class InfoBeforeBuyingDialog : DADialog
         {
             GameObject tempObject = Instantiate (imagePrefab);
             tempObject.transform.SetParent (ImagePrefab.transform);
-            tempObject.transform.position = Vector3.zero;
+            tempObject.transform.localPosition = Vector3.zero;
         }
         _sku = item;
     }
