@@ -18,7 +18,7 @@ public class IntensityByVelocity : MonoBehaviour
     // Use this for initialization
     void Awake () {
         _particles = GetComponent<ParticleSystem>();
-        // Emission rate is read once; the curve copy is changed later, not written back through
+        // Emission rate is read once; the curve copy is changed later and written back through
         // the module.
         _emissionModule = GetComponent<ParticleSystem>().emission;
         _emissionRate = _emissionModule.rate;
@@ -46,6 +46,7 @@ public class IntensityByVelocity : MonoBehaviour
 	    // Lifetime can go below zero if the maximum decrease exceeds the default lifetime.
 	    _particles.startLifetime = defaultLifetime - lifetimeMaxDecrease * startSpeedIncrease;
 	    _emissionRate.curveMultiplier = defaultEmission + emissionMaxIncrease * startSpeedIncrease;
+	    _emissionModule.rate = _emissionRate;
 
 	}
 }
