@@ -141,7 +141,9 @@ public class ItemSpawner : MonoBehaviour
         //Wait until all clients are ready to spawn level items
         while (MyNetworkManager.ClientPlayers.Where(x => !x.readyForLevelItems).Any())
             yield return null;
-        // Flags are cleared so a later level waits for readiness again.
+        // Flags are cleared one frame later, after every spawner has passed the wait, so a later
+        // level waits for readiness again.
+        yield return null;
         MyNetworkManager.ClientPlayers.ForEach(x => x.readyForLevelItems = false);
         RunSpawner();
     }
