@@ -25,9 +25,9 @@ public class JointSpring : MonoBehaviour {
 		float max = Mathf.Max (_joint.limits.max, _joint.limits.min);
 
 		// get angle from hinge
-		if(_joint.jointAngle > _joint.limits.max) {
+		if(_joint.jointAngle > max) {
 			distance = _joint.jointAngle -  max;
-		} else if(_joint.jointAngle < _joint.limits.min) {
+		} else if(_joint.jointAngle < min) {
 			distance = _joint.jointAngle - min;
 		}
 		
