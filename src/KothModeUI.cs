@@ -82,8 +82,8 @@ public class KothModeUI : MonoBehaviour
 				_scoreLabel.text = "0";
 				break;
 
-			// A mission that is complete wins over a new high score. A new high score stops the
-			// case early, so the replay bar below is not set up for that result.
+			// A mission that is complete wins over a new high score. A new high score keeps its
+			// own label and skips the score text below.
 			case GameStateEvent.RoundEnded:
 				if (SingletonBase<MissionManager>.Instance.Mission != null
 					&& SingletonBase<MissionManager>.Instance.IsCurrentlyComplete(null))
@@ -93,6 +93,7 @@ public class KothModeUI : MonoBehaviour
 				}
 				else
 				{
+					bool isNewHighScore = false;
 					if (SingletonBase<MissionManager>.Instance.Mission == null ||
 						SingletonBase<MissionManager>.Instance.Mission.AllowsHighscore)
 					{
@@ -100,13 +101,13 @@ public class KothModeUI : MonoBehaviour
 						{
 							_finalScoreLabel.text = lman.GetString("new_high_score");
 							_finalScoreLabel.color = new Color32(67, 167, 248, 255);
-							break;
+							isNewHighScore = true;
 						}
 					}
 
 					// The two branches differ only in label colour: red for a zero score, blue
 					// otherwise.
-					if (_currentScore == 0)
+					if (!isNewHighScore && _currentScore == 0)
 					{
 						// Probably a time survival mission
 						bool isTimedWinMission = (SingletonBase<MissionManager>.Instance.Mission != null
@@ -120,7 +121,7 @@ public class KothModeUI : MonoBehaviour
 
 						_finalScoreLabel.color = new Color32(255, 44, 51, 255);
 					}
-					else
+					else if (!isNewHighScore)
 					{
 						// Probably a time survival mission
 						bool isTimedWinMission = (SingletonBase<MissionManager>.Instance.Mission != null
