@@ -76,29 +76,33 @@ public class KrampusHelmetBehaviour : HelmetBehavior {
 			}
 			// Survived hits switch the mission to the alternative car pool and custom spawn
 			// interval, which Update turns off when the shield drops.
-			MissionManager.Instance.Mission.UseAlternativeCarPool = true;
-			MissionManager.Instance.Mission.UseCustomSpawnInterval = true;
+			if (MissionManager.Instance.Mission != null) {
+				MissionManager.Instance.Mission.UseAlternativeCarPool = true;
+				MissionManager.Instance.Mission.UseCustomSpawnInterval = true;
+			}
 		}
 	}
 	protected override void Update() {
 		base.Update();
 		GameManager gm = GameManager.Instance;
-		if (MissionManager.Instance.Mission == null)
+		if (MissionManager.Instance.Mission == null && !_immune)
 		{
 			return;
 		}
 		else 
-		if (!_isBossKrampus) 
+		if (!_isBossKrampus && !_immune) 
 		{
 			return;
 		}
 		_minionSpawntimer -= Time.deltaTime;
 		// The shield only drops once the timer has run out and the custom spawn interval is still
-		// on.
-		if (_minionSpawntimer <= 0 && MissionManager.Instance.Mission.UseCustomSpawnInterval) 
+		// on, or, outside missions, once the timer has run out.
+		if (_minionSpawntimer <= 0 && (MissionManager.Instance.Mission == null ? _immune : MissionManager.Instance.Mission.UseCustomSpawnInterval)) 
 		{
-			MissionManager.Instance.Mission.UseAlternativeCarPool = false;
-			MissionManager.Instance.Mission.UseCustomSpawnInterval = false;
+			if (MissionManager.Instance.Mission != null) {
+				MissionManager.Instance.Mission.UseAlternativeCarPool = false;
+				MissionManager.Instance.Mission.UseCustomSpawnInterval = false;
+			}
 			_minionSpawntimer = _originalMinionSpawnTime;
 			energyShield.GetComponent<Collider2D>().enabled = false;
 			Color color = energyShield.GetComponent<SpriteRenderer>().color;
