@@ -327,8 +327,8 @@ public class MenuScreenBase : MonoBehaviour, IMenuScreen
                         if (history[i].Equals(coinPacks[j].ItemId) && coinPacks[j].CurrencyId.Equals(DriveAheadStoreAssets.COIN_CURRENCY.ItemId))
                         {
                             selectedPack = coinPacks[j];
-                            // Only set when a past pack is found; with the default pack it keeps
-                            // its previous value.
+                            // Set here for a past pack, and again below for whichever pack is
+                            // offered.
                             _advertisedCoinPackSku = selectedPack.ItemId;
                             breakLoops = true;
                             break;
@@ -336,6 +336,8 @@ public class MenuScreenBase : MonoBehaviour, IMenuScreen
                     }
                 }
             }
+
+            _advertisedCoinPackSku = selectedPack.ItemId;
 
             Sprite packSprite;
             if (selectedPack.ItemId.Equals(DriveAheadStoreAssets.WARM_UP_PACK.ItemId))
