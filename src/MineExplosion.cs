@@ -11,8 +11,9 @@ public class MineExplosion : MonoBehaviour
     public void OnExplosionAnimationFinished()
     {
         // Unparent any child (Particles etc.)
-        foreach (Transform child in this.transform)
+        for (int i = this.transform.childCount - 1; i >= 0; i--)
         {
+            Transform child = this.transform.GetChild(i);
             // Children are detached first so particles can finish playing instead of being
             // destroyed with the parent.
             child.parent = null;
