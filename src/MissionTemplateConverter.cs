@@ -191,9 +191,9 @@ public static class MissionTemplateConverter {
     /// </summary>
     public static GameObject convertCollectableObject(string objectName) {
         if(!objectName.Equals(string.Empty)) {
-            GameObject temp = GameObject.Instantiate((GameObject)Resources.Load("Level Items/" + objectName));
+            GameObject temp = (GameObject)Resources.Load("Level Items/" + objectName);
             if(temp != null)
-                return temp;
+                return GameObject.Instantiate(temp);
             else
                 Debug.LogError(objectName + " was not found");
         }
