@@ -39,13 +39,14 @@ public class ModifiedShadow : UnityEngine.UI.Shadow
 
     }
 
-    public void ModifyMesh(VertexHelper vh)
+    public override void ModifyMesh(VertexHelper vh)
     {
         if (!IsActive())
             return;
 
         List<UIVertex> verts = new List<UIVertex>();
         vh.GetUIVertexStream(verts);
+        vh.Clear();
 
         ModifyVertices(verts);
 
