@@ -697,8 +697,7 @@ public class Multiplayer : NetworkBehaviour
     }
 
     /// <summary>
-    /// Cars are removed from the regular scene list only; a car added to the football scene list
-    /// stays there.
+    /// Cars are removed from both the regular scene list and the football scene list.
     /// </summary>
     void UnspawnCar(GameObject car)
     {
@@ -708,6 +707,11 @@ public class Multiplayer : NetworkBehaviour
         {
             
             _sceneScript.cars.Remove(carBehavior);
+        }
+
+        if (_footballSceneScript != null)
+        {
+            _footballSceneScript.cars.Remove(carBehavior);
         }
 
         
