@@ -27,6 +27,7 @@ public class NetworkLagIndicator : MonoBehaviour
 	void OnEnable()
 	{
 		lagIndicatorImageObj.SetActive(false);
+		_showingLagIndicator = false;
 		// Alternates the two sprites every 40 frames; the frame counter only advances while the
 		// icon is shown.
 		_spriteSwitchRoutine = StartCoroutine(SwitchSpriteEveryNFrames(40));
