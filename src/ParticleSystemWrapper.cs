@@ -14,6 +14,8 @@ public class ParticleSystemWrapper : MonoBehaviour {
     private bool _rotate;
     private bool _dieBelowSpecifiedHeight;
     private float _dieBelowHeight;
+    private float _baseEmissionRate;
+    private float _baseStartSpeed;
 
     void Update()
     {
@@ -64,15 +66,17 @@ public class ParticleSystemWrapper : MonoBehaviour {
         {
             _particleSystem = ((GameObject)Instantiate(particleSystemPrefab)).GetComponent<ParticleSystem>();
             _particleSystem.transform.parent = transform;
+            _baseEmissionRate = _particleSystem.emission.rate.constantMax;
+            _baseStartSpeed = _particleSystem.startSpeed;
         }
         _particleSystem.enableEmission = true;
         var emissionModule = _particleSystem.emission;
         var emissionRate = emissionModule.rate;
-        // Intensity multiplies the current rate and speed, so calling Init again compounds the
-        // scaling; for example, 2 then 2 gives four times the base.
-        emissionRate.constantMax *= intensity;
+        // Intensity multiplies the base rate and speed captured on the first Init, so calling
+        // Init again does not compound the scaling.
+        emissionRate.constantMax = _baseEmissionRate * intensity;
         emissionModule.rate = emissionRate;
-        _particleSystem.startSpeed *= intensity;
+        _particleSystem.startSpeed = _baseStartSpeed * intensity;
 
         _particles = new ParticleSystem.Particle[_particleSystem.maxParticles];
         _targetRotation = targetRotation;
