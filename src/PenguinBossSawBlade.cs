@@ -35,10 +35,10 @@ public class PenguinBossSawBlade : MonoBehaviour {
 
 	public void setRedness(float red) {
 		Color colorRef = this._renderer.color;
-		// Color channels here are in 0 to 1, so any red value up to 255 still leaves blue and
-		// green at 1 or above.
-		colorRef.b = 256f - red;
-		colorRef.g = 256f - red;
+		// Color channels here are in 0 to 1, so the red value from 0 to 255 is scaled down
+		// before it lowers blue and green.
+		colorRef.b = 1f - red / 255f;
+		colorRef.g = 1f - red / 255f;
 		this._renderer.color = colorRef;
 	}
 }
