@@ -579,9 +579,19 @@ public class PlayerDataManager : SingletonBase<PlayerDataManager>
             }           
             
             Utils.Binary.AheadBinaryFormatter bf = new Utils.Binary.AheadBinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + saveFileName, FileMode.Open);
-            PlayerData = (Serializer.PlayerDataObject)bf.Deserialize(file);
-            file.Close();
+            try
+            {
+                using (FileStream file = File.Open(Application.persistentDataPath + "/" + saveFileName, FileMode.Open))
+                {
+                    PlayerData = (Serializer.PlayerDataObject)bf.Deserialize(file);
+                    file.Close();
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("Save file load error: " + e.Message);
+                return;
+            }
 
             _loadingSaveFileIsInProgress = false;
             _saveFileIsLoaded = true;
