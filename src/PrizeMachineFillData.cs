@@ -40,11 +40,12 @@ public class PrizeMachineFillData : MonoBehaviour
 
         ThemeManager themeManager = SingletonBase<GameManager>.Instance.ThemeManager;
         // The themed background is used only when the item's theme matches the weighted theme.
-        // Otherwise the background object is turned off. Nothing here turns it back on, so a later
-        // call on a reused pop-up keeps it hidden.
+        // Otherwise the background object is turned off. A matching item turns it back on, so a
+        // reused pop-up shows it again.
         if (themeManager != null && themeManager.HasTheme && themeManager.Theme.useWeightedTheme && info.Theme == themeManager.Theme.weightedTheme)
         {
             infoPanelBackground.sprite = themeManager.GetThemedSprite(CalendarUIElementID.PrizeMachinePopUpTitle);
+            infoPanelBackground.gameObject.SetActive(true);
         }
         else
         {
