@@ -75,7 +75,8 @@ public class PumpkinSpiderLegBehavior : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.CompareTag("Bullet")) {
+        // A severed leg ignores further hits so it is recorded and sounds only once.
+        if (!Severed && other.gameObject.CompareTag("Bullet")) {
             HitConfirmed();
 
             _bossScript.BulletHitLeg(other.gameObject);
