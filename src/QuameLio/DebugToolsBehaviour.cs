@@ -560,6 +560,14 @@ namespace QuameLio {
 
         private bool _isToggeled = true;
 
+        private DebugToolsBehaviour _subscribedTools;
+
+        private void OnDestroy() {
+            if(_subscribedTools != null) {
+                _subscribedTools.OnDebugToolsRefreshed -= RefreshButton;
+            }
+        }
+
         public void InitContentButton(ContentInfoScriptable info, Utils.ItemType itemType) {
             // Each call adds one more click listener. Initialising the same button twice makes one
             // click toggle twice.
@@ -598,9 +606,10 @@ namespace QuameLio {
 
             _buttonImages[1].sprite = buttonImageSprite;
 
-            // Subscribes on every init and never unsubscribes. Destroyed buttons stay in the
-            // event's invocation list.
-            GetComponentInParent<DebugToolsBehaviour>().OnDebugToolsRefreshed += RefreshButton;
+            // Subscribes on init and unsubscribes when the button is destroyed.
+            _subscribedTools = GetComponentInParent<DebugToolsBehaviour>();
+            _subscribedTools.OnDebugToolsRefreshed -= RefreshButton;
+            _subscribedTools.OnDebugToolsRefreshed += RefreshButton;
         }
 
         public void InitContentButton(RuntimeMission mission) {
@@ -641,16 +650,12 @@ namespace QuameLio {
                 Debug.LogError("Error! Pool type couldn't be resolved! poold id: " + mission.MissionPoolType.ToString());
             }
 
-            // The false-then-true order means a completed mission first has its save erased
-            // through RemoveContentFromPlayer. It is then re-added, which only logs "Not
-            // Implemented". Check this order before relying on it.
-            IsToggled = false;
+            // Completion is checked before toggling, so a completed mission keeps its save.
+            IsToggled = SingletonBase<MissionManager>.Instance.IsMissionCompleted(mission.MissionID);
 
-            if(SingletonBase<MissionManager>.Instance.IsMissionCompleted(mission.MissionID)) {
-                IsToggled = true;
-            }
-
-            GetComponentInParent<DebugToolsBehaviour>().OnDebugToolsRefreshed += RefreshButton;
+            _subscribedTools = GetComponentInParent<DebugToolsBehaviour>();
+            _subscribedTools.OnDebugToolsRefreshed -= RefreshButton;
+            _subscribedTools.OnDebugToolsRefreshed += RefreshButton;
         }
 
         public void InitContentButton(string themeName) {
