@@ -65,9 +65,11 @@ public class RadioButtonController : MonoBehaviour
             if (_radioButtons.ContainsKey(buttonID))
             {
 
-                // Assumes _toggledRadioButton is a key; the initial 0 must belong to a registered
-                // button or this throws.
-                _radioButtons[_toggledRadioButton].IsToggled = false;
+                // The previously toggled id may no longer be registered after RemoveButtons.
+                if (_radioButtons.ContainsKey(_toggledRadioButton))
+                {
+                    _radioButtons[_toggledRadioButton].IsToggled = false;
+                }
                 _toggledRadioButton = buttonID;
                 _radioButtons[_toggledRadioButton].IsToggled = true;
             }
