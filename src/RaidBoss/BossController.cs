@@ -284,6 +284,8 @@ namespace RaidBoss
 					}
 					
 				}
+				if (loops)
+					yield return null;
 			}
 		}
 
