@@ -95,6 +95,7 @@ namespace RaidBoss
                     // SpawnLocations must not be empty. When SpawnAmount is larger than the list,
                     // positions wrap round, so 5 blades on 3 positions use 0,1,2,0,1.
                     spawnLocation = locations[orderIndex];
+                    int entryIndex = orderIndex;
                     orderIndex += 1;
                     if (orderIndex >= locations.Count)
                     {
@@ -102,9 +103,9 @@ namespace RaidBoss
                     }
                     GameObject obj = GameObject.Instantiate(BossSawBlade, spawnLocation, Quaternion.identity);
                 
-                    // orderIndex has already moved on by one here, so the flip and rotation come
-                    // from the next position's entry.
-                    if (flipped.Count > orderIndex && flipped[orderIndex])
+                    // The flip and rotation come from the entry of the position this blade was
+                    // spawned at.
+                    if (flipped.Count > entryIndex && flipped[entryIndex])
                     {
                         Vector3 localScale = obj.transform.localScale;
                         localScale.x = -localScale.x;
@@ -112,8 +113,8 @@ namespace RaidBoss
                     }
                     // A list too short for this index falls back to a random entry, if the list
                     // has any.
-                    if (!useRotationsRandomly && rotation.Count > orderIndex)
-                        obj.transform.Rotate(new Vector3(0, 0, rotation[orderIndex]));
+                    if (!useRotationsRandomly && rotation.Count > entryIndex)
+                        obj.transform.Rotate(new Vector3(0, 0, rotation[entryIndex]));
                     else if (rotation.Count > 0)
                         obj.transform.Rotate(new Vector3(0, 0, rotation[UnityEngine.Random.Range(0, rotation.Count)]));
 
