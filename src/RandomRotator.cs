@@ -59,9 +59,9 @@ public class RandomRotator : MonoBehaviour
 					rotatingObject.rotation = Quaternion.Euler(rotation);
 				}
 
-				if (rotatingObject.GetComponent<Torquetor>())
+				if (swapDirectionOnNonZeroValues && rotatingObject.GetComponent<Torquetor>())
 				{
-					// Reverses the spin whenever a nonzero amount was applied.
+					// Reverses the spin whenever a nonzero amount was applied and swapping is enabled.
 					rotatingObject.GetComponent<Torquetor>().angularVelocity = -rotatingObject.GetComponent<Torquetor>().angularVelocity;
 				}
 				
