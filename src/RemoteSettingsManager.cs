@@ -302,7 +302,7 @@ public class RemoteSettingsManager : SingletonBase<RemoteSettingsManager> {
 
     /// <summary>
     /// Parses "key_text;key_text" pairs into a dictionary. Entries without exactly one underscore
-    /// or with an empty side are logged and skipped. A repeated key makes Dictionary.Add throw.
+    /// or with an empty side are logged and skipped. A repeated key keeps its last value.
     /// </summary>
     private Dictionary<string, string> RemoteStringToTranslationDict(string key, Dictionary<string, string> defaultValue) {
         string raw = RemoteSettings.GetString(key, string.Empty);
@@ -318,7 +318,7 @@ public class RemoteSettingsManager : SingletonBase<RemoteSettingsManager> {
             string[] translation = strArr[i].Split('_');
 
             if (translation.Length == 2 && !string.IsNullOrEmpty(translation[0]) && !string.IsNullOrEmpty(translation[1])) {
-                dict.Add(translation[0], translation[1]);
+                dict[translation[0]] = translation[1];
             } else {
                 Debug.LogError("#RemoteSettings: Invalid translation found at RemoteStringToTranslationDict() for key " + key + " at index " + i);
             }
