@@ -121,6 +121,7 @@ public partial class ReplayCard : MonoBehaviour
             if (_savedReplays[mission.Id].isCompleted)
             {
                 StartCoroutine(ChangeThumbnail(_savedReplays[mission.Id].fetcher.Texture));
+                GetComponentInChildren<SoundButton>().enabled = true;
                 recordHolder.text = _savedReplays[mission.Id].fetcher.Username;
             }
         }
@@ -225,8 +226,11 @@ public partial class ReplayCard : MonoBehaviour
 
     public void FetcherCallbackFailed(int missionId)
     {
-        ShowDownloadImage();
-        LoadingSpinner.color = UnityEngine.Color.clear;
+        if (_selectedReplay == missionId)
+        {
+            ShowDownloadImage();
+            LoadingSpinner.color = UnityEngine.Color.clear;
+        }
         // Removing the entry lets the next ShowMissionReplay for this mission fetch again.
         _savedReplays.Remove(missionId);
     }
@@ -364,12 +368,12 @@ public class VideoQueryEntry
                 }
                 break;
             case ReplayCard.MissionReplayType.MostViews:
-                request.sortAscending = true;
+                request.sortAscending = false;
                 request.sortElement = ReplayVideoRequest.SortElement.Views;
                 GetVideoForRequest(request);
                 break;
             case ReplayCard.MissionReplayType.MostLikes:
-                request.sortAscending = true;
+                request.sortAscending = false;
                 request.sortElement = ReplayVideoRequest.SortElement.Likes;
                 GetVideoForRequest(request);
                 break;
