@@ -1060,7 +1060,7 @@ public class ResourceManagerMono : SingletonBase<ResourceManagerMono>
         for(int i = 0; i < ids.Length; i++)
         {
             CarID id = ids[i];
-            if (IsRestrictedItem(ItemType.Car, (int)id)) 
+            if (CarContentInfo.ContainsKey((int)id) && IsRestrictedItem(ItemType.Car, (int)id)) 
             {
                 id = GetReplacementCar((int)id);
             }
@@ -1238,7 +1238,7 @@ public class ResourceManagerMono : SingletonBase<ResourceManagerMono>
         for (int i = 0; i < ids.Length; i++)
         {
             HelmetID id = ids[i];
-            if (IsRestrictedItem(ItemType.Helmet, (int)id)) 
+            if (HelmetContentInfo.ContainsKey((int)id) && IsRestrictedItem(ItemType.Helmet, (int)id)) 
             {
                 id = GetReplacementHelmet((int)id);
             }
@@ -1465,7 +1465,7 @@ public class ResourceManagerMono : SingletonBase<ResourceManagerMono>
         for (int i = 0; i < ids.Length; i++)
         {
             LevelID id = ids[i];
-            if (IsRestrictedItem(ItemType.Level, (int)id)) 
+            if (ArenaContentInfo.ContainsKey((int)id) && IsRestrictedItem(ItemType.Level, (int)id)) 
             {
                 id = GetReplacementArena((int)id);
             }
