@@ -53,8 +53,14 @@ public class RobotBossSawblade : MonoBehaviour
 
         // Each half of the swing lasts 1 s, since power rises or falls by 2 per second to or from
         // maxPower 2.
-        while( _isActive )
+        while( true )
         {
+            if( !_isActive )
+            {
+                yield return 0;
+                continue;
+            }
+
             while( power < maxPower )
             {
                 power   += Time.deltaTime * maxPower;
