@@ -226,10 +226,10 @@ public class SettingsMenu : MenuScreenBase
 	private void ToggleSetting(string key, int buttonID)
 	{
 		// if 0, its false. 1 is true
-		int value = PlayerPrefs.GetInt(key);
+		int value = PlayerPrefs.GetInt(key, 1);
 
-		// Any value of 0 or less is treated as off, so a missing key defaults to 0 and the first
-		// click turns the setting on.
+		// Any value of 0 or less is treated as off. A missing key defaults to 1, as in the settings
+		// list, so the first click turns the setting off.
 		if (value <= 0)
 		{
 			value = 1;
