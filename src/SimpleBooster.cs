@@ -34,6 +34,7 @@ public class SimpleBooster : MonoBehaviour {
     void OnCollisionStay2D ( Collision2D coll )
     {
         Rigidbody2D rigidBody = coll.gameObject.GetComponent<Rigidbody2D>();
+        if (rigidBody == null) return;
         // Uses the booster's local right axis, so rotating the booster turns the push.
         Vector2 boostDir = _t.right;
 
