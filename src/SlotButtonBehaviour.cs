@@ -52,7 +52,7 @@ public class SlotButtonBehaviour : MonoBehaviour
 			if(sets[i].rarity == info.Rarity)
 			{
 				// Players in the CN region get their own icon set; a missing icon hides the icon
-				// image, and nothing in this method shows it again.
+				// image, and an assigned icon shows it again.
 				if(GameManager.Instance.PlayerRegion == CountryCodes.CN)
 				{
 					if(entry.iconSpriteChina == null)
@@ -62,6 +62,7 @@ public class SlotButtonBehaviour : MonoBehaviour
 					else
 					{
 						_iconImage.sprite = entry.iconSpriteChina;
+						_iconImage.gameObject.SetActive(true);
 					}
 				}
 				else
@@ -73,6 +74,7 @@ public class SlotButtonBehaviour : MonoBehaviour
 					else
 					{
 						_iconImage.sprite = entry.iconSprite;
+						_iconImage.gameObject.SetActive(true);
 					}
 				}
 
