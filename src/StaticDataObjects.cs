@@ -531,9 +531,9 @@ public class StaticDataObjects
         {
             return LocalizationManager.Instance.GetFormattedString("complete_hardcore_mission_x", LocalizationManager.Instance.GetString("compensator_mission"));
         }),
-        new AchievementCondition(Utils.ItemType.Helmet, 137, Utils.AchievementConditionType.Mission, 25, 1, () =>
+        new AchievementCondition(Utils.ItemType.Helmet, 137, Utils.AchievementConditionType.Mission, 407, 1, () =>
         {
-            return LocalizationManager.Instance.GetFormattedString("complete_hardcore_mission_x", LocalizationManager.Instance.GetString("compensator_mission"));
+            return LocalizationManager.Instance.GetFormattedString("complete_hardcore_mission_x", LocalizationManager.Instance.GetString("defeat_the_pumpkin_boss"));
         }),
         new AchievementCondition(Utils.ItemType.Helmet, 139, Utils.AchievementConditionType.Mission, 128, 1, () =>
         {
