@@ -91,7 +91,7 @@ public class SuddenDeathVolcano : MonoBehaviour, ISuddenDeath
             // Clean up list of old asteroids, destroy about a quarter at a time to keep everything smooth
             if (asteroids.Count == maxAsteroidsOnScreen)
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 4; i >= 0; i--)
                 {
                     if (NetworkServer.active)
                     {
