@@ -32,6 +32,7 @@ public class TabController : MonoBehaviour
         
         // Clamped so a default outside 1..viewCount still selects a real tab.
         defaultTab = Mathf.Clamp(defaultTab, 1, tabViews.Length);
+        _activeTab = defaultTab - 1;
         
         for(int i = 0; i < tabViews.Length; i++)
         {
@@ -81,7 +82,7 @@ public class TabController : MonoBehaviour
     {
         if(_tabs.ContainsKey(tabKey))
         {
-            // _activeTab starts at 0, so this assumes a tab with key 0 was registered.
+            // _activeTab starts at the default tab's key, so this assumes that tab was registered.
             TabEntry active = _tabs[_activeTab];
             active.tabView.SetTabViewActive(false);
             active.tabButton.ToggleTabButton(false);
