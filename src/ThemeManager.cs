@@ -44,6 +44,7 @@ public class ThemeManager
         }
         set
         {
+            _gameTheme = value;
             if (PlayerDataManager.Instance.PlayerData.gameTheme != null)
             {
                 if (!PlayerDataManager.Instance.PlayerData.gameTheme.Equals(value)) // if Saved theme is different from a new theme then save
@@ -103,14 +104,14 @@ public class ThemeManager
             theme = string.Empty;
         }
 
-        // Whenever defaultTheme is set, its themeName is used, even over a saved theme.
+        // A saved theme is kept; otherwise defaultTheme's themeName is used when it is set.
         if (string.IsNullOrEmpty(theme)  &&  defaultTheme != null)
         {
             theme = defaultTheme.themeName;
         }
-        else if(defaultTheme != null)
+        else if(!string.IsNullOrEmpty(theme))
         {
-            theme = defaultTheme.themeName;
+            theme = PlayerDataManager.Instance.PlayerData.gameTheme;
         }else
         {
             theme = "default_theme";
