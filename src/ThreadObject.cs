@@ -44,6 +44,7 @@ public class ThreadObject
     public virtual void Start()
     {
         // A new Start replaces the reference to any thread started earlier.
+        IsDone = false;
         _thread = new System.Threading.Thread(new ThreadStart(this.Run));
 		_thread.Start();
     } 
