@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public abstract partial class TouchArea : MonoBehaviour 
@@ -9,6 +10,7 @@ public abstract partial class TouchArea : MonoBehaviour
 
 	private bool _mouseButtonDown;
 	private int _touchesDown;
+	private readonly HashSet<int> _fingersDown = new HashSet<int>();
 
 	[HideInInspector]
 	public bool touchEnabled = true;
@@ -53,6 +55,7 @@ public abstract partial class TouchArea : MonoBehaviour
 				}
 
 				TouchBegan(touch.fingerId, point);
+				_fingersDown.Add(touch.fingerId);
 				_touchesDown++;
 				anyTouch = true;
 			}
@@ -63,12 +66,18 @@ public abstract partial class TouchArea : MonoBehaviour
 			else if(touch.phase == TouchPhase.Ended)
 			{
 				TouchEnded(touch.fingerId, point);
-				_touchesDown--;
+				if(_fingersDown.Remove(touch.fingerId))
+				{
+					_touchesDown--;
+				}
 			}
 			else if(touch.phase == TouchPhase.Canceled)
 			{
 				TouchCanceled(touch.fingerId);
-				_touchesDown--;
+				if(_fingersDown.Remove(touch.fingerId))
+				{
+					_touchesDown--;
+				}
 			}	
 		}
 
