@@ -159,7 +159,11 @@ public class TyreBehaviour : MonoBehaviour
 
 					if (momentum > 60000f * _carScript.totalMass && UnityEngine.Random.Range(0f,1f) < 0.25f)
 					{
-						BreakJoint();
+						TyreBehaviour hitTyre = collidedWith.GetComponent<TyreBehaviour>();
+						if (hitTyre != null)
+						{
+							hitTyre.BreakJoint();
+						}
 					}
 				}
 			}
