@@ -428,12 +428,15 @@ namespace Utils
                                 entry = new KeyValuePair<string, string>(cl, youtubeList[cl]);
                                 // A non-empty value is used as a creator name and switches the
                                 // text to the "by x" variant. With an empty value the text keys
-                                // stay as they were last set, which can be the "by x" key left
-                                // over from an earlier video.
+                                // go back to the plain video text.
                                 if (!entry.Value.Equals(string.Empty))
                                 {
                                     i.textKeys = new string[] { "check_out_cool_video_by_x" };
                                     i.promotionItemDescriptionReplaceStrings = new string[] { entry.Value };
+                                }
+                                else
+                                {
+                                    i.textKeys = new string[] { "checkout_this_cool_video" };
                                 }
                                  return true;
                             }
