@@ -117,6 +117,11 @@ namespace Utils
                 }
 
                 //Filtering out non valid items
+                if (IsRestricted(item))
+                {
+                    continue;
+                }
+
                 int timesSeen = 0;
                 int lastIndex = -1;
                 // A never-seen item is treated as last shown at a fixed early date, so the
