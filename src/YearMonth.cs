@@ -93,9 +93,9 @@ public class YearMonth {
     }
 
     /// <summary>
-    /// Without override, code that holds this as object gets the default string.
+    /// Overridden so code that holds this as object gets month and year.
     /// </summary>
-    public string ToString() {
+    public override string ToString() {
         return month + "." + year;
     }
 }
