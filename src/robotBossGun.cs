@@ -60,7 +60,7 @@ public class robotBossGun : MonoBehaviour
         Quaternion toRotation = Quaternion.AngleAxis( angle, Vector3.forward );
         // Slerp moves a fraction Time.deltaTime * rotationSpeed of the way each frame, e.g. 0.016
         // * 10 = 0.16.
-        axisPoint.rotation = Quaternion.Slerp( transform.rotation, toRotation, Time.deltaTime * rotationSpeed );
+        axisPoint.rotation = Quaternion.Slerp( axisPoint.rotation, toRotation, Time.deltaTime * rotationSpeed );
     }
 
     IEnumerator FireBullet()
