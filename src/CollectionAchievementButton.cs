@@ -54,8 +54,7 @@ public class CollectionAchievementButton : CollectionButton
         if (info != null)
         {
             // Items outside the current theme are shown as coming soon with the button's click
-            // handling turned off. Nothing here re-enables it, so the button stays disabled if the
-            // theme later allows the item.
+            // handling turned off. The other branch re-enables it once the theme allows the item.
             if (!info.IsAllowedInCurrentThemeTemplate())
             {
                 Debug.Log("This item is limited to theme: " + info.exclusiveToThemeTemplate);
@@ -74,6 +73,7 @@ public class CollectionAchievementButton : CollectionButton
                 {
                     InfoText.SetActive(false);
                 }
+                GetComponent<SoundButton>().enabled = true;
                 InfoIcon.SetActive(true);
             }
 
