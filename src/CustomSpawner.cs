@@ -72,12 +72,13 @@ public class CustomSpawner : MonoBehaviour
         // Online, only the server spawns; clients receive the props through network spawning.
         if (NetworkServer.active)
         {
-            // Waits until every client player reports ready, then resets the flags so the next
-            // level waits again.
+            // Waits until every client player reports ready, then resets the flags one frame later,
+            // after every spawner has passed the wait, so the next level waits again.
             while (MyNetworkManager.ClientPlayers.Where(x => x.readyForLevelItems == false).Any())
             {
                 yield return null;
             }
+            yield return null;
 
             MyNetworkManager.ClientPlayers.ForEach(x => { x.readyForLevelItems = false; });
 
