@@ -144,8 +144,11 @@ public partial class UfoShip : NetworkBehaviour
                 if (isEvilUfo)
                 {
                     immune = false;
-                    MissionManager.Instance.Mission.UseAlternativeCarPool = false;
-                    MissionManager.Instance.Mission.UseCustomSpawnInterval = false;
+                    if (MissionManager.Instance.Mission != null)
+                    {
+                        MissionManager.Instance.Mission.UseAlternativeCarPool = false;
+                        MissionManager.Instance.Mission.UseCustomSpawnInterval = false;
+                    }
                     
                     SingletonBase<AudioManager>.Instance.PlayRandomFXOneShot(new string[]{"AlienRobot_Laugh1","AlienRobot_Laugh2","AlienRobot_Laugh3"});
                     StartCoroutine(ShootingPattern());
@@ -301,8 +304,11 @@ public partial class UfoShip : NetworkBehaviour
                 
                 _damageParticles.transform.position = bulletPos + 0.1f * (shipPos - bulletPos);
                 _damageParticles.Play();
-                MissionManager.Instance.Mission.UseAlternativeCarPool = true;
-                MissionManager.Instance.Mission.UseCustomSpawnInterval = true;
+                if (MissionManager.Instance.Mission != null)
+                {
+                    MissionManager.Instance.Mission.UseAlternativeCarPool = true;
+                    MissionManager.Instance.Mission.UseCustomSpawnInterval = true;
+                }
                 
                 continuousTime = false;
             }
