@@ -155,9 +155,8 @@ public class SuddenDeathAsteroids : MonoBehaviour, ISuddenDeath
 			// the oldest objects are trimmed.
 			if(asteroids.Count == maxAsteroidsOnScreen)
 			{
-				// RemoveAt shifts later items down while i rises, so this removes indices 0, 2, 4,
-				// 6, 8 of the original list, not the first five.
-				for(int i = 0; i < 5; i++)
+				// Going down from index 4, RemoveAt removes the first five, the oldest.
+				for(int i = 4; i >= 0; i--)
 				{
                     if (isMultiplayer)
                     {

@@ -91,11 +91,10 @@ public class SuddenDeathBurningTyres : MonoBehaviour, ISuddenDeath
             }
 
 
-            // When the count hits 30, five objects are dropped; because RemoveAt shifts items,
-            // these are original indices 0, 2, 4, 6, 8.
+            // When the count hits 30, the five oldest objects are dropped.
             if (tyres.Count == maxTyresOnScreen)
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 4; i >= 0; i--)
                 {
                     if (isMultiplayer)
                     {

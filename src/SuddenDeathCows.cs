@@ -100,11 +100,10 @@ public class SuddenDeathCows : MonoBehaviour, ISuddenDeath
             }
 
 
-            // The trim runs when the list reaches exactly 30 and removes original indices 0, 2, 4,
-            // 6, 8 as the list shifts.
+            // The trim runs when the list reaches exactly 30 and removes the five oldest.
             if (cows.Count == maxCowsOnScreen)
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 4; i >= 0; i--)
                 {
                     if (isMultiplayer)
                     {

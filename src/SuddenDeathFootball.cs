@@ -102,11 +102,10 @@ public class SuddenDeathFootball : MonoBehaviour, ISuddenDeath
             }
 
 
-            // When the count hits 30 five are dropped, with the shifting RemoveAt removing
-            // original indices 0, 2, 4, 6, 8.
+            // When the count hits 30 the five oldest are dropped.
             if (footballs.Count == maxAsteroidsOnScreen)
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 4; i >= 0; i--)
                 {
                     if (isMultiplayer)
                     {

@@ -105,11 +105,10 @@ public class SuddenDeathMines : MonoBehaviour, ISuddenDeath
             }
 
 
-            // The trim runs at exactly 30; RemoveAt shifts the list, so original indices 0, 2, 4,
-            // 6, 8 go.
+            // The trim runs at exactly 30; the five oldest go.
             if (mines.Count == maxMinesOnScreen)
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 4; i >= 0; i--)
                 {
                     if (isMultiplayer)
                     {

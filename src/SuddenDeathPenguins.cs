@@ -91,9 +91,8 @@ public class SuddenDeathPenguins : MonoBehaviour, ISuddenDeath
             // Clean up list of old asteroids, destroy about a quarter at a time to keep everything smooth
             if (penguins.Count == maxPenguinsOnScreenAsteroids)
             {
-                // RemoveAt shifts later items down while i keeps rising, so this removes the items
-                // at indices 0, 2, 4, 6 and 8, not the five oldest, and leaves 25.
-                for (int i = 0; i < 5; i++)
+                // Going down from index 4 removes the five oldest and leaves 25.
+                for (int i = 4; i >= 0; i--)
                 {
                     if (isMultiplayer)
                     {

@@ -138,9 +138,8 @@ public class SuddenDeathRandomItems : MonoBehaviour, ISuddenDeath
             // Clean up list of old asteroids, destroy about a quarter at a time to keep everything smooth
             if (items.Count == maxMinesOnScreenAsteroids)
             {
-                // Because RemoveAt shifts the list during the loop, indices 0, 2, 4, 6 and 8 of
-                // the original order are removed, leaving 25.
-                for (int i = 0; i < 5; i++)
+                // Going down from index 4, RemoveAt removes the five oldest, leaving 25.
+                for (int i = 4; i >= 0; i--)
                 {
                     if (isMultiplayer)
                     {

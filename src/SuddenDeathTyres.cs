@@ -100,7 +100,7 @@ public class SuddenDeathTyres : MonoBehaviour, ISuddenDeath
             // Clean up list of old asteroids, destroy about a quarter at a time to keep everything smooth
             if (tyres.Count == maxTyresOnScreenAsteroids)
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 4; i >= 0; i--)
                 {
                     if (isMultiplayer)
                     {
