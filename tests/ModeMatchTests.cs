@@ -39,8 +39,16 @@ public class ModeMatchTests : GameTest
 		float low = lava.position.y;
 		Engine.Run(6f);
 		Assert.True(lava.position.y > low);
+		// A water vehicle's upright helmet rides the lava; any other car dies in it.
+		koth.cars[0].isWaterVehicle = true;
 		koth.cars[0].Helmet.gameObject.SendMessage("OnTriggerEnter2D", lava.GetComponent<Collider2D>());
 		Engine.Frames(1);
+		Assert.True(koth.cars[0].alive);
+		koth.cars[0].isWaterVehicle = false;
+		koth.cars[0].Helmet.gameObject.SendMessage("OnTriggerEnter2D", lava.GetComponent<Collider2D>());
+		Engine.Frames(1);
+		Engine.Run(3f);
+		Assert.True(UnityEngine.Object.FindObjectOfType<KothModeUI>().finalScore.activeSelf);
 
 		PlayerDataManager.Instance.LoadGame();
 		Assert.Equal(coins + 3, Data.coins);
