@@ -70,7 +70,8 @@ public class ProfileTests : GameTest
 			Item<ArenaContentInfoScriptable>(ItemType.Level, 50, Rarity.Rare, UnlockedBy.None),
 			Item<ArenaContentInfoScriptable>(ItemType.Level, 51, Rarity.Achievement, UnlockedBy.None));
 		var data = PlayerDataManager.Instance.PlayerData;
-		data.openCarIds.UnionWith(new[] { 20, 21 });
+		// Car 22 is no longer in the content and counts nothing.
+		data.openCarIds.UnionWith(new[] { 20, 21, 22 });
 		data.openHelmetIds.UnionWith(new[] { 30, 31 });
 		data.openLevelIds.UnionWith(new[] { 50, 51 });
 
