@@ -33,6 +33,23 @@ public class StartupTests : GameTest
 	}
 
 	[Fact]
+	public void DamagedSaveFileIsKeptAndTheStartGoesOn()
+	{
+		string save = Path.Combine(Application.persistentDataPath, "gamedatau");
+		File.WriteAllBytes(save, new byte[] { 1, 2, 3 });
+		var log = new System.Collections.Generic.List<string>();
+		Application.LogCallback collect = (message, stack, type) => log.Add(message);
+		Application.logMessageReceived += collect;
+		Load(Scenes.Splash, 1);
+		Engine.Run(15f);
+		Application.logMessageReceived -= collect;
+
+		Assert.Equal(Scenes.Menu, SceneManager.GetActiveScene().name);
+		Assert.DoesNotContain(log, m => m.Contains("at PlayerDataManager.LoadGame"));
+		Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(save));
+	}
+
+	[Fact]
 	public void LastTutorialStepEndsTutorialAndSchedulesReminders()
 	{
 		PlayerPrefs.SetInt("tutorialStep", (int)TutorialSteps.Steps.DailyChallenge);
