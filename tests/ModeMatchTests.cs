@@ -16,6 +16,8 @@ public class ModeMatchTests : GameTest
 	public void KingOfTheHillPaysACoinPerCheckpointAndKeepsTheArenaHighScore()
 	{
 		MenuHandler menu = StartMenu();
+		// Car 999 is no longer in the content; the random cars leave it out.
+		Data.openCarIds.Add(999);
 		menu.modeSelectionMenuObj.GetComponent<ModeSelectionMenu>().OnClickKingOfTheHill();
 		Engine.Frames(2);
 		CarSelectionMenu setup = menu.carSelectionMenuObj.GetComponent<CarSelectionMenu>();
