@@ -62,6 +62,36 @@ public class ClassicMatchTests : GameTest
 		Assert.Equal(0, Data.gameDifficulty);
 	}
 
+	[Fact]
+	public void KrampusHelmetOutsideAMissionShieldsItsCarAfterASmashAndDiesOnTheThird()
+	{
+		StartMenu();
+		foreach (CarBehavior prefab in _assets.GetComponentsInChildren<CarBehavior>(true))
+		{
+			GameObject helmet = prefab.transform.Find("Helmet").gameObject;
+			Object.DestroyImmediate(helmet.GetComponent<HelmetBehavior>());
+			helmet.AddComponent<KrampusHelmetBehaviour>().energyShield = Child(helmet, "Shield", typeof(CircleCollider2D), typeof(SpriteRenderer));
+		}
+		_modes.OnClickClassic2P();
+		Transitioned(_modes, _modes2P);
+		_modes2P.OnClickLocal();
+		Transitioned(_modes2P, _cars);
+		_cars.OnClickPlay();
+		ClassicScene scene = StartGame();
+		CarBehavior car = scene.cars.Single(c => c.GetPlayer() == 1);
+		Collider2D shield = car.Helmet.transform.Find("Shield").GetComponent<Collider2D>();
+
+		Smash(scene, 1);
+		Assert.True(car.alive);
+		Assert.True(shield.enabled);
+		Engine.Run(5f);
+		Assert.False(shield.enabled);
+		Smash(scene, 1);
+		Engine.Run(5f);
+		Smash(scene, 1);
+		Assert.False(car && car.alive);
+	}
+
 	/// <summary>The game scene that the menu loaded, its match started from the tutorial view's button.</summary>
 	static ClassicScene StartGame()
 	{
