@@ -16,6 +16,8 @@ public class ModeMatchTests : GameTest
 	public void KingOfTheHillPaysACoinPerCheckpointAndKeepsTheArenaHighScore()
 	{
 		MenuHandler menu = StartMenu();
+		// Car 999 is no longer in the content; the random cars leave it out.
+		Data.openCarIds.Add(999);
 		menu.modeSelectionMenuObj.GetComponent<ModeSelectionMenu>().OnClickKingOfTheHill();
 		Engine.Frames(2);
 		CarSelectionMenu setup = menu.carSelectionMenuObj.GetComponent<CarSelectionMenu>();
@@ -39,8 +41,16 @@ public class ModeMatchTests : GameTest
 		float low = lava.position.y;
 		Engine.Run(6f);
 		Assert.True(lava.position.y > low);
+		// A water vehicle's upright helmet rides the lava; any other car dies in it.
+		koth.cars[0].isWaterVehicle = true;
 		koth.cars[0].Helmet.gameObject.SendMessage("OnTriggerEnter2D", lava.GetComponent<Collider2D>());
 		Engine.Frames(1);
+		Assert.True(koth.cars[0].alive);
+		koth.cars[0].isWaterVehicle = false;
+		koth.cars[0].Helmet.gameObject.SendMessage("OnTriggerEnter2D", lava.GetComponent<Collider2D>());
+		Engine.Frames(1);
+		Engine.Run(3f);
+		Assert.True(UnityEngine.Object.FindObjectOfType<KothModeUI>().finalScore.activeSelf);
 
 		PlayerDataManager.Instance.LoadGame();
 		Assert.Equal(coins + 3, Data.coins);
