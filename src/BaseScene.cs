@@ -662,7 +662,7 @@ public class BaseScene : MonoBehaviour
 		Arena result = null;
 		// Decides mirroring before the level is resolved: a 50% chance, used only if the arena has
 		// a mirrored prefab.
-		bool flag = Random.value < 0.5f;
+		bool useMirrored = Random.value < 0.5f;
 		if (levelId == 0)
 		{
 			int[] availableLevels = GetAvailableLevels();
@@ -672,7 +672,7 @@ public class BaseScene : MonoBehaviour
 			Debug.Log("Random level: " + levelId);
 		}
 		ArenaContentInfoScriptable arenaContentInfo = SingletonBase<ResourceManagerMono>.Instance.GetArenaContentInfo(levelId);
-		if (flag)
+		if (useMirrored)
 		{
 			if (arenaContentInfo.MirroredPrefab != null)
 			{
@@ -701,13 +701,13 @@ public class BaseScene : MonoBehaviour
 	protected virtual int[] GetAvailableLevels()
 	{
 		List<int> list = new List<int>();
-		bool flag = SingletonBase<MatchSettings>.Instance.gameMode == GameMode.Koth;
+		bool isKoth = SingletonBase<MatchSettings>.Instance.gameMode == GameMode.Koth;
 		int[] array = new int[SingletonBase<PlayerDataManager>.Instance.PlayerData.openLevelIds.Count];
 		SingletonBase<PlayerDataManager>.Instance.PlayerData.openLevelIds.CopyTo(array);
 		for (int i = 0; i < array.Length; i++)
 		{
 			ArenaContentInfoScriptable arenaContentInfo = SingletonBase<ResourceManagerMono>.Instance.GetArenaContentInfo(array[i]);
-			if (!(arenaContentInfo == null) && (!flag || arenaContentInfo.AllowedInKoth))
+			if (!(arenaContentInfo == null) && (!isKoth || arenaContentInfo.AllowedInKoth))
 			{
 				list.Add(arenaContentInfo.ID);
 			}
@@ -1174,16 +1174,16 @@ public class BaseScene : MonoBehaviour
 		yield return new WaitForSeconds(0.3f);
 		if (!SingletonBase<MatchSettings>.Instance.demoMode)
 		{
-			string empty = string.Empty;
+			string enemyVehicleName = string.Empty;
 			// Enemy car name stays empty when side 2 has no cars.
 			if (SingletonBase<MatchSettings>.Instance.GetP2Cars().Count > 0)
 			{
-				empty = System.Enum.GetName(typeof(CarID), SingletonBase<GameManager>.Instance.GetActiveP2CarId());
+				enemyVehicleName = System.Enum.GetName(typeof(CarID), SingletonBase<GameManager>.Instance.GetActiveP2CarId());
 			}
 			AnalyticsController.GenericAnalyticsEvent("RoundStarted", new List<KeyValuePair<string, object>>
 			{
 				new KeyValuePair<string, object>("game_id", SingletonBase<GameManager>.Instance.MatchId),
-				new KeyValuePair<string, object>("enemy_vehicle_name", empty),
+				new KeyValuePair<string, object>("enemy_vehicle_name", enemyVehicleName),
 				new KeyValuePair<string, object>("player_vehicle_name", System.Enum.GetName(typeof(CarID), SingletonBase<GameManager>.Instance.GetActiveP1CarId())),
 				new KeyValuePair<string, object>("map_name", System.Enum.GetName(typeof(LevelID), SingletonBase<GameManager>.Instance.GetActiveLevelId())),
 				new KeyValuePair<string, object>("player_helmet_name", System.Enum.GetName(typeof(HelmetID), SingletonBase<GameManager>.Instance.GetActiveP1HelmetId())),
@@ -1481,18 +1481,18 @@ public class BaseScene : MonoBehaviour
 			return;
 		}
 		CarBehavior carBehavior = null;
-		Vector3 zero = Vector3.zero;
+		Vector3 highestHelmetPosition = Vector3.zero;
 		foreach (CarBehavior car in cars)
 		{
 			// Starts from y = 0, so only helmets above y = 0 are candidates; carBehavior is set
 			// whenever the check below passes.
-			if (car.Helmet != null && car.Helmet.position.y > zero.y)
+			if (car.Helmet != null && car.Helmet.position.y > highestHelmetPosition.y)
 			{
-				zero = car.Helmet.position;
+				highestHelmetPosition = car.Helmet.position;
 				carBehavior = car;
 			}
 		}
-		if (zero.y > GlobalConstants.LevelHeightInPixels / 2f)
+		if (highestHelmetPosition.y > GlobalConstants.LevelHeightInPixels / 2f)
 		{
 			_hasPriorityTarget = true;
 			// A high helmet holds the camera for at least 1 s after it comes down.

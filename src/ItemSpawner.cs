@@ -477,51 +477,51 @@ public class ItemSpawner : MonoBehaviour
     /// </summary>
     void InitValues()
     {
-        SpawnerTypeData str = new SpawnerTypeData();
-        str.changeToSpawnSomething = 0.5f;
-        str.info = new SpawnableInfo[]
+        SpawnerTypeData defaultData = new SpawnerTypeData();
+        defaultData.changeToSpawnSomething = 0.5f;
+        defaultData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 0.6f),
             new SpawnableInfo(SpawnableItems.RandomBasicProp, 0.4f),
             new SpawnableInfo(SpawnableItems.BoosterLeft, 0.15f),
             new SpawnableInfo(SpawnableItems.BoosterRight, 0.15f),
         };
-        premadeSpawners.Add(SpawnerType.Default, str);
+        premadeSpawners.Add(SpawnerType.Default, defaultData);
 
-        SpawnerTypeData str2 = new SpawnerTypeData();
-        str2.changeToSpawnSomething = 0.6f;
-        str2.info = new SpawnableInfo[]
+        SpawnerTypeData minesData = new SpawnerTypeData();
+        minesData.changeToSpawnSomething = 0.6f;
+        minesData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 1),
             new SpawnableInfo(SpawnableItems.BoosterLeft, 0.28f),
             new SpawnableInfo(SpawnableItems.BoosterRight, 0.28f),
         };
-        premadeSpawners.Add(SpawnerType.Mines, str2);
+        premadeSpawners.Add(SpawnerType.Mines, minesData);
 
-        SpawnerTypeData str3 = new SpawnerTypeData();
-        str3.changeToSpawnSomething = 0.2f;
-        str3.info = new SpawnableInfo[]
+        SpawnerTypeData rareMinesData = new SpawnerTypeData();
+        rareMinesData.changeToSpawnSomething = 0.2f;
+        rareMinesData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 1f),
             new SpawnableInfo(SpawnableItems.BoosterLeft, 0.25f),
             new SpawnableInfo(SpawnableItems.BoosterRight, 0.25f),
         };
-        premadeSpawners.Add(SpawnerType.RareMines, str3);
+        premadeSpawners.Add(SpawnerType.RareMines, rareMinesData);
 
-        SpawnerTypeData str4 = new SpawnerTypeData();
-        str4.changeToSpawnSomething = 0.3f;
-        str4.info = new SpawnableInfo[]
+        SpawnerTypeData minesAndSmallTyresData = new SpawnerTypeData();
+        minesAndSmallTyresData.changeToSpawnSomething = 0.3f;
+        minesAndSmallTyresData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 0.6f),
             new SpawnableInfo(SpawnableItems.SmallTyre, 0.4f),
             new SpawnableInfo(SpawnableItems.BoosterLeft, 0.25f),
             new SpawnableInfo(SpawnableItems.BoosterRight, 0.25f),
         };
-        premadeSpawners.Add(SpawnerType.MinesAndSmallTyres, str4);
+        premadeSpawners.Add(SpawnerType.MinesAndSmallTyres, minesAndSmallTyresData);
 
-        SpawnerTypeData str5 = new SpawnerTypeData();
-        str5.changeToSpawnSomething = 0.5f;
-        str5.info = new SpawnableInfo[]
+        SpawnerTypeData rampData = new SpawnerTypeData();
+        rampData.changeToSpawnSomething = 0.5f;
+        rampData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 0.5f),
             new SpawnableInfo(SpawnableItems.Ramp, 0.7f),
@@ -529,62 +529,62 @@ public class ItemSpawner : MonoBehaviour
             new SpawnableInfo(SpawnableItems.BeamPlatformPush, 0.06f),
             new SpawnableInfo(SpawnableItems.RocketRamp, 0.06f),
         };
-        premadeSpawners.Add(SpawnerType.Ramp, str5);
+        premadeSpawners.Add(SpawnerType.Ramp, rampData);
 
-        SpawnerTypeData str6 = new SpawnerTypeData();
-        str6.changeToSpawnSomething = 0.2f;
-        str6.info = new SpawnableInfo[]
+        SpawnerTypeData rareData = new SpawnerTypeData();
+        rareData.changeToSpawnSomething = 0.2f;
+        rareData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 0.6f),
             new SpawnableInfo(SpawnableItems.RandomBasicProp, 0.4f),
             new SpawnableInfo(SpawnableItems.BoosterLeft, 0.12f),
             new SpawnableInfo(SpawnableItems.BoosterRight, 0.12f),
         };
-        premadeSpawners.Add(SpawnerType.Rare, str6);
+        premadeSpawners.Add(SpawnerType.Rare, rareData);
 
-        SpawnerTypeData str7 = new SpawnerTypeData();
-        str7.changeToSpawnSomething = 0.08f;
-        str7.info = new SpawnableInfo[]
+        SpawnerTypeData epicData = new SpawnerTypeData();
+        epicData.changeToSpawnSomething = 0.08f;
+        epicData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 0.6f),
             new SpawnableInfo(SpawnableItems.RandomBasicProp, 0.4f),
             new SpawnableInfo(SpawnableItems.BoosterLeft, 0.1f),
             new SpawnableInfo(SpawnableItems.BoosterRight, 0.1f),
         };
-        premadeSpawners.Add(SpawnerType.Epic, str7);
+        premadeSpawners.Add(SpawnerType.Epic, epicData);
 
-        SpawnerTypeData str8 = new SpawnerTypeData();
-        str8.changeToSpawnSomething = 0.5f;
-        str8.info = new SpawnableInfo[]
+        SpawnerTypeData penguinData = new SpawnerTypeData();
+        penguinData.changeToSpawnSomething = 0.5f;
+        penguinData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 0.25f),
             new SpawnableInfo(SpawnableItems.Penguin, 0.75f),
         };
-        premadeSpawners.Add(SpawnerType.Penguin, str8);
+        premadeSpawners.Add(SpawnerType.Penguin, penguinData);
 
 
-        SpawnerTypeData str9 = new SpawnerTypeData();
-        str9.changeToSpawnSomething = 0.2f;
-        str9.info = new SpawnableInfo[]
+        SpawnerTypeData rarePenguinData = new SpawnerTypeData();
+        rarePenguinData.changeToSpawnSomething = 0.2f;
+        rarePenguinData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 0.25f),
             new SpawnableInfo(SpawnableItems.Penguin, 0.75f),
         };
-        premadeSpawners.Add(SpawnerType.RarePenguin, str9);
+        premadeSpawners.Add(SpawnerType.RarePenguin, rarePenguinData);
 
-        SpawnerTypeData str10 = new SpawnerTypeData();
-        str10.changeToSpawnSomething = 0.66f;
-        str10.info = new SpawnableInfo[]
+        SpawnerTypeData rampBeamPushData = new SpawnerTypeData();
+        rampBeamPushData.changeToSpawnSomething = 0.66f;
+        rampBeamPushData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 0.3f),
             new SpawnableInfo(SpawnableItems.Ramp, 0.6f),
             new SpawnableInfo(SpawnableItems.BeamPlatformPush, 0.5f),
         };
-        premadeSpawners.Add(SpawnerType.RampBeamPush, str10);
+        premadeSpawners.Add(SpawnerType.RampBeamPush, rampBeamPushData);
 
-        SpawnerTypeData str11 = new SpawnerTypeData();
-        str11.changeToSpawnSomething = 0.66f;
-        str11.info = new SpawnableInfo[]
+        SpawnerTypeData allRampsData = new SpawnerTypeData();
+        allRampsData.changeToSpawnSomething = 0.66f;
+        allRampsData.info = new SpawnableInfo[]
         {
             new SpawnableInfo(SpawnableItems.Mine, 0.3f),
             new SpawnableInfo(SpawnableItems.Ramp, 0.6f),
@@ -592,6 +592,6 @@ public class ItemSpawner : MonoBehaviour
             new SpawnableInfo(SpawnableItems.RocketRamp, 0.5f),
             new SpawnableInfo(SpawnableItems.BoosterTwoSided, 0.5f),
         };
-        premadeSpawners.Add(SpawnerType.AllRamps, str11);
+        premadeSpawners.Add(SpawnerType.AllRamps, allRampsData);
     }
 }

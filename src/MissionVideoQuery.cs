@@ -44,11 +44,11 @@ public class MissionVideoQuery : MonoBehaviour
 		replayVideoRequest.limit = 20;
 		replayVideoRequest.missionId = mission.id;
 		// Mission ids of 20000 or more take the time-based popularity sort below.
-		bool flag = mission.id >= 20000;
-		float num = 0.5f;
+		bool usesPopularitySort = mission.id >= 20000;
+		float fastestRunsChance = 0.5f;
 		// For time-won missions where player 2 wins by time, half the requests ask for the three
 		// fastest completed runs.
-		if (mission.roundSettingsOverride != null && mission.roundSettingsOverride.winByTime && mission.roundSettingsOverride.playerToWinByTime == 2 && UnityEngine.Random.Range(0f, 1f) < num)
+		if (mission.roundSettingsOverride != null && mission.roundSettingsOverride.winByTime && mission.roundSettingsOverride.playerToWinByTime == 2 && UnityEngine.Random.Range(0f, 1f) < fastestRunsChance)
 		{
 			replayVideoRequest.sortElement = ReplayVideoRequest.SortElement.Custom;
 			replayVideoRequest.customSortElement = "metadata.gameTime";
@@ -58,23 +58,23 @@ public class MissionVideoQuery : MonoBehaviour
 			// first.
 			replayVideoRequest.filters = "\"metadata.missionCompleted\":\"true\",\"metadata.gameTime\":{\"gt\":\"0\"}";
 		}
-		else if (flag)
+		else if (usesPopularitySort)
 		{
 			DateTime serverOrDeviceTime = SingletonBase<GameManager>.Instance.GetServerOrDeviceTime();
 			DateTime value = serverOrDeviceTime.Date.AddDays(1.0);
 			TimeSpan timeSpan = value - serverOrDeviceTime;
 			// Whole seconds left until midnight; 10,000,000 ticks make one second.
-			long num2 = timeSpan.Ticks / 10000000;
-			long num3 = 86400L;
+			long secondsToMidnight = timeSpan.Ticks / 10000000;
+			long secondsPerDay = 86400L;
 			// Share of the day still left, e.g. 21600 s / 86400 = 0.25, so the curve is read at
 			// 0.75 of the day gone.
-			float num4 = (float)num2 / (float)num3;
-			float num5 = viralityRatio.Evaluate(1f - num4);
+			float dayLeftRatio = (float)secondsToMidnight / (float)secondsPerDay;
+			float popularityChance = viralityRatio.Evaluate(1f - dayLeftRatio);
 			// The same curve value is rolled twice: first whether to sort by popularity at all,
 			// then views over likes.
-			if (UnityEngine.Random.Range(0f, 1f) < num5)
+			if (UnityEngine.Random.Range(0f, 1f) < popularityChance)
 			{
-				if (UnityEngine.Random.Range(0f, 1f) < num5)
+				if (UnityEngine.Random.Range(0f, 1f) < popularityChance)
 				{
 					replayVideoRequest.sortElement = ReplayVideoRequest.SortElement.Views;
 				}

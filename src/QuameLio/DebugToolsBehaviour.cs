@@ -505,11 +505,11 @@ public class DebugToolsBehaviour : SingletonBase<DebugToolsBehaviour> {
     }
 
     public void OnClickForceTutorial() {
-        int num = PlayerPrefs.GetInt("forceTutorial", 0);
+        int forceTutorial = PlayerPrefs.GetInt("forceTutorial", 0);
         // Flips the stored flag. Any value other than 1, including the missing default 0, becomes
         // 1.
-        int num2 = num == 1 ? 0 : 1;
-        PlayerPrefs.SetInt("forceTutorial", num2);
+        int newForceTutorial = forceTutorial == 1 ? 0 : 1;
+        PlayerPrefs.SetInt("forceTutorial", newForceTutorial);
         PlayerPrefs.Save();
     }
 
