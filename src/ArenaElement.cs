@@ -16,7 +16,7 @@ public class ArenaElement : MonoBehaviour {
         if (_checkRestrictionsAtStartUp && SingletonBase<ResourceManagerMono>.Instance.IsRestrictedArenaElement(ArenaElementID)) {
             ArenaElementInfo info = SingletonBase<ResourceManagerMono>.Instance.GetArenaElementInfo(ArenaElementID);
             if (info != null) {
-                GameObject casedArenaplacement = Instantiate(info.Prefab, transform.position, Quaternion.identity, transform.parent);
+                Instantiate(info.Prefab, transform.position, Quaternion.identity, transform.parent);
             }
 
             // The original is destroyed even when no replacement is spawned.

@@ -236,20 +236,20 @@ public class CarBehavior : MonoBehaviour
         bodyTorqueFactorGround *= GlobalConstants.BodyTorqueRatio;
         bodyTorqueFactorAir *= GlobalConstants.BodyTorqueRatio;
 
-        // Despite the name this keeps the largest radius; with no tyres it stays 0, so the cap is
+        // This keeps the largest radius; with no tyres it stays 0, so the cap is
         // 0 and the glue force never applies.
-        float minTyreRadius = 0;
+        float maxTyreRadius = 0;
         foreach (GameObject currentTyre in _tyres)
         {
             float currentRadius = currentTyre.GetComponent<CircleCollider2D>().radius;
 
-            if (currentRadius > minTyreRadius)
+            if (currentRadius > maxTyreRadius)
             {
-                minTyreRadius = currentRadius;
+                maxTyreRadius = currentRadius;
             }
         }
         // Linear speed at the rim, e.g. 30 rad/s on a 0.5 radius tyre gives a cap of 15.
-        _maxGroundVelocity = origTyreAngVel * minTyreRadius;
+        _maxGroundVelocity = origTyreAngVel * maxTyreRadius;
         _substanceSlowdownFactor = _defaultSlowdownFactor;
 
         InitTyreDust();

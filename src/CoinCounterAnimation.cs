@@ -173,15 +173,15 @@ public class CoinCounterAnimation : MonoBehaviour {
 			// Particle count is the amount times 2.5; past 100 it grows only with the square root,
 			// then clamps to 5 to 400. Example: 100 coins gives 250, then 100 + sqrt(150) * 5,
 			// about 161.
-			int searedAmount = (int)(amount * coinAmountMultiplier);
-			if (searedAmount > 100) {
-				searedAmount = (int)(100f + Mathf.Sqrt(searedAmount - 100) * coinLargeAmountLimiter);
+			int particleCount = (int)(amount * coinAmountMultiplier);
+			if (particleCount > 100) {
+				particleCount = (int)(100f + Mathf.Sqrt(particleCount - 100) * coinLargeAmountLimiter);
 			}
-			searedAmount = Mathf.Clamp(searedAmount, 5, 400);
+			particleCount = Mathf.Clamp(particleCount, 5, 400);
 			
 			var emission = _particles.emission;
 			var rate = emission.rate;
-			rate.constantMax = searedAmount;
+			rate.constantMax = particleCount;
 			emission.rate = rate;
 			
 			_particles.Play();

@@ -156,10 +156,10 @@ public partial class CoinUpdater : MonoBehaviour
                 }
 
                 Vector2 point = GetComponent<RectTransform>().position;
-                float call = 1f - _getTimer / _getRunTime;
+                float progress = 1f - _getTimer / _getRunTime;
                 // Cosine easing maps linear progress 0..1 to a smooth start and stop.
-                call = 0.5f - Mathf.Cos(call * Mathf.PI) * 0.5f;
-                itemToGet.GetComponent<RectTransform>().position = new Vector2(Mathf.Lerp(_getItemStartPosition.x, point.x, call), Mathf.Lerp(_getItemStartPosition.y, point.y, call));
+                progress = 0.5f - Mathf.Cos(progress * Mathf.PI) * 0.5f;
+                itemToGet.GetComponent<RectTransform>().position = new Vector2(Mathf.Lerp(_getItemStartPosition.x, point.x, progress), Mathf.Lerp(_getItemStartPosition.y, point.y, progress));
             }
         }
     }

@@ -48,9 +48,9 @@ public class CustomSpawner : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-        int everyplayIsActive = PlayerPrefs.GetInt("RandomObjectsEnabled");
+        int randomObjectsEnabled = PlayerPrefs.GetInt("RandomObjectsEnabled");
 
-        if (everyplayIsActive == 1)
+        if (randomObjectsEnabled == 1)
         {
             // Debug builds can turn random items off through the GameManager setting.
             if (!(Debug.isDebugBuild && GameManager.Instance.randomItemsDisabledInDebug))

@@ -301,11 +301,11 @@ public class DailyMissionCard : MonoBehaviour
                 // cardOnTop = 0.
                 if (replayCardFeatured.transform.GetSiblingIndex() > replayCardRecord.transform.GetSiblingIndex())
                 {
-                    int replayCardFeaturedTransform = replayCardFeatured.transform.GetSiblingIndex();
-                    int replayCardRecordTransform = replayCardRecord.transform.GetSiblingIndex();
+                    int replayCardFeaturedIndex = replayCardFeatured.transform.GetSiblingIndex();
+                    int replayCardRecordIndex = replayCardRecord.transform.GetSiblingIndex();
 
-                    replayCardRecord.transform.SetSiblingIndex(replayCardFeaturedTransform);
-                    replayCardFeatured.transform.SetSiblingIndex(replayCardRecordTransform);
+                    replayCardRecord.transform.SetSiblingIndex(replayCardFeaturedIndex);
+                    replayCardFeatured.transform.SetSiblingIndex(replayCardRecordIndex);
                 }
 
                 cardOnTop = 0;

@@ -54,8 +54,8 @@ public class EveryplayManager
 		{
 			// Uses the device year class as a tier: below 2014 it uses low-memory mode at 30 fps,
 			// otherwise 60 fps.
-			int leastMemoryMB = AndroidYearClass.GetAndroidYearClass();
-			if(leastMemoryMB < 2014){
+			int yearClass = AndroidYearClass.GetAndroidYearClass();
+			if(yearClass < 2014){
 				//low memory device
 				Everyplay.SetLowMemoryDevice(true);
 				Everyplay.SetTargetFPS(30);

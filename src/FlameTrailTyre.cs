@@ -14,9 +14,9 @@ public partial class FlameTrailTyre : MonoBehaviour
         // For player 2 the two flags are swapped, so the flame shows on the opposite input sign.
         if (car.GetPlayer() == 2)
         {
-            bool forwardsave = backward;
+            bool backwardSave = backward;
             backward = forward;
-            forward = forwardsave;
+            forward = backwardSave;
         }
         _offset = tyre.transform.position - particles.transform.position;
     }

@@ -59,9 +59,9 @@ public partial class FootballModeUI : MonoBehaviour
 	/// </summary>
 	void Awake() {
 		if(!NetworkServer.active && NetworkClient.active) {
-			GameObject[] tempP1Temp = p1BlancStars;
+			GameObject[] tempP1BlancStars = p1BlancStars;
 			p1BlancStars = p2BlancStars;
-			p2BlancStars = tempP1Temp;
+			p2BlancStars = tempP1BlancStars;
 
 			GameObject[] tempP1Score = p1ScoreStars;
 			p1ScoreStars = p2ScoreStars;
@@ -126,8 +126,8 @@ public partial class FootballModeUI : MonoBehaviour
 				_myAnimator.SetBool("MoveStars", true);
 
 				Vector3 firstPos = _sliderPanelScript.position3;
-				Slider.BtnDelegate bounceBtn = _sceneScript.PlayReplay;
-				_sliderPanelScript.viewReplayBar.Init(string.Empty, _lman.GetString("watch_replay"), bounceBtn);
+				Slider.BtnDelegate watchReplayCallback = _sceneScript.PlayReplay;
+				_sliderPanelScript.viewReplayBar.Init(string.Empty, _lman.GetString("watch_replay"), watchReplayCallback);
 
 				var matchSettings = SingletonBase<MatchSettings>.Instance;
 				// Online matches show no end-screen bars from here.
@@ -272,8 +272,8 @@ public partial class FootballModeUI : MonoBehaviour
 		// spinner lookup is not range-checked like the star activation above.
 		if(!playerWon) {
 			if(SingletonBase<MatchSettings>.Instance.gameMode != Utils.GameMode.Multiplayer && SingletonBase<MatchSettings>.Instance.gameMode != Utils.GameMode.Football) {
-				Slider.BtnDelegate bounceBtn = _sceneScript.PlayReplay;
-				_sliderPanelScript.viewReplayBar.Init(string.Empty, _lman.GetString("watch_replay"), bounceBtn);
+				Slider.BtnDelegate watchReplayCallback = _sceneScript.PlayReplay;
+				_sliderPanelScript.viewReplayBar.Init(string.Empty, _lman.GetString("watch_replay"), watchReplayCallback);
 				_sliderPanelScript.RunSlideAction(new SliderPanel.SlideAction(_sliderPanelScript.viewReplayBar, SliderPanel.Animations.slideInFromLeft, 0.5f, _sliderPanelScript.position1));
 			}
 

@@ -286,8 +286,8 @@ public partial class HelmetBehavior : MonoBehaviour {
 	/// Returns true only when the helmet is rotated between 90 and 270 degrees, i.e. upside down.
 	/// </summary>
 	private bool IsHitAngleTooSteep() {
-		Vector3 vectorToTarget = transform.rotation.eulerAngles;
-		if (vectorToTarget.z > 90 && vectorToTarget.z < 270) {
+		Vector3 eulerAngles = transform.rotation.eulerAngles;
+		if (eulerAngles.z > 90 && eulerAngles.z < 270) {
 			return true;
 		}
 		return false;

@@ -18,7 +18,7 @@ public class ImageAlphafade : MonoBehaviour
     public float fadeDurationVariance;
     public float waitTime = 1f;
     public float fadeTime = 1f;
-    private Image _spriteRenderer;
+    private Image _image;
     private float _alpha;
     private Color _origColor;
     private Mode _fadeMode = Mode.PingPong;
@@ -43,9 +43,9 @@ public class ImageAlphafade : MonoBehaviour
                 _waitTimer = waitTime;
                 _fadeTimer = fadeTime;
                 _startFadeTime = fadeTime;
-                if(_spriteRenderer != null)
+                if(_image != null)
                 {
-                    _startAlpha = _spriteRenderer.color.a;
+                    _startAlpha = _image.color.a;
                 }
                 else
                 {
@@ -61,8 +61,8 @@ public class ImageAlphafade : MonoBehaviour
     {
         // Randomised once at startup so several copies do not pulse in step.
         fadeDuration += Random.Range(-fadeDurationVariance, fadeDurationVariance);
-        _spriteRenderer = GetComponent<Image>();
-        _origColor = _spriteRenderer.color;
+        _image = GetComponent<Image>();
+        _origColor = _image.color;
     }
     
     void Update()
@@ -72,8 +72,8 @@ public class ImageAlphafade : MonoBehaviour
             // Runs on global time, so every copy sharing the same duration keeps the same phase.
             float lerpPercentage = Mathf.PingPong(Time.time, fadeDuration) / fadeDuration;
             _alpha = Mathf.Lerp(minAlpha, maxAlpha, lerpPercentage);
-            Color color = _spriteRenderer.color;
-            _spriteRenderer.color = new Color(color.r, color.g, color.b, _alpha);
+            Color color = _image.color;
+            _image.color = new Color(color.r, color.g, color.b, _alpha);
         } 
         else if(_fadeMode == Mode.FadeOut)
         {
@@ -91,8 +91,8 @@ public class ImageAlphafade : MonoBehaviour
                 }
                 // Linear from the starting alpha; halfway through a 1 s fade from 0.8 gives 0.4.
                 _alpha = (_fadeTimer / _startFadeTime) * _startAlpha;
-                Color color = _spriteRenderer.color;
-                _spriteRenderer.color = new Color(color.r, color.g, color.b, _alpha);
+                Color color = _image.color;
+                _image.color = new Color(color.r, color.g, color.b, _alpha);
             }
         }
     }

@@ -312,10 +312,10 @@ public class KothScene : BaseScene
 
 		yield return new WaitForSeconds(1f);
 
-		GameObject CSE = (GameObject)Instantiate(Resources.Load("Level Items/CarSpawnEffect_Blue"));
+		GameObject spawnEffect = (GameObject)Instantiate(Resources.Load("Level Items/CarSpawnEffect_Blue"));
 		Vector3 freePoint = GetFreeSpawnPoint();
 
-		CSE.transform.position = freePoint;
+		spawnEffect.transform.position = freePoint;
 		CarBehavior car = LoadCar(SingletonBase<MatchSettings>.Instance.P1Car, SingletonBase<MatchSettings>.Instance.p1Helmet, 1, SingletonBase<MatchSettings>.Instance.p1AIOn, freePoint);
 		HelmetBehavior helmetBh = car.Helmet.GetComponent<HelmetBehavior>();
 		// The respawned helmet is immune for p1CarSpawnImmunityTime seconds.

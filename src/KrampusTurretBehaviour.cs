@@ -106,8 +106,7 @@ public class KrampusTurretBehaviour : MonoBehaviour {
 				behavior.NetworkoriginalVelocity = behavior.GetBulletVelocity();
 				
 				//Register it with the ClientScene
-				UnityEngine.Networking.NetworkHash128 uintID = UnityEngine.Networking.NetworkHash128.Parse("BlueBullet");
-				UnityEngine.Networking.ClientScene.RegisterPrefab(bullet, uintID);
+				UnityEngine.Networking.ClientScene.RegisterPrefab(bullet, UnityEngine.Networking.NetworkHash128.Parse("BlueBullet"));
 
 				UnityEngine.Networking.NetworkServer.Spawn(bullet);
 

@@ -202,9 +202,9 @@ public class MegaMonsterHelmet : HelmetBehavior
                     o.GetComponent<WheelJoint2D>().enabled = false;
                 }
 
-                var rgb = o.GetComponent<Rigidbody2D>();
+                var rb = o.GetComponent<Rigidbody2D>();
 
-                if (rgb != null)
+                if (rb != null)
                 {
                     // Each part is pushed away from a point 80 units below the helmet, so the
                     // debris flies mostly upward.
@@ -213,7 +213,7 @@ public class MegaMonsterHelmet : HelmetBehavior
 
                     dir = dir.normalized;
 
-                    rgb.AddForce(-dir * rgb.mass * 200f, ForceMode2D.Impulse);
+                    rb.AddForce(-dir * rb.mass * 200f, ForceMode2D.Impulse);
                 }
             }
 

@@ -175,16 +175,16 @@ public class MissionManager : SingletonBase<MissionManager>
                     }
                     else
                     {
-                        RuntimeMission missionArea = new RuntimeMission(mission);
+                        RuntimeMission runtimeMission = new RuntimeMission(mission);
                         // The hardcore variant is registered under its own ID before the base
                         // mission. That ID is not checked against existing keys, so a collision
                         // throws from Add.
-                        if (!missionArea.IsHardCoreVersion && missionArea.HardcoreVersion != null)
+                        if (!runtimeMission.IsHardCoreVersion && runtimeMission.HardcoreVersion != null)
                         {
-                            dictionary.Add(missionArea.HardcoreVersion.MissionID, missionArea.HardcoreVersion);
+                            dictionary.Add(runtimeMission.HardcoreVersion.MissionID, runtimeMission.HardcoreVersion);
 
                         }
-                        dictionary.Add(missionArea.MissionID, missionArea);
+                        dictionary.Add(runtimeMission.MissionID, runtimeMission);
                     }
                 }
             }
@@ -212,8 +212,8 @@ public class MissionManager : SingletonBase<MissionManager>
                     }
                     else
                     {
-                        RuntimeMission missionArea = new RuntimeMission(mission);
-                        dictionary.Add(missionArea.MissionID, missionArea);
+                        RuntimeMission runtimeMission = new RuntimeMission(mission);
+                        dictionary.Add(runtimeMission.MissionID, runtimeMission);
                     }
                 }
             }
@@ -231,8 +231,8 @@ public class MissionManager : SingletonBase<MissionManager>
                     }
                     else
                     {
-                        RuntimeMission missionArea = new RuntimeMission(mission);
-                        dictionary.Add(missionArea.MissionID, missionArea);
+                        RuntimeMission runtimeMission = new RuntimeMission(mission);
+                        dictionary.Add(runtimeMission.MissionID, runtimeMission);
                     }
                 }
             }
@@ -270,11 +270,11 @@ public class MissionManager : SingletonBase<MissionManager>
 
     public DateTime GetDateFromMissionID(int missionID)
     {
-        DateTime EndNumbers = new DateTime(2016, 4, 26);
+        DateTime beginNumbers = new DateTime(2016, 4, 26);
         // This adds the given number of days directly. A full mission ID from GetMissionIDFromDate
         // still includes its 10000 or 50000 offset, so it does not round-trip without subtracting
         // that offset first.
-        DateTime normalized = EndNumbers.AddDays(missionID);
+        DateTime normalized = beginNumbers.AddDays(missionID);
         return normalized;
     }
 

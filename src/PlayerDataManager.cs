@@ -822,7 +822,7 @@ public class PlayerDataManager : SingletonBase<PlayerDataManager>
     public int GetPlayersContentItemCount(ItemType itemType, params Rarity[] rarityFilters)
     {
         int[] playerContentItemIds = null;
-        var ownedCarCount = 0;
+        var ownedItemCount = 0;
         switch (itemType)
         {
             case ItemType.Car:
@@ -852,12 +852,12 @@ public class PlayerDataManager : SingletonBase<PlayerDataManager>
             {
                 if (contentInfoScriptable.Rarity == rarityFilters[j])
                 {
-                    ownedCarCount++;
+                    ownedItemCount++;
                 }
             }
         }
 
-        return ownedCarCount;
+        return ownedItemCount;
     }
 
     public int GetPlayersCarCount(params Rarity[] filters)

@@ -489,12 +489,12 @@ public class PlayfabManager
 
         youtubeContent = new Dictionary<string, string>();
         string videos = (string)listObject;
-        string[] points = videos.Split(';');
-        for (int i = 0; i < points.Length; i++)
+        string[] videoEntries = videos.Split(';');
+        for (int i = 0; i < videoEntries.Length; i++)
         {
-            string[] dateData = points[i].Split(',');
-            Debug.Log("video: https://www.youtube.com/watch?v=" + dateData[0] + " author: " + dateData[1]);
-            youtubeContent.Add(dateData[0], dateData[1]);
+            string[] videoFields = videoEntries[i].Split(',');
+            Debug.Log("video: https://www.youtube.com/watch?v=" + videoFields[0] + " author: " + videoFields[1]);
+            youtubeContent.Add(videoFields[0], videoFields[1]);
         }
     }
 

@@ -835,12 +835,12 @@ public class PrizeMachineMenu : MenuScreenBase
             // Create the loot box
             _transitionBox = Instantiate(animatedGift, pieceCopyPos, Quaternion.identity);
 
-            giftMovementAnimation tranfromer = _transitionBox.GetComponent<giftMovementAnimation>();
+            giftMovementAnimation giftAnimation = _transitionBox.GetComponent<giftMovementAnimation>();
 
             SwapSprite(_transitionBox);
 
             // First run the transition animation
-            yield return StartCoroutine(tranfromer.GetTransitionAnimation(_origin)); // _origin, the new position
+            yield return StartCoroutine(giftAnimation.GetTransitionAnimation(_origin)); // _origin, the new position
 
             // After it has reached the screen, then start the charging animation based on items raroty
             Rarity rarity = _prize.Rarity;
@@ -850,15 +850,15 @@ public class PrizeMachineMenu : MenuScreenBase
             {
                 case Rarity.Common:
                     _audioMan.FXPlayOneShot("Common Loot prepares to open", true);
-                    yield return StartCoroutine(tranfromer.GetCommonChargeAnimation());
+                    yield return StartCoroutine(giftAnimation.GetCommonChargeAnimation());
                     break;
                 case Rarity.Rare:
                     _audioMan.FXPlayOneShot("Rare Lootbox prepares to open", true);
-                    yield return StartCoroutine(tranfromer.GetRareChargeAnimation());
+                    yield return StartCoroutine(giftAnimation.GetRareChargeAnimation());
                     break;
                 case Rarity.Legendary:
                     _audioMan.FXPlayOneShot("Legendary loot prepares to open", true);
-                    yield return StartCoroutine(tranfromer.GetLegendaryChargeAnimation());
+                    yield return StartCoroutine(giftAnimation.GetLegendaryChargeAnimation());
                     break;
             }
 
@@ -879,7 +879,7 @@ public class PrizeMachineMenu : MenuScreenBase
             // Destroy the transition state loot box, it has served its purpose
             if (_transitionBox != null)
             {
-                giftMovementAnimation tranfromer = _transitionBox.GetComponent<giftMovementAnimation>();
+                giftMovementAnimation giftAnimation = _transitionBox.GetComponent<giftMovementAnimation>();
 
                 Rarity rarity = _prize.Rarity;
 
@@ -887,17 +887,17 @@ public class PrizeMachineMenu : MenuScreenBase
                 {
                     case Rarity.Common:
                         _audioMan.FXPlayOneShot("Common Lootbox Blast", 1.5f, 1.0f, 0.0f, true);
-                        yield return StartCoroutine(tranfromer.GetCommonAnimation());
+                        yield return StartCoroutine(giftAnimation.GetCommonAnimation());
                         break;
                     case Rarity.Rare:
                         _audioMan.FXPlayOneShot("Rare Lootbox Blast", 2.0f, 1.0f, 0.0f, true);
-                        yield return StartCoroutine(tranfromer.GetRareAnimation());
+                        yield return StartCoroutine(giftAnimation.GetRareAnimation());
                         // Only rare prizes start the machine's counter update.
                         _prizeMachine.GetComponent<CounterUpdater>().UpdateCounters();
                         break;
                     case Rarity.Legendary:
                         _audioMan.FXPlayOneShot("Legendary loot blast v1", 2.0f, 1.0f, 0.0f, true);
-                        yield return StartCoroutine(tranfromer.GetLegendaryAnimation());
+                        yield return StartCoroutine(giftAnimation.GetLegendaryAnimation());
                         break;
                 }
 

@@ -89,12 +89,12 @@ public class PumpkinSpiderLegBehavior : MonoBehaviour
             _rb.AddForce(bulletVelocity * 30000f, ForceMode2D.Impulse);
 
             // to make sure bullets actually hit, turn off collisions between the bullet and the leg's solid colliders
-            var balls = GetComponents<PolygonCollider2D>();
+            var legColliders = GetComponents<PolygonCollider2D>();
 
-            foreach (var b in balls)
+            foreach (var legCollider in legColliders)
             {
-                if (!b.isTrigger) {
-                    Physics2D.IgnoreCollision(other, b);
+                if (!legCollider.isTrigger) {
+                    Physics2D.IgnoreCollision(other, legCollider);
                 }
                 
             }

@@ -283,15 +283,15 @@ public abstract class ScrollViewBehavior : TouchArea
 		if( repeating ) {
             // Rounds to the nearest item index by adding a half; negative values are floored and
             // wrapped into 0..itemCount-1.
-            float helmet = Mathf.Floor(_currentPosition - _springLength) / distanceBetweenItems + 0.5f;
+            float nearestItemIndex = Mathf.Floor(_currentPosition - _springLength) / distanceBetweenItems + 0.5f;
             int itemIndex;
-            if( helmet < 0 ) {
-                itemIndex = (int)Mathf.Floor(helmet);
+            if( nearestItemIndex < 0 ) {
+                itemIndex = (int)Mathf.Floor(nearestItemIndex);
                 if( itemIndex < 0 ) {
                     itemIndex += itemCount;
                 }
             } else {
-                itemIndex = (int)helmet;
+                itemIndex = (int)nearestItemIndex;
             }
             _currentItem = itemIndex%itemCount;
         } else {

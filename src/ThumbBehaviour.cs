@@ -42,10 +42,10 @@ public class ThumbBehaviour : MonoBehaviour {
     public void SetThumbImageSize(Vector2 size)
     {
         var rt = GetComponent<RectTransform>();
-        var img = GetComponent<Image>().sprite;
+        var sprite = GetComponent<Image>().sprite;
         // Size is a multiplier of the sprite's own pixel size, e.g. (2,2) on a 64x48 sprite gives
         // 128x96.
-        rt.sizeDelta = new Vector2(size.x * img.rect.width, size.y * img.rect.height);
+        rt.sizeDelta = new Vector2(size.x * sprite.rect.width, size.y * sprite.rect.height);
     }
 
     private IEnumerator ThumbAnimatorRoutine()

@@ -349,11 +349,11 @@ public partial class UfoShipHC : NetworkBehaviour
 
     private IEnumerator Explode()
     {
-        var gm = GameObject.Find(Loader.SCENE_MANAGER_NAME).GetComponent<BaseScene>();
+        var levelController = GameObject.Find(Loader.SCENE_MANAGER_NAME).GetComponent<BaseScene>();
 
         // Makes the first player-1 car's helmet immune, so the falling wreck cannot kill that
         // player.
-        foreach (CarBehavior car in gm.cars)
+        foreach (CarBehavior car in levelController.cars)
         {
             if (car.GetPlayer() == 1)
             {

@@ -42,7 +42,7 @@ namespace Serializer
 
         public DailyChallenge instantiatedChallenge()
         {
-            var mission = new DailyChallenge();
+            var challenge = new DailyChallenge();
 
             var formatter = new BinaryFormatter();
             // Delegates can't be serialized on this runtime, so the copy is made without the
@@ -53,14 +53,14 @@ namespace Serializer
             {
                 formatter.Serialize(stream, this);
                 stream.Position = 0;
-                mission = (DailyChallenge)formatter.Deserialize(stream);
+                challenge = (DailyChallenge)formatter.Deserialize(stream);
             }
             instantiationAction = action;
 
-            if (mission == null) return null;
-            if (action != null) action(mission);
-            mission.instantiationAction = null;
-            return mission;
+            if (challenge == null) return null;
+            if (action != null) action(challenge);
+            challenge.instantiationAction = null;
+            return challenge;
         }
 
         public string IdKey() {

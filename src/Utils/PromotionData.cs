@@ -90,15 +90,15 @@ namespace Utils
                 // without a null check, so a video has to be loaded before this is called.
                 i.canShow = () => { 
                     if(SingletonBase<GameManager>.Instance.PlayerRegion == CountryCodes.CN) { return false; };
-                    string url = i.loadedVideo.title;
+                    string title = i.loadedVideo.title;
                     StringBuilder sb = new StringBuilder();
                     // Keeps only the digit characters of the title in order; for example "Best
                     // Replays #12" gives "12", and a title without digits gives an empty string.
-                    for (int t = 0; t < url.Length; t++)
+                    for (int t = 0; t < title.Length; t++)
                     {
-                        if (Char.IsDigit(url[t]))
+                        if (Char.IsDigit(title[t]))
                         {
-                            sb.Append(url[t]);
+                            sb.Append(title[t]);
                         }
                     }
                     i.promotionItemDescriptionReplaceStrings = new string[]
@@ -127,13 +127,13 @@ namespace Utils
                 // number is shown until its button is pressed once.
                 i.canShow = () => { 
                     if(SingletonBase<GameManager>.Instance.PlayerRegion == CountryCodes.CN) { return false; };
-                    string url = i.loadedVideo.title;   
+                    string title = i.loadedVideo.title;   
                     StringBuilder sb = new StringBuilder();
-                    for (int t = 0; t < url.Length; t++)
+                    for (int t = 0; t < title.Length; t++)
                     {
-                        if (Char.IsDigit(url[t]))
+                        if (Char.IsDigit(title[t]))
                         {
-                            sb.Append(url[t]);
+                            sb.Append(title[t]);
                         }
                     }
                     string digit = sb.ToString();
@@ -154,13 +154,13 @@ namespace Utils
                 {
                     // This must extract the digits exactly as canShow does, or the saved key will
                     // not match the key canShow looks for and the item keeps showing.
-                    string url = i.loadedVideo.title;
+                    string title = i.loadedVideo.title;
                     StringBuilder sb = new StringBuilder();
-                    for (int t = 0; t < url.Length; t++)
+                    for (int t = 0; t < title.Length; t++)
                     {
-                        if (Char.IsDigit(url[t]))
+                        if (Char.IsDigit(title[t]))
                         {
-                            sb.Append(url[t]);
+                            sb.Append(title[t]);
                         }
                     }
                     string digit = sb.ToString();
