@@ -316,7 +316,7 @@ public class Arena : MonoBehaviour {
                 // Every case except StaticWater adds the component and then fetches it with
                 // GetComponent. If two types map to the same component class, the fetch returns
                 // the first one added.
-                return gameObject.AddComponent<SuddenDeathWater>() as ISuddenDeath;
+                return gameObject.AddComponent<SuddenDeathWater>();
             case Utils.SuddenDeathType.Asteroids:
                 gameObject.AddComponent<SuddenDeathAsteroids>();
                 return GetComponent<SuddenDeathAsteroids>();
@@ -325,9 +325,9 @@ public class Arena : MonoBehaviour {
                 return GetComponent<SuddenDeathSpikes>();
             case Utils.SuddenDeathType.StaticWater: {
                     // StaticWater reuses the water component and marks it static.
-                    SuddenDeathWater water = (SuddenDeathWater)gameObject.AddComponent<SuddenDeathWater>();
+                    SuddenDeathWater water = gameObject.AddComponent<SuddenDeathWater>();
                     water.isStatic = true;
-                    return (ISuddenDeath)water;
+                    return water;
                 }
             case Utils.SuddenDeathType.Volcano:
                 gameObject.AddComponent<SuddenDeathVolcano>();

@@ -149,8 +149,7 @@ public class CalendarSlotChest : MonoBehaviour
         // run effects checklist
         yield return new WaitForSeconds(0.5f);
 
-        ParticleSystem[] _Openeffects = OpeningEffects;
-        foreach (ParticleSystem effect in _Openeffects)
+        foreach (ParticleSystem effect in OpeningEffects)
         {
             effect.Play();
         }
@@ -182,8 +181,7 @@ public class CalendarSlotChest : MonoBehaviour
         ClosedChest.gameObject.SetActive(true);
 
         // run open effects
-        ParticleSystem[] _FinishOpeneffects = FinishOpeneningEffects;
-        foreach (ParticleSystem effect in _FinishOpeneffects)
+        foreach (ParticleSystem effect in FinishOpeneningEffects)
         {
             effect.Play();
         }

@@ -218,8 +218,8 @@ public class CarSelectionMenu : MenuScreenBase
             SingletonBase<MatchSettings>.Instance.p2Helmet = 0;
             SingletonBase<MatchSettings>.Instance.level = 0;
 
-            RectTransform rt3 = (RectTransform)enableBlueHelmetsScrollButton.GetComponent<RectTransform>();
-            RectTransform rt4 = (RectTransform)enableRedCarsScrollButton.GetComponent<RectTransform>();
+            RectTransform rt3 = enableBlueHelmetsScrollButton.GetComponent<RectTransform>();
+            RectTransform rt4 = enableRedCarsScrollButton.GetComponent<RectTransform>();
             rt3.anchorMin = rt4.anchorMin;
             rt3.anchorMax = rt4.anchorMax;
             rt3.transform.SetParent(rt4.parent, false);
@@ -244,8 +244,8 @@ public class CarSelectionMenu : MenuScreenBase
 
             showCars = true;
 
-            RectTransform rt3 = (RectTransform)enableBlueHelmetsScrollButton.GetComponent<RectTransform>();
-            RectTransform rt4 = (RectTransform)enableBlueCarsScrollButton.GetComponent<RectTransform>();
+            RectTransform rt3 = enableBlueHelmetsScrollButton.GetComponent<RectTransform>();
+            RectTransform rt4 = enableBlueCarsScrollButton.GetComponent<RectTransform>();
             rt3.anchorMin = rt4.anchorMin;
             rt3.anchorMax = rt4.anchorMax;
             rt3.transform.SetParent(rt4.parent, false);

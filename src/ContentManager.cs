@@ -262,7 +262,7 @@ public class ContentManager : SingletonBase<ContentManager>
 	{
 		for (int i = 0;i < helmets.Length;i++)
 		{
-			if(helmetList.Contains((int)helmets[i]))
+			if(helmetList.Contains(helmets[i]))
 			{
 				helmets[i] = randomHelmets[UnityEngine.Random.Range(0,randomHelmets.Length)];
 			}
@@ -295,9 +295,9 @@ public class ContentManager : SingletonBase<ContentManager>
 	{
 		for (int i = 0;i < cars.Length;i++)
 		{
-			if(carList.Contains((int)cars[i]))
+			if(carList.Contains(cars[i]))
 			{
-				cars[i] = carReplacement[(int)cars[i]];
+				cars[i] = carReplacement[cars[i]];
 			}
 		}
 		return cars;

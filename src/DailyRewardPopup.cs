@@ -517,9 +517,7 @@ public class DailyRewardPopup : PopupBase
             weight.addToRarityGroup( levels[ii] );
         }
 
-        var content = weight.getWeightedRandomItem( forcedRarity );
-
-        return content;
+        return weight.getWeightedRandomItem( forcedRarity );
     }
 
     private bool CheckDuplicate( ContentInfoScriptable prize )

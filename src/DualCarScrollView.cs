@@ -67,8 +67,7 @@ public class DualCarScrollView : CarScrollView
 
         if (obj == null && loadIfNotInCache)
         {
-            int iL = index - 1;
-            obj = CreateCarScrollViewItem(playerIndex == 1, index == 0 ? null : _cars[iL]);
+            obj = CreateCarScrollViewItem(playerIndex == 1, index == 0 ? null : _cars[index - 1]);
             _itemCache[index] = obj;
         }
 
@@ -160,8 +159,7 @@ public class DualCarScrollView : CarScrollView
                     // Odd items move 50 units down and one column back, pairing them under the
                     // even item before them. For example, i = 1 has Factor 1, which minus one step
                     // puts it in column 0 with i = 0.
-                    int Mode2 = i % 2;
-                    if (Mode2 == 1)
+                    if (i % 2 == 1)
                     {
                         verticalOffset += -50;
                         position -= distanceBetweenItems;

@@ -211,11 +211,11 @@ public class EveryplayManager
             if(currentMission.UseCustomSpawnInterval)
 			{
 				// With a custom interval, the smaller of the two is reported.
-				metadata.spawnInterval = Mathf.Min((float)currentMission.SpawnInterval, (float)currentMission.CustomSpawnInterval);
+				metadata.spawnInterval = Mathf.Min(currentMission.SpawnInterval, currentMission.CustomSpawnInterval);
 			}
 			else
 			{
-				metadata.spawnInterval = (float)currentMission.SpawnInterval;
+				metadata.spawnInterval = currentMission.SpawnInterval;
 			}
 			dictionary.Add("spawnInterval", metadata.spawnInterval);
 		}

@@ -418,8 +418,7 @@ public class MenuScreenBase : MonoBehaviour, IMenuScreen
         // can be queued at once.
         ItemRewardDialog dialog = (ItemRewardDialog)DADialogManager.Instance.CreateDialog(DADialogManager.DADialogType.ItemReward);
         ContentInfoScriptable info = ResourceManagerMono.Instance.GetContentInfoForItem(itemType, id);
-        Sprite sprite = info.Thumb;
-        dialog.SetUp("you_got", info, sprite, description, true);
+        dialog.SetUp("you_got", info, info.Thumb, description, true);
         DADialogManager.Instance.QueueDialogue(dialog);
     }
 

@@ -658,12 +658,12 @@ public class MissionGenerator : ScriptableObject
         // The helmet list must hold at least two distinct IDs, otherwise the redraw loop below
         // never ends.
         int bossHelmetIndex = rnd.Next(0, slotMachineHelmets.Count);
-        int bossHelmetID = (int)slotMachineHelmets[bossHelmetIndex].ID;
+        int bossHelmetID = slotMachineHelmets[bossHelmetIndex].ID;
 
         int enemyHelmetID = bossHelmetID;
         while (enemyHelmetID == bossHelmetID)
         {
-            enemyHelmetID = (int)slotMachineHelmets[rnd.Next(0, slotMachineHelmets.Count)].ID;
+            enemyHelmetID = slotMachineHelmets[rnd.Next(0, slotMachineHelmets.Count)].ID;
         }
 
 

@@ -274,8 +274,7 @@ public class MissionManager : SingletonBase<MissionManager>
         // This adds the given number of days directly. A full mission ID from GetMissionIDFromDate
         // still includes its 10000 or 50000 offset, so it does not round-trip without subtracting
         // that offset first.
-        DateTime normalized = beginNumbers.AddDays(missionID);
-        return normalized;
+        return beginNumbers.AddDays(missionID);
     }
 
     public void CompleteMission(bool UpdateStatistics = true)
@@ -714,8 +713,7 @@ public class MissionManager : SingletonBase<MissionManager>
         // Only whole days count because the time of day is dropped first. Dates before the base
         // date give negative offsets.
         TimeSpan span = normalized - beginNumbers;
-        int dayOffset = span.Days;
-        return dayOffset;
+        return span.Days;
 
     }
 

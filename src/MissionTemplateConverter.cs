@@ -206,8 +206,7 @@ public static class MissionTemplateConverter {
     private static string[] convertToStringArray(Utils.SerializableSet<string> set) {
         if(set == null)
             return null;
-        string[] list = set.ToArray();
-        return list;
+        return set.ToArray();
     }
     
     /// <summary>

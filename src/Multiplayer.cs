@@ -722,9 +722,7 @@ public class Multiplayer : NetworkBehaviour
     void DeferredUnspawn(GameObject spawned)
     {
         SyncTransform sync = spawned.GetComponent<SyncTransform>();
-        var t = sync.transmitInterval;
-
-        Destroy(spawned, t);
+        Destroy(spawned, sync.transmitInterval);
     }
 
     /// <summary>

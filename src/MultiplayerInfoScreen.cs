@@ -189,8 +189,7 @@ public class MultiplayerInfoScreen : MonoBehaviour
 		var gman = GameManager.Instance;
 		// Level 0 and Multiplayer mode must be set before FindGame so the new search uses them.
 		MatchSettings.Instance.level = 0;
-		Utils.GameMode gameMode = Utils.GameMode.Multiplayer;
-		gman.selectedGameMode = gameMode;
+		gman.selectedGameMode = Utils.GameMode.Multiplayer;
 		gman.GetComponent<NetworkConnector>().FindGame(gameObject);
 	}
 

@@ -1342,8 +1342,7 @@ public class PlayerDataManager : SingletonBase<PlayerDataManager>
     /// <returns></returns>
     public TutorialSteps.Steps GetCurrentTutorialStep()
     {
-        int currentTutorialStep = PlayerPrefs.GetInt("tutorialStep", 0);
-        return (TutorialSteps.Steps) currentTutorialStep;
+        return (TutorialSteps.Steps) PlayerPrefs.GetInt("tutorialStep", 0);
     }
 
     public bool CanBeFirstClassicWinOfDay()

@@ -348,7 +348,7 @@ public class RaidBossMenu : MenuScreenBase
             new KeyValuePair<string, object>("boss_health", _info.health.ToString()),
             new KeyValuePair<string, object>("boss_starting_health", _info.MaxHealth.ToString()),
             new KeyValuePair<string, object>("boss_phase", _info.stage.ToString()),
-            new KeyValuePair<string, object>("boss_vehicle", ((CarID)mission.CarPoolP2[0]).ToString())
+            new KeyValuePair<string, object>("boss_vehicle", mission.CarPoolP2[0].ToString())
         };
 
         AnalyticsController.GenericAnalyticsEvent("GameStarted", gameInfo);

@@ -80,7 +80,7 @@ public partial class SliderPanel : MonoBehaviour
 		position5 = new Vector2( 0, minBottom + offset * 2); // watchAdbar top
 		
 		position2 = position1 + ( position3 - position1 ) / 2; // winPrizesBar middle
-		position4 = position3 + ( (Vector3)position5 - position3 ) / 2; // scoreBar top
+		position4 = position3 + ( position5 - position3 ) / 2; // scoreBar top
 		position0 = new Vector2( 0, minBottom - (position2.y - position1.y ) * 1.5f ); // winPrizesBar offscreen
 		
 		HideBars();

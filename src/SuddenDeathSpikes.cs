@@ -35,9 +35,8 @@ public partial class SuddenDeathSpikes : MonoBehaviour, ISuddenDeath
         // view.
         _highestPosition = highestPosition + new Vector3(0, 50, 0);
 
-        Vector3 lowestPosition = Camera.main.ViewportToWorldPoint(
+        _lowestPosition = Camera.main.ViewportToWorldPoint(
             new Vector3(.5f, 0, Camera.main.nearClipPlane));
-        _lowestPosition = lowestPosition;
 
         _spikes = (GameObject)GameObject.Instantiate(
                 Resources.Load("Sudden Death Prefabs/Spikes"),

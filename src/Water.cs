@@ -85,8 +85,7 @@ public class Water : MonoBehaviour
 			{
 				return;
 			}
-			Transform parent = checktransform.parent;
-			checktransform = parent;
+			checktransform = checktransform.parent;
 		}
 		while (checktransform);
 

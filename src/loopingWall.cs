@@ -19,7 +19,7 @@ public class loopingWall : MonoBehaviour
         {
             _transforms[i] = t as Transform;
 
-            _rigidBodies[i] = (_transforms[i] as Transform).GetComponent<Rigidbody2D>();
+            _rigidBodies[i] = _transforms[i].GetComponent<Rigidbody2D>();
 
             i++;
         }

@@ -88,7 +88,7 @@ namespace RaidBoss
 		private void CheckDebugSettings ()
 		{
 			// Health is read from the shared raid boss record, not from the debug values.
-			health = (int)PlayerDataManager.Instance.RaidBossInfo.health;
+			health = PlayerDataManager.Instance.RaidBossInfo.health;
 		}
 
 		public void TakeHit ()
