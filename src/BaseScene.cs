@@ -1075,9 +1075,8 @@ public class BaseScene : MonoBehaviour
 			LoadLevel();
 			SetCameraDefaultSettings();
 			SetDefaultSuddenDeathSettings();
-			// Non-mission rounds reset gravity because a previous mission may have changed it;
-			// same value as _defaultGravity.
-			Physics2D.gravity = new Vector2(0f, -150f);
+			// Non-mission rounds reset gravity because a previous mission may have changed it.
+			Physics2D.gravity = new Vector2(0f, _defaultGravity);
 		}
 		else
 		{

@@ -400,7 +400,7 @@ public class CarBehavior : MonoBehaviour
             
              
 
-                float angle = 0.0174532924f * Body.rotation; // PI/180 * angle
+                float angle = Mathf.Deg2Rad * Body.rotation; // PI/180 * angle
                 // Unit vector along the body's local x axis, so this is the forward speed along
                 // the chassis.
                 Vector2 axisDirection = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));

@@ -39,7 +39,7 @@ public class GameOverPanel : MonoBehaviour
 				// If in multiplayer mode deactivate controls setup button
 				buttonSetupObj.SetActive(false);
 
-                if (GameManager.Instance.multiplayerSettings.multiplayerMode == 0) {
+                if (GameManager.Instance.multiplayerSettings.multiplayerMode == GameManager.MultiplayerMode.Normal) {
                     if (adCounter >= 2) {
                         adCounter = 0;
                     }

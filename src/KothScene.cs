@@ -128,7 +128,7 @@ public class KothScene : BaseScene
 				Debug.Log("stats added: 1 helmet smashed");
 
 				// Helmet id 25 also counts toward the unicorn kill statistic.
-				if (hit.GetComponent<HelmetBehavior>().helmetID == 25)
+				if (hit.GetComponent<HelmetBehavior>().helmetID == (int)HelmetID.unicorn)
 				{
 					statistics.UnicornsKilled++;
 					Debug.Log("stats added: unicorn killed");

@@ -590,7 +590,7 @@ public class MissionManager : SingletonBase<MissionManager>
         }
         if (_currentMission.IsSuperstarMission && !IsMissionCompleted(_currentMission.MissionID))
         {
-            reward += 25;
+            reward += RewardValues.SUPER_STAR_BONUS;
         }
         return reward;
     }
@@ -613,7 +613,7 @@ public class MissionManager : SingletonBase<MissionManager>
         }
         if (mission.IsSuperstarMission && !IsMissionCompleted(mission.MissionID))
         {
-            reward += 25;
+            reward += RewardValues.SUPER_STAR_BONUS;
         }
         return reward;
     }
@@ -641,7 +641,7 @@ public class MissionManager : SingletonBase<MissionManager>
         // Here the 25-coin superstar bonus is added when the mission is already completed.
         if (_currentMission.IsSuperstarMission && IsMissionCompleted(_currentMission.MissionID))
         {
-            reward += 25;
+            reward += RewardValues.SUPER_STAR_BONUS;
         }
         return reward;
     }
@@ -664,7 +664,7 @@ public class MissionManager : SingletonBase<MissionManager>
         }
         if (mission.IsSuperstarMission && IsMissionCompleted(mission.MissionID))
         {
-            reward += 25;
+            reward += RewardValues.SUPER_STAR_BONUS;
         }
         return reward;
     }

@@ -34,7 +34,7 @@ public class MissionMenu : MenuScreenBase
         var stadium = GameManager.Instance.CurrentMissionPool;
         // Mode buttons appear only in the main pool (id 0) and the listed themed stadiums; every
         // other pool is not a valid stadium for hardcore mode.
-        if ((int)stadium.id == 0 || stadium.id == MissionPoolType.HalloweenStadium || stadium.id == MissionPoolType.DinosaursStadium 
+        if (stadium.id == MissionPoolType.ClassicStadium || stadium.id == MissionPoolType.HalloweenStadium || stadium.id == MissionPoolType.DinosaursStadium 
             || stadium.id == MissionPoolType.ChristmasStadium || stadium.id == MissionPoolType.RobotsStadium 
             || stadium.id == MissionPoolType.MotordromeStadium || stadium.id == MissionPoolType.AliensStadium || stadium.id == MissionPoolType.SummerStadium)
         //  main

@@ -63,8 +63,8 @@ public class MissionVideoQuery : MonoBehaviour
 			DateTime serverOrDeviceTime = SingletonBase<GameManager>.Instance.GetServerOrDeviceTime();
 			DateTime value = serverOrDeviceTime.Date.AddDays(1.0);
 			TimeSpan timeSpan = value - serverOrDeviceTime;
-			// Whole seconds left until midnight; 10,000,000 ticks make one second.
-			long secondsToMidnight = timeSpan.Ticks / 10000000;
+			// Whole seconds left until midnight.
+			long secondsToMidnight = timeSpan.Ticks / TimeSpan.TicksPerSecond;
 			long secondsPerDay = 86400L;
 			// Share of the day still left, e.g. 21600 s / 86400 = 0.25, so the curve is read at
 			// 0.75 of the day gone.

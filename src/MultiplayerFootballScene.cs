@@ -85,7 +85,7 @@ public class MultiplayerFootballScene : FootballScene
 
             // Every player gets the same car, and a random helmet from 940 to 965, since Range
             // excludes the int maximum.
-            int carID = 118;
+            int carID = (int)CarID.soccershoe;
             int helmetID = UnityEngine.Random.Range(940,966);
 
             Vector3 spawnPosition;

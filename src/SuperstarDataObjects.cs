@@ -158,9 +158,7 @@ public class SuperstarDataObjects {
 	}
 
 	private SuperstarMissionType GetRandomMissionType () {
-		// This equals the number of MissionTypes before LENGTH; adding a type without raising it
-		// means the new type is never picked.
-		int enumLength = 7;
+		int enumLength = (int)MissionTypes.LENGTH;
 		SuperstarMissionType ret;
 		MissionTypes rndID;
 		int failSafe = 0;
