@@ -363,7 +363,7 @@ public class InventoryDialog : MonoBehaviour
 	/// <summary>
 	/// returns coroutine to start/wait inside coroutine
 	/// </summary>
-	/// <returns>IEnumorator of this.ScaleAnimationRoutine</returns>
+	/// <returns>IEnumerator of this.ScaleAnimationRoutine</returns>
 	public IEnumerator GetScaleInAnimation()
 	{
 		return ScaleAnimationRoutine(1);
@@ -372,7 +372,7 @@ public class InventoryDialog : MonoBehaviour
 	/// <summary>
 	/// returns coroutine to start/wait inside coroutine
 	/// </summary>
-	/// <returns>IEnumorator of this.ScaleAnimationRoutine</returns>
+	/// <returns>IEnumerator of this.ScaleAnimationRoutine</returns>
 	public IEnumerator GetScaleOutAnimation()
 	{
 		return ScaleAnimationRoutine(-1);
