@@ -11,7 +11,8 @@ public class CollectionSlotContentController : MonoBehaviour
         ContentInfoScriptable info = ResourceManagerMono.Instance.GetContentInfoForItem(collectionSlot.itemType, collectionSlot.id);
 
         // Owned items show at full colour, unowned ones darkened to 20% brightness with full
-        // alpha. info is not null-checked here.
+        // alpha. With no info, the colour stays as it was.
+        if (info == null) return;
         if (PlayerDataManager.Instance.PlayerHasContentItem(info.ItemType, info.ID))
         {
             thumb.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);

@@ -79,13 +79,14 @@ public class DebugToolsMissionPoolList : MonoBehaviour
             hcItem.Value = missionPool.hardcoreMissionsUnlocked;
 
             hcItem.UpOnClick.AddListener(() => {
-                // Every mission in the pool is assumed to have a hardcore version; a null one
-                // throws here.
-                SingletonBase<MissionManager>.Instance.CompleteMission(missionPool.missions[hcItem.Value - 1].HardcoreVersion.MissionID);
+                // A mission with no hardcore version has nothing to complete.
+                if (missionPool.missions[hcItem.Value - 1].HardcoreVersion != null)
+                    SingletonBase<MissionManager>.Instance.CompleteMission(missionPool.missions[hcItem.Value - 1].HardcoreVersion.MissionID);
                 missionPool.hardcoreMissionsUnlocked = hcItem.Value;
             });
             hcItem.DownOnClick.AddListener(() => {
-                SingletonBase<MissionManager>.Instance.EraseMissionSave(missionPool.missions[hcItem.Value - 1].HardcoreVersion.MissionID);
+                if (missionPool.missions[hcItem.Value - 1].HardcoreVersion != null)
+                    SingletonBase<MissionManager>.Instance.EraseMissionSave(missionPool.missions[hcItem.Value - 1].HardcoreVersion.MissionID);
                 missionPool.hardcoreMissionsUnlocked = hcItem.Value;
             });
             hcItem.OpenAllOnClick.AddListener(() => {
@@ -93,7 +94,8 @@ public class DebugToolsMissionPoolList : MonoBehaviour
                 hcItem.Value = hcItem.MaxValue;
                 foreach (RuntimeMission r in missionPool.missions)
                 {
-                    SingletonBase<MissionManager>.Instance.CompleteMission(r.HardcoreVersion.MissionID);
+                    if (r.HardcoreVersion != null)
+                        SingletonBase<MissionManager>.Instance.CompleteMission(r.HardcoreVersion.MissionID);
                 }
             });
             hcItem.CloseAllOnClick.AddListener(() =>
@@ -105,7 +107,8 @@ public class DebugToolsMissionPoolList : MonoBehaviour
                 RuntimeMission[] missions = SingletonBase<MissionManager>.Instance.StadiumManager.GetStadiumMissions(missionPool.id);
                 foreach (RuntimeMission r in missions)
                 {
-                    SingletonBase<MissionManager>.Instance.EraseMissionSave(r.HardcoreVersion.MissionID);
+                    if (r.HardcoreVersion != null)
+                        SingletonBase<MissionManager>.Instance.EraseMissionSave(r.HardcoreVersion.MissionID);
                 }
             });
         }

@@ -93,8 +93,9 @@ public class MissionManager : SingletonBase<MissionManager>
     public void SetUp(RuntimeMission template, DateTime SuperstarDate = new DateTime())
     {
         // Clearing first resets the previous mission's counters and timer before the new template
-        // takes over.
+        // takes over. A first completion is remembered until the next mission is set up.
         SetNoMission();
+        _firstCompletion = false;
 
         if (template == null)
         {
@@ -121,7 +122,6 @@ public class MissionManager : SingletonBase<MissionManager>
         {
             Reset();
         }
-        _firstCompletion = false;
         _currentMission = null;
     }
 
@@ -390,14 +390,13 @@ public class MissionManager : SingletonBase<MissionManager>
     void UnlockNextStadiumMission(RuntimeMission mission)
     {
         Debug.Log("UnlockNextStadiumMission");
-        if (!mission.IsSuperstarMission || !mission.IsGeneratedMission)
+        if (!mission.IsSuperstarMission && !mission.IsGeneratedMission)
         {
             RuntimeMission[] missions = SingletonBase<MissionManager>.Instance.StadiumManager.GetStadiumMissions(mission.MissionPoolType);
 
             int index = -1;
-            // A normal mission matches on its own ID. Otherwise the slot's hardcore variant is
-            // compared, which needs every mission in the pool to have one. If nothing matches,
-            // index stays -1.
+            // A normal mission matches on its own ID. Otherwise the slot's hardcore variant, if it
+            // has one, is compared. If nothing matches, index stays -1.
             for (int i = 0; i < missions.Length; i++)
             {
                 if (missions[i].MissionID == mission.MissionID && !mission.IsHardCoreVersion)
@@ -405,7 +404,7 @@ public class MissionManager : SingletonBase<MissionManager>
                     index = i;
                     break;
                 }
-                else if (missions[i].HardcoreVersion.MissionID == mission.MissionID)
+                else if (missions[i].HardcoreVersion != null && missions[i].HardcoreVersion.MissionID == mission.MissionID)
                 {
                     index = i;
                     break;

@@ -393,7 +393,7 @@ public class PrizeMachineMenu : MenuScreenBase
             var contentInfo = cars[i];
 
             // When a duplicate roll is chosen, only owned items qualify. With nothing owned the
-            // pool is empty and getWeightedRandomItem throws.
+            // pool is empty and the prize is rolled again below.
             if (!isDuplicate || PlayerDataManager.Instance.PlayerData.openCarIds.Contains(contentInfo.ID))
             {
                 weighting.addToRarityGroup(contentInfo);
@@ -426,6 +426,12 @@ public class PrizeMachineMenu : MenuScreenBase
             }
         }
 
+        // A duplicate roll for a player who owns none of these items has nothing to pick from,
+        // so the prize is rolled again.
+        if (isDuplicate && weighting.commonTotal + weighting.rareTotal + weighting.legendaryTotal == 0)
+        {
+            return GetWeightedPrize(false, forcedRarity, forceType, forcedType);
+        }
 
         ContentInfoScriptable result = weighting.getWeightedRandomItem(forcedRarity);
 

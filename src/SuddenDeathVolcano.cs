@@ -128,13 +128,20 @@ public class SuddenDeathVolcano : MonoBehaviour, ISuddenDeath
     }
 
     /// <summary>
-    /// Reset uses local Destroy only, even when the asteroids were spawned over the network.
+    /// Asteroids spawned over the network are destroyed over the network, as in the trim.
     /// </summary>
     public void Reset()
     {
         foreach (GameObject asteroid in asteroids)
         {
-            UnityEngine.Object.Destroy(asteroid);
+            if (NetworkServer.active)
+            {
+                NetworkServer.Destroy(asteroid);
+            }
+            else
+            {
+                UnityEngine.Object.Destroy(asteroid);
+            }
         }
         asteroids.Clear();
 

@@ -154,6 +154,17 @@ public class CalendarTests : GameTest
 		Assert.True(info.EventCompleted);
 		Assert.Equal(0, info.stage);
 		Assert.Equal(0, info.Reward);
+
+		// The boss's rocket thruster, started and stopped as the boss's action loop does it.
+		GameObject shell = new GameObject("Shell", typeof(RaidBoss.BossSounds), typeof(ParticleSystem), typeof(Rigidbody2D));
+		Set(shell.GetComponent<RaidBoss.BossSounds>(), "SoundRocketThrusters", new string[0]);
+		RaidBoss.BossComponent thruster = shell.AddComponent<RaidBoss.BossRocketThruster>();
+		Set(thruster, "partToGiveForce", shell);
+		Set(thruster, "thrusters", new[] { shell.GetComponent<ParticleSystem>() });
+		thruster.Activate();
+		Assert.True(shell.GetComponent<ParticleSystem>().isPlaying);
+		thruster.Deactivate();
+		Assert.False(shell.GetComponent<ParticleSystem>().isPlaying);
 	}
 
 	/// <summary>Starts the menu after the tutorial with the given layouts in the inspector's content asset and the mission generator's assets, on a fixed day.</summary>

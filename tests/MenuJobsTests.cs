@@ -110,12 +110,16 @@ public class MenuJobsTests : GameTest
 		Set(template, "missionPoolType", MissionPoolType.ClassicStadium);
 		Set(template, "endConditions", new[] { new EndCondition(true, Utils.EndConditionType.CollectItems, 2) });
 		Set(template, "useInvisibleHelmetForP2", true);
-		Content(template);
+		var second = Asset<MissionTemplate>();
+		Set(second, "_missionID", 102);
+		Set(second, "missionPoolType", MissionPoolType.ClassicStadium);
+		Set(second, "endConditions", new[] { new EndCondition(true, Utils.EndConditionType.CollectItems, 1) });
+		Content(template, second);
 		Load(Scenes.Menu);
 		MissionManager missions = MissionManager.Instance;
 		PlayerDataObject data = PlayerDataManager.Instance.PlayerData;
 		MissionPool classic = data.missionPools.Cast<MissionPool>().Single(p => p.id == MissionPoolType.ClassicStadium);
-		RuntimeMission mission = Assert.Single(classic.missions);
+		RuntimeMission mission = classic.missions[0];
 		Assert.Equal(1, classic.missionsUnlocked);
 		Assert.True(mission.UseInvisibleHelmetForP2);
 
@@ -131,6 +135,46 @@ public class MenuJobsTests : GameTest
 		Assert.Equal(Utils.MissionCompletionType.Completed, data.MissionSaves[101].MissionCompletionState);
 		Assert.Equal(1, data.statistics.MissionCompleted);
 		Assert.Equal(2, classic.missionsUnlocked);
+		Assert.True(missions.FirstCompletion);
+
+		// The second mission, after a first one that has no hardcore version.
+		missions.SetUp(classic.missions[1]);
+		Assert.False(missions.FirstCompletion);
+		missions.CompleteMission(true);
+		Assert.Equal(3, classic.missionsUnlocked);
+	}
+
+	[Fact]
+	public void DebugToolsOpenAndCloseAllHardcoreMissionsPassOverAMissionWithoutOne()
+	{
+		var plain = Asset<MissionTemplate>();
+		Set(plain, "_missionID", 201);
+		var hardcore = Asset<MissionTemplate>();
+		Set(hardcore, "_missionID", 203);
+		Set(hardcore, "isHardCoreVersion", true);
+		var withHardcore = Asset<MissionTemplate>();
+		Set(withHardcore, "_missionID", 202);
+		Set(withHardcore, "hardcoreVersion", hardcore);
+		foreach (MissionTemplate t in new[] { plain, hardcore, withHardcore }) Set(t, "endConditions", new[] { new EndCondition(true, Utils.EndConditionType.WinGames, 1) });
+		Content(plain, withHardcore);
+		Load(Scenes.Menu);
+		PlayerDataObject data = PlayerDataManager.Instance.PlayerData;
+		var selector = new GameObject("Selector", typeof(RectTransform));
+		selector.SetActive(false);
+		foreach (string button in new[] { "UpButton", "DownButton", "openAllButton", "CloseAllButton" }) Ui<Button>(selector.transform, button);
+		var template = selector.AddComponent<DebugToolsNumberSelector>();
+		template.label = Ui<Text>(selector.transform, "Label");
+		template.numberLabel = Ui<Text>(selector.transform, "Number");
+		var go = new GameObject("MissionPools", typeof(RectTransform));
+		go.AddComponent<DebugToolsMissionPoolList>().template = template;
+		Engine.Frames(1);
+		int pool = data.missionPools.Cast<MissionPool>().ToList().FindIndex(p => p.id == plain.MissionPoolType);
+		Transform hardcoreSelector = go.transform.GetChild(2 * pool + 1);
+
+		Click(hardcoreSelector.Find("openAllButton"));
+		Assert.Equal(Utils.MissionCompletionType.Completed, data.MissionSaves[203].MissionCompletionState);
+		Click(hardcoreSelector.Find("CloseAllButton"));
+		Assert.False(data.MissionSaves.ContainsKey(203));
 	}
 
 	[Fact]

@@ -19,6 +19,7 @@ public class RewardsTests : GameTest
 		Data.coins = 1000;
 		PrizeMachineMenu menu = PrizeMachine(1, ItemType.Car, 19);
 		Button roll = GameObject.Find("RollButton").GetComponent<Button>();
+		Assert.Equal(19, PrizeMachineMenu.GetWeightedPrize(true).ID);
 
 		roll.onClick.Invoke();
 		Assert.Equal(500, Data.coins);

@@ -31,7 +31,7 @@ namespace RaidBoss
 			return StartCoroutine (ComponentsCoroutine (overrideDuration));
 		}
 
-		public void DeActivate()
+		public override void Deactivate()
 		{
 			energyShieldObject.SetActive (false);
 			ToggleEffect (false);

@@ -14,7 +14,7 @@ namespace RaidBoss
         {
             SpawnMinions(true);
         }
-        public void DeActivate()
+        public override void Deactivate()
         {
             base.Deactivate();
             SpawnMinions(false);

@@ -43,7 +43,7 @@ namespace RaidBoss
             bossSounds.PlaySound(BossSounds.BossSound.RocketThrusters);
             StartRocketParticleEffect();
         }
-        public void DeActivate()
+        public override void Deactivate()
         {
             base.Deactivate();
             StopRocketParticleEffect();
